@@ -1,0 +1,12 @@
+namespace App.Csv
+{
+  /// <summary>
+  /// Unknown is the default value of a field of this type.
+  /// </summary>
+  enum SpreadsheetFormat
+  {
+    Unknown,
+    CSV,
+    Excel
+  }
+}

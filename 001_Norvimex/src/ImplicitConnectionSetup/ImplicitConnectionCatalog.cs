@@ -1,0 +1,166 @@
+using Norvimex.CoreTypes;
+using System;
+using System.Collections.Generic;
+
+namespace ImplicitConnectionSetup
+{
+    /// <summary>
+    /// Builds the ordered list of connector generators and risk-requirement generators from saved
+    /// options.
+    /// </summary>
+    internal class ImplicitConnectionCatalog
+    {
+        internal List<Norvimex.ImplicitConnection.ImplicitConnectionType> ConnectionTypes;
+
+        internal List<gHwIhPlQ.MrGwZmAEfUSE> RiskRequirements;
+
+        internal bool ConnectionOptionsLoaded;
+        internal bool RiskOptionsLoaded;
+
+
+        internal ImplicitConnectionCatalog()
+        {
+            ConnectionTypes = new List<Norvimex.ImplicitConnection.ImplicitConnectionType>();
+            RiskRequirements = new List<gHwIhPlQ.MrGwZmAEfUSE>();
+
+            ImplicitConnectors.ImplicitConnectorGenerationOptions connectorOptions = new ImplicitConnectors.ImplicitConnectorGenerationOptions();
+            ConnectionOptionsLoaded = connectorOptions.Load();
+
+            ImplicitConnectors.RiskInformationOptions riskOptions = new ImplicitConnectors.RiskInformationOptions();
+            RiskOptionsLoaded = riskOptions.Load();
+
+            // Parent-child aggregation is added when options failed to load, so it works as a
+            // default.
+            if (ConnectionOptionsLoaded == false || connectorOptions.AggregateChildrenByParents)
+                ConnectionTypes.Add(new ImplicitConnectors.AggregationConnectionType("Aggregation of parent and child elements", "°"));
+
+            // When both option sets failed to load, only that default remains.
+            if (ConnectionOptionsLoaded == false && RiskOptionsLoaded == false)
+                return;
+
+            // Only the first Add belongs to this if; the indented lines below it are independent
+            // statements checked in order.
+            if (connectorOptions.AggregateEntitiesByExchangers || connectorOptions.AggregateEntitiesByParents)
+                ConnectionTypes.Add(new ImplicitConnectors.SqlListConnectionType("Aggregation of exchanged entities", "LABN_Aggregation", "°.",
+                            new List<string>() { YNHIPlGw.Queries.ShouldHaveAggregationFromCarriedEntities,
+                                YNHIPlGw.Queries.ShouldHaveAggregationFromCarriedDataObjects,
+                                YNHIPlGw.Queries.wNLooocCIFce,
+                                YNHIPlGw.Queries.ShouldHaveAggregationFromAccessedEntities,
+                                YNHIPlGw.Queries.ShouldHaveAggregationFromAccessedDataObjects,
+                                YNHIPlGw.Queries.ShouldHaveAggregationFromAccessedRepresentations }, new List<string>() { YNHIPlGw.Queries.EntitiesWithAggregation }, new List<string>() { YNHIPlGw.Queries.EntitiesWithGeneratedAggregation }, true));
+
+                // Each parent-propagation step directly follows the step that produces its
+                // aggregations, so order in the list matters.
+                if (connectorOptions.AggregateEntitiesByParents)
+                    ConnectionTypes.Add(new ImplicitConnectors.ParentProcessingConnectionType("Aggregation of exchanged entities - Apply to parents", "LABN_Aggregation", "°..", null));
+
+                if (connectorOptions.AggregateEntitiesByExchangers)
+                    ConnectionTypes.Add(new ImplicitConnectors.SqlImplicitConnectionType("Aggregation of entities by roles realizing swimlanes", "LABN_Aggregation", "°rs",
+                                YNHIPlGw.Queries.RolesRealizingSlMissingAggregation,
+                                YNHIPlGw.Queries.RolesRealizingSlWithGeneratedAggregation));
+
+                if (connectorOptions.AggregateEntitiesByIndividuals)
+                  ConnectionTypes.Add(new ImplicitConnectors.SqlImplicitConnectionType("Aggregation of entities by individuals playing roles", "LABN_Aggregation", "°i",
+                                YNHIPlGw.Queries.IndividualsMissingAggregation,
+                                YNHIPlGw.Queries.IndividualsWithUnexpectedGeneratedAggregation));
+
+                if (connectorOptions.gFkXhPAbbltE)
+                  ConnectionTypes.Add(new ImplicitConnectors.SqlListConnectionType("Aggregation of entities by logical nodes with deployed applications", "LABN_Aggregation", "°nd",
+                                new List<string>() { YNHIPlGw.Queries.LogicalNodeApplicationsWithoutAdsMissing,
+                                    YNHIPlGw.Queries.LogicalNodeComponentsWithoutAdsMissing,
+                                    YNHIPlGw.Queries.LogicalNodeApplicationsWithAdsMissing,
+                                    YNHIPlGw.Queries.LogicalNodeComponentsWithAdsMissing }, new List<string>() { YNHIPlGw.Queries.LogicalNodesWithAggregation }, new List<string>() { YNHIPlGw.Queries.LogicalNodesWithGeneratedAggregation }, true));
+
+                if (connectorOptions.AggregateEntitiesByParents)
+                    ConnectionTypes.Add(new ImplicitConnectors.ParentProcessingConnectionType("Aggregation of entities by logical nodes - Apply to parents", "LABN_Aggregation", "°nd.", null));
+
+                if (connectorOptions.AggregateEntitiesByCommunicationNetworks)
+                  ConnectionTypes.Add(new ImplicitConnectors.SqlListConnectionType("Aggregation of entities by networks connecting logical nodes", "LABN_Aggregation", "°nw",
+                               new List<string>() { YNHIPlGw.Queries.CommunicationNetworksMissingAggregation },
+                               new List<string>() { YNHIPlGw.Queries.CommunicationNetworksWithAggregation },
+                               new List<string>() { YNHIPlGw.Queries.CommunicationNetworksWithGeneratedAggregation }, true));
+
+                if (connectorOptions.AggregateEntitiesByParents)
+                    ConnectionTypes.Add(new ImplicitConnectors.ParentProcessingConnectionType("Aggregation of entities by networks - Apply to parents", "LABN_Aggregation", "°nw.", null));
+
+
+            // Risk options are read even if they failed to load, using their defaults.
+            if (riskOptions.EntitiesIsr)
+                RiskRequirements.Add(new gHwIhPlQ.MrGwZmAEfUSE("Implicit Information Security Requirements for Entities", VbcEFjhR.Queries.qooRtHRLmABM, VbcEFjhR.Queries.FbgMgfCutRjr));
+
+            if (riskOptions.ExchangersIsr)
+                RiskRequirements.Add(new gHwIhPlQ.MrGwZmAEfUSE("Implicit Information Security Requirements for Entities Exchangers", VbcEFjhR.Queries.FsSbPPXYTVvJ, VbcEFjhR.Queries.xymVDGKkoLwq));
+        }
+
+        /// <summary>
+        /// The tracker total equals the number of generators selected, so each one advances the
+        /// position by one step.
+        /// </summary>
+        virtual internal bool GenerateImplicitInformation(IProgress<string> progressDescriptionUpdateProvider, IProgress<int> progressPercentageUpdateProvider, IProgress<int> progressLocalPositionUpdateProvider, bool bGenerateConnectors, bool bGenerateRiskInformation)
+        {
+            int iNumberOfWhatToDo = 0;
+
+            if (bGenerateConnectors)
+                iNumberOfWhatToDo = iNumberOfWhatToDo + ConnectionTypes.Count;
+
+            if (bGenerateRiskInformation)
+                iNumberOfWhatToDo = iNumberOfWhatToDo + RiskRequirements.Count;
+
+            Norvimex.CoreTypeWrappers.LNProgressTracker progressTracker = new ProgressReporting.ProgressTracker(progressDescriptionUpdateProvider, progressPercentageUpdateProvider, progressLocalPositionUpdateProvider, iNumberOfWhatToDo);
+
+            if (bGenerateConnectors)
+                foreach (Norvimex.ImplicitConnection.ImplicitConnectionType connectionType in ConnectionTypes)
+                {
+                    // A cancel flag is checked before each generator; returning false leaves
+                    // completed work in place.
+                    if (ProgressReporting.ProgressTracker.VnHktFvKSmBc)
+                        return false;
+
+                    progressTracker.ReportProgressDescription(connectionType.Name);
+
+                    // A failing generator stops the run; later generators are skipped.
+                    if (!connectionType.UpdateImplicitConnectors(progressTracker))
+                        return false;
+                    
+                    progressTracker.IncrementLocalPositionAndReportProgress();
+                    progressTracker.Report_Done();
+                }
+
+            if (bGenerateRiskInformation)
+                foreach (gHwIhPlQ.MrGwZmAEfUSE riskRequirement in RiskRequirements)
+                {
+                    if (ProgressReporting.ProgressTracker.VnHktFvKSmBc)
+                        return false;
+
+                    progressTracker.ReportProgressDescription(riskRequirement.OeOlNnBlXwbg);
+                    if (!riskRequirement.vvTrooFQBTJj(progressTracker))
+                        return false;
+                    progressTracker.IncrementLocalPositionAndReportProgress();
+                    progressTracker.Report_Done();
+                }
+
+
+            return true;
+        }
+
+        /// <summary>
+        /// Deletes only generated connectors of the LABN_Aggregation stereotype, reported as a
+        /// single step.
+        /// </summary>
+        virtual internal bool DeleteGeneratedConnectors(IProgress<string> progressDescriptionUpdateProvider, IProgress<int> progressPercentageUpdateProvider, IProgress<int> progressLocalPositionUpdateProvider)
+        {
+            Norvimex.CoreTypeWrappers.LNProgressTracker progressTracker = new ProgressReporting.ProgressTracker(progressDescriptionUpdateProvider, progressPercentageUpdateProvider, progressLocalPositionUpdateProvider, 1);
+
+            progressTracker.ReportProgressDescription("Deletion of generated connectors");
+            if (!Norvimex.ImplicitConnection.ImplicitConnectionType.DeleteGeneratedConnections("LABN_Aggregation", progressTracker))
+                return false;
+            progressTracker.IncrementLocalPositionAndReportProgress();
+            progressTracker.Report_Done();
+            
+            return true;
+        }
+
+
+    }
+
+}

@@ -1,0 +1,12 @@
+namespace Norvimex.TabularReports.Export
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    class ReportHelpers
+    {
+        internal ReportHelpers()
+        {
+        }
+    }
+}

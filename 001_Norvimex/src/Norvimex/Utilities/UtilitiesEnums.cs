@@ -1,0 +1,53 @@
+namespace Norvimex.Utilities
+{
+  /// <summary>
+  /// Standard is the default value, since it is numbered zero.
+  /// </summary>
+  enum MetamodelKind
+  {
+    Standard,
+    Customized
+  }
+
+  enum DefinitionScope
+  {
+    GlobalMetamodelDefinitions,
+    Quicklinks
+  }
+
+  enum MetamodelSource
+  {
+    CustomizedStandard,
+    UserDefined,
+    UndefinedMetamodelELementsPackage
+  }
+
+  enum ExpansionState
+  {
+    NonExpanded,
+    Expanded
+  }
+
+  enum ConnectorEnd
+  {
+    Source, Target
+  }
+
+  enum HierarchyDisplayMode
+  {
+    ExpandedListOfConnectionTypesAndStereotypes,
+    ElementAbstractionHierarchiesAsIDs,
+    ElementAbstractionHierarchiesAsNames,
+    Undefined
+  }
+
+  /// <summary>
+  /// OK is zero, so an unset result reads as success.
+  /// </summary>
+  enum ConnectorCheckResult
+  {
+    OK,
+    ErrorNotFoundInMetamodel,
+    ErrorConnectorMustBeUnique
+  }
+}

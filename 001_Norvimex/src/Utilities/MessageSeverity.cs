@@ -1,0 +1,12 @@
+namespace Utilities
+{
+  /// <summary>
+  /// Ordered by rising severity, so numeric comparison ranks messages.
+  /// </summary>
+  enum MessageSeverity
+  {
+    Information,
+    Warning,
+    Error
+  }
+}

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace LicenseManager
+{
+    public partial class App : Application
+    {
+    }
+}
