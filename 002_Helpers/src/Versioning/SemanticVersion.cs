@@ -105,7 +105,7 @@ namespace Versioning
                 bIsValid = false;
 
             if (!bIsValid)
-                throw new InvalidVersionException(SettingNames.AppStrings.InvalidVersionMessage + _SPACE_ + name);
+                throw new RuntimeFailureException(SettingNames.AppStrings.InvalidVersionMessage + _SPACE_ + name);
         }
 
     } //  ENDOF - class SemanticVersion

@@ -84,7 +84,7 @@ namespace Norvimex.LicenseManager
                 {
                     // Extensions are compared upper-cased so ".LIC" and ".lic" count alike; one
                     // non-matching file rejects the whole drop.
-                    if (Helpers.PathHelper.GetExtension(file).ToUpperInvariant() != SettingNames.AppStrings.LicenseFileExtension.ToUpperInvariant())
+                    if (Helpers.PathParts.GetExtension(file).ToUpperInvariant() != SettingNames.AppStrings.LicenseFileExtension.ToUpperInvariant())
                     {
                         flowControl = false;
                         break;
