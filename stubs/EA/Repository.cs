@@ -35,12 +35,16 @@ namespace EA
         public bool EnableUIUpdates { get; set; } = true;
 
         // ---- File ----
+        /// <summary>The model file opened last; null while none is open.</summary>
+        public string ConnectionString { get; private set; }
+
         public bool OpenFile(string FilePath)
         {
             CloseFile();
             try
             {
                 store = new Store(FilePath);
+                ConnectionString = FilePath;
                 return true;
             }
             catch (Exception e)
@@ -59,6 +63,7 @@ namespace EA
         public void CloseFile()
         {
             if (store != null) { store.Dispose(); store = null; }
+            ConnectionString = null;
         }
 
         public void Exit()

@@ -49,6 +49,12 @@ CREATE TABLE IF NOT EXISTS t_secuser (
   UserID TEXT, UserLogin TEXT);
 CREATE TABLE IF NOT EXISTS t_secusergroup (
   UserID TEXT, GroupID TEXT);
+CREATE TABLE IF NOT EXISTS t_secgroup (
+  GroupID TEXT, GroupName TEXT);
+CREATE TABLE IF NOT EXISTS t_secuserpermission (
+  UserID TEXT, PermissionID INTEGER);
+CREATE TABLE IF NOT EXISTS t_secgrouppermission (
+  GroupID TEXT, PermissionID INTEGER);
 CREATE TABLE IF NOT EXISTS t_seclocks (
   UserID TEXT, GroupID TEXT, EntityType TEXT, EntityID TEXT);
 CREATE TABLE IF NOT EXISTS usys_system (

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using EaProcesses;
 using MetamodelSupport;
-using RepositoryQueries;
+using App.Configuration;
+using Norvimex.Utilities;
 
 namespace ArchitectureQueryPrompts
 {
@@ -37,17 +38,17 @@ namespace ArchitectureQueryPrompts
                         NormalizePlurals(sUserInput);
 
             List<string> lArchitectureCatalogStereotypes =
-                MetamodelStereotypes.GetStereotypes(
-                    MetamodelStereotypes.StereotypeGroup.NorvimexLanguageStereotypes,
+                FilterApplier.GetStereotypes(
+                    FilterApplier.StereotypeSet.NorvimexLanguageStereotypes,
                     false);
 
-            ElementsAndConnectionsProvider aElementsAndConnectionsProvider =
-                ElementsAndConnectionsProvider.Instance;
+            ConfigurationExporter aElementsAndConnectionsProvider =
+                ConfigurationExporter.Instance;
 
             foreach (string sArchitectureCatalogStereotype in lArchitectureCatalogStereotypes)
             {
                 string sArchitecutreCatalogElementType =
-                    ConnectorStereotypeSpec.GetElementTypeName(sArchitectureCatalogStereotype);
+                    StereotypeNames.GetDisplayName(sArchitectureCatalogStereotype);
 
                 if (!string.IsNullOrEmpty(sArchitecutreCatalogElementType))
                 {
@@ -56,7 +57,7 @@ namespace ArchitectureQueryPrompts
                     if (sUserInputAdjusted.Contains(sArchitecutreCatalogElementType.ToLower()))
                     {
                         string sCatalogElementList =
-                            aElementsAndConnectionsProvider.GetCatalogElementList(
+                            aElementsAndConnectionsProvider.GetPropertyQuery(
                                 sArchitectureCatalogStereotype,
                                 bQueryAllProperties ? null : sUserInputAdjusted);
 
@@ -78,7 +79,7 @@ namespace ArchitectureQueryPrompts
             {
                 // The connector list is appended whole, with no filtering by the question.
                 sIndexInformation +=
-                    (ConnectorListHeader + aElementsAndConnectionsProvider.ConnectorList +
+                    (ConnectorListHeader + aElementsAndConnectionsProvider.ConnectorText +
                         "\"" + "\r\n" + "\r\n");
             }
            

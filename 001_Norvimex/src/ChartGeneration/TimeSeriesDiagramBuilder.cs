@@ -3,6 +3,7 @@ namespace ChartGeneration
 	using System;
 	using System.Collections.Generic;
 	using EA;
+	using App = global::App;
 	using Norvimex.CoreTypeWrappers;
 
 	internal class PropertyMapping
@@ -46,7 +47,7 @@ namespace ChartGeneration
 			if (flag)
 			{
 				progressTrackerL1.ReportProgressDescription("- Deleting all generated Time Series chart diagrams");
-				flag = App.DiagramMaintenance.DiagramQueries.CheckDiagramsWritable("select Diagram_ID AS RRRESULTTT from t_diagram where version = 'GENERATED_TSC'", progressTrackerL1);
+				flag = EaProcesses.DiagramDeletion.DeleteByQuery("select Diagram_ID AS RRRESULTTT from t_diagram where version = 'GENERATED_TSC'", progressTrackerL1);
 				progressTrackerL1.IncrementLocalPositionAndReportProgress();
 			}
 			// The project is reloaded on success or failure, so the user sees whatever was
@@ -66,7 +67,7 @@ namespace ChartGeneration
 			if (flag)
 			{
 				Utilities.MessageHelper.ShowInfo("- Deleting all generated Time Series chart diagrams", true, false);
-				flag = App.DiagramMaintenance.DiagramQueries.CheckDiagramsWritable("select Diagram_ID AS RRRESULTTT from t_diagram where version = 'GENERATED_TSC'", null);
+				flag = EaProcesses.DiagramDeletion.DeleteByQuery("select Diagram_ID AS RRRESULTTT from t_diagram where version = 'GENERATED_TSC'", null);
 			}
 			App.DiagramMaintenance.RepositoryHolder.Connection.ElementRepository.GetProjectInterface().ReloadProject();
 			return flag;

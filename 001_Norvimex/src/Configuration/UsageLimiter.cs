@@ -81,7 +81,7 @@ namespace Configuration
             }
         }
 
-        internal SoftwareComponent.PlatformType CurrentScope
+        internal SoftwareComponent.ComponentKind CurrentScope
         {
             get
             {
@@ -95,7 +95,7 @@ namespace Configuration
                     }
                 }
 
-                return SoftwareComponent.PlatformType.pctUnknown;
+                return SoftwareComponent.ComponentKind.pctUnknown;
             }
         }
         /// <summary>
@@ -119,7 +119,7 @@ namespace Configuration
 
             // Only the Lite add-in edition also checks the per-host add-in count against the
             // configured limit.
-            if (currentMdg.ProductEdition == SoftwareComponent.PlatformType.pctEaAddIn && currentMdg.LicenseType == ProductEdition.EditionLevel.edLite)
+            if (currentMdg.ProductEdition == SoftwareComponent.ComponentKind.pctEaAddIn && currentMdg.LicenseType == ProductEdition.EditionLevel.edLite)
             {
                 if (GetAddInCount() > configuredLimit)
                 {

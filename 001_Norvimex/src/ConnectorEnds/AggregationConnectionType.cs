@@ -10,8 +10,8 @@ namespace ConnectorEnds
     using Utilities;
 
     /// <summary>
-    /// Aggregation connectors between an element and its parent, limited to the From/To stereotype
-    /// pairs configured in AggregationStereotypePairs.
+    /// Aggregation connectors between an element and its parent, limited to the child/parent
+    /// stereotype pairs configured in StereotypeMappingCache.
     /// </summary>
     class AggregationConnectionType : ImplicitConnectorBase
     {
@@ -106,7 +106,7 @@ namespace ConnectorEnds
         {
             get
             {
-                AggregationStereotypePairs stereotypePairs = AggregationStereotypePairs.Instance;
+                ConnectorCatalog.StereotypeMappingCache stereotypePairs = ConnectorCatalog.StereotypeMappingCache.Instance;
 
                 string ret = @"";
                 int count = stereotypePairs.Count;
@@ -119,7 +119,7 @@ namespace ConnectorEnds
                 {
                     // Stereotype values are put into the SQL text without escaping. Example with
                     // two pairs: AND((oFrom… AND oTo…) OR (oFrom… AND oTo…) )
-                    ret += @"(oFrom.Stereotype = '" + stereotypePairs.GetFromStereotype(key) + @"' AND oTo.Stereotype = '" + stereotypePairs.GetToStereotype(key) + @"') ";
+                    ret += @"(oFrom.Stereotype = '" + stereotypePairs.GetChildKey(key) + @"' AND oTo.Stereotype = '" + stereotypePairs[key] + @"') ";
                     i++;
                     if (i < count)
                         ret += @"OR ";

@@ -6,9 +6,9 @@ namespace ConnectorEnds
     using ConnectorEnds2 = App.DiagramMaintenance.ConnectorEnds2;
 
     /// <summary>
-    /// Works out the connector ends that should exist by walking down the element hierarchy from
-    /// each parent end. Every descendant of a connected child becomes a new pair with the same
-    /// parent.
+    /// Works out the connector ends that should exist by walking up the element hierarchy from
+    /// the aggregating end. Every parent of a connected aggregator becomes a new pair with the same
+    /// aggregated element.
     /// </summary>
     class ParentEntityConnectionType : ImplicitConnectionComplexType
     {
@@ -28,7 +28,7 @@ namespace ConnectorEnds
         {
             // SqlQueryResources is the resource file that holds all sql statements, implicit connection specific 
             sqlSelectParentConnectionEnds = DecryptSqlStatement(SqlQueryResources.Queries.EntityExchangersWithNonGeneratedAggregation);
-            sqlSelectChildObjectIds = DecryptSqlStatement(SqlQueryResources.Queries.ChildObjectIdsByElementId);
+            sqlSelectChildObjectIds = DecryptSqlStatement(SqlQueryResources.Queries.AggregatingExchangerParentsMissingAggregation);
             sqlSelectGeneratedConnectionEnds = DecryptSqlStatement(SqlQueryResources.Queries.AggregatingExchangerParentsWithGeneratedAggregation);
             if (sqlSelectConnectionEndsDictionaryForParentProcessing != null)
             {
@@ -94,9 +94,10 @@ namespace ConnectorEnds
         }
 
         /// <summary>
-        /// Maps each (parent, child) pair to (parent, grandchild), one pair for each child object
-        /// of the child. Along the way it records which of the new pairs already have an implicit
-        /// aggregation, so that B is filled as a side effect.
+        /// Maps each (aggregated, aggregator) pair to (aggregated, parent of the aggregator), one
+        /// pair for each parent object returned for the aggregator. Along the way it records which
+        /// of the new pairs already have an implicit aggregation, so that B is filled as a side
+        /// effect.
         /// </summary>
         private ConnectorEndCollection SelectNextLevelConnectionEnds(ConnectorEndCollection cedCurrentLevel)
         {
@@ -114,9 +115,8 @@ namespace ConnectorEnds
 
                     foreach (int newChildID in GetChildObjectIds(iChildID))
                     {
-                        // The parent is kept and only the child moves one level down. For example,
-                        // (10, 20) with child objects 21 and 22 of element 20 gives (10, 21) and
-                        // (10, 22).
+                        // The first end is kept and only the second moves one level up. For
+                        // example, (10, 20) with parent object 21 of element 20 gives (10, 21).
                         ConnectorEnds2 newTwoIdsDefiningRelationship = new ConnectorEnds2(iParentID, newChildID);
                         string sConcatenatedElementID = newTwoIdsDefiningRelationship.GetConcatenatedElementIds();
                         nextSelectionIds.TryAddEnd(sConcatenatedElementID, newTwoIdsDefiningRelationship);

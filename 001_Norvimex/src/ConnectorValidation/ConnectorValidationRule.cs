@@ -16,7 +16,7 @@ namespace ConnectorValidation
 
         Repository repository = RepositoryHolder.Connection.ElementRepository;
 
-        MetamodelLoader Annotat = new MetamodelLoader();
+        App.MdgLoading.MdgLoader Annotat = new App.MdgLoading.MdgLoader();
 
         internal ConnectorValidationRule()
         {
@@ -63,9 +63,9 @@ namespace ConnectorValidation
 
             IAddinServices.GetInstance();
 
-            this.Annotat.Reset(false);
+            this.Annotat.InitializeMdg(false);
 
-            if (!Annotat.LoadMetamodel(false))
+            if (!Annotat.OpenMdgOnFile(false))
             {
                 Utilities.MessageHelper.ShowError("Could not load language metamodel.", false);
                 return false;

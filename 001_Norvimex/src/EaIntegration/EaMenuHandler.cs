@@ -12,6 +12,7 @@ using NorvimexFeatures;
 using QuickLinksExport;
 using App.Calculations;
 using ChartGeneration;
+using PackageLocator = Norvimex.Utilities.PackageLocator;
 
 namespace EaIntegration
 {
@@ -29,7 +30,7 @@ namespace EaIntegration
             }
         }
 
-        QuickLinksMenu quickLinksMenu = new QuickLinksMenu();
+        App.MdgLoading.MdgLoader quickLinksMenu = new App.MdgLoading.MdgLoader();
 
         internal EaMenuHandler()
         {
@@ -72,7 +73,7 @@ namespace EaIntegration
         internal object StartAddIn(EA.Repository repo)
         {
             MaintenanceRunner.Initialize();
-            SoftwareComponent cedPlatformType = new SoftwareComponent(SoftwareComponent.PlatformType.pctEaAddIn);
+            SoftwareComponent cedPlatformType = new SoftwareComponent(SoftwareComponent.ComponentKind.pctEaAddIn);
             ProductEdition ceMergedFile = new ProductEdition(ProductEdition.EditionLevel.edServer);
             AppVersion mdguVersionChoice = new AppVersion();
             ProductInfo mdgUVersion = new ProductInfo(cedPlatformType, ceMergedFile, mdguVersionChoice);
@@ -101,7 +102,7 @@ namespace EaIntegration
                 return null;
             }
 
-            return quickLinksMenu.Load(true);
+            return quickLinksMenu.InitializeMdg(true);
         }
 
         internal string GetStartCommand(EA.Repository repo)
@@ -158,10 +159,10 @@ namespace EaIntegration
             // refresh below runs in every case.
             if (RegistrySettings.Instance.IsRepositorySource && isAddinTheFirstLoader)
             {
-                quickLinksMenu.Load(false);
+                quickLinksMenu.InitializeMdg(false);
             }
 
-            quickLinksMenu.Refresh(true);
+            quickLinksMenu.OpenMdgOnFile(true);
 
             ControlledElementRegistry.Instance.TryLoadFromRepository(false);
 

@@ -76,6 +76,8 @@ namespace EaIntegration
             }
         }
 
+        internal static EA.Package GetSelectedPackage { get { return SelectedPackage; } }
+
         /// <summary>
         /// With the flag set and a connector in context, returns "source,target" names, or an empty
         /// string if either end is missing. The selection list is not consulted then.

@@ -1,7 +1,7 @@
 namespace FieldMapping {
     using App.DiagramMaintenance;
     using EaIntegration;
-    using FileIo;
+    using App.Csv;
     using Hierarchy;
     using Norvimex.Utilities;
     using NorvimexFeatures;

@@ -49,6 +49,11 @@ namespace GuidanceTopics
             }
         }
 
+        /// <summary>
+        /// The map under the name the forms' help buttons use.
+        /// </summary>
+        internal static GuidanceTopicMap HelpLauncher { get { return TopicGuids; } }
+
         static string sGuidanceUrl = null;
         /// <summary>
         /// Cached after the first non-null read. A null result is fetched again on each access.
@@ -104,6 +109,8 @@ namespace GuidanceTopics
             bool bFoundTopic = this.TryGetValue(sTopic, out topicGuid);
             return bFoundTopic && IsGuidAvailable(topicGuid);
         }
+        internal bool ShowTopic(string sTopic) { return IsTopicAvailable(sTopic); }
+        internal bool vjHvmVsSVYfT(string sTopic) { return IsTopicAvailable(sTopic); }
         internal static bool IsGuidAvailable(string sEaGuid)
         {
             return IsGuidAvailableAt(GuidanceRootUrl, sEaGuid);

@@ -71,6 +71,7 @@ namespace NorvimexFeatures
         }
         
         internal string BuildLabel { get { return Strings.Resources2.cdfgQMrDdFmv; } }
+        internal string Build { get { return BuildLabel; } }
         
         /// <summary>
         /// Produces the dotted form read back by ParseVersion, e.g. 3, 0, 12 gives "3.0.12".
@@ -113,7 +114,7 @@ namespace NorvimexFeatures
             // Every parse failure, including a null name, surfaces as this one exception type
             // carrying the offending text.
             if(!rVal)
-                throw new LdzIiBQQPily(Strings.Resources2.hwJmvTMwhYzS+" "+name);
+                throw new ValidationException(Strings.Resources2.hwJmvTMwhYzS+" "+name);
                     
         }
 
@@ -147,7 +148,7 @@ namespace NorvimexFeatures
 
         internal int LicenseNumber;
 
-		internal SoftwareComponent.mNOfgrlabotV ProductEdition;
+		internal SoftwareComponent.ComponentKind ProductEdition;
 		internal int LicenseFormat;
 
         internal string LineBreak = System.Environment.NewLine;
@@ -237,7 +238,7 @@ namespace NorvimexFeatures
 
 			string sKey = sNumber+"_"+sKind+"_"+sEdition+"_"+sUsers+"_"+sFormat+"_"+sExpires+"_"+sId+"_"+sStatus;
 
-			return (ydtKnMXb.vHMhthDxkXnb.UBEulixDareB(sKey));
+			return (SecurityUtilities.KeyValidator.ComputeHash(sKey));
 		}
 
         internal string GetXmlFileName()
@@ -252,7 +253,7 @@ namespace NorvimexFeatures
 
 		internal bool IsValidFileName(string sName)
 		{
-			return(ydtKnMXb.vHMhthDxkXnb.vNqkZgZFLslf(sName));
+			return(SecurityUtilities.KeyValidator.IsValidName(sName));
 		}
 
 
@@ -372,7 +373,7 @@ namespace NorvimexFeatures
 			try
 			{
 				string sEncoded = System.IO.File.ReadAllText(sFileName);
-                rVal = FromXmlString( ydtKnMXb.TwEEfXCVNvRg.vcAWCgdDlEjk(sEncoded) );
+                rVal = FromXmlString( SecurityUtilities.TextEncoder.Decode(sEncoded) );
 			}
 			catch (Exception)
 			{ }
@@ -390,8 +391,8 @@ namespace NorvimexFeatures
             try
             {
                 string sEncoded = System.IO.File.ReadAllText(sFileName);
-                string s = ydtKnMXb.TwEEfXCVNvRg.vcAWCgdDlEjk(sEncoded);
-                if (ydtKnMXb.DViIDqAgJwkW.ETyKPePKVvJA.VerifyXmlString(s)) //check signature too
+                string s = SecurityUtilities.TextEncoder.Decode(sEncoded);
+                if (SecurityUtilities.XmlSignatureChecks.Verifier.VerifyXmlString(s)) //check signature too
                 {
                     rVal = FromXmlString(s);
                     // An empty LicenseId is contained in every path, so this check only binds
@@ -419,7 +420,7 @@ namespace NorvimexFeatures
             string sEncodedTokenGUID=sEncryptedSparxFloatingLicenseKey.Substring(LicensePrefix.Length);
             if (string.IsNullOrEmpty(sEncodedTokenGUID))
                 return(null);
-            string s = ydtKnMXb.TwEEfXCVNvRg.vcAWCgdDlEjk(sEncodedTokenGUID);
+            string s = SecurityUtilities.TextEncoder.Decode(sEncodedTokenGUID);
             if (string.IsNullOrEmpty (s))
                 return(null);
             string[] parts = s.Split (new char[]{';'});
@@ -436,7 +437,7 @@ namespace NorvimexFeatures
                 model.IssuedText = parts[3];
                 // The int casts are unchecked, so an out-of-range number becomes an undefined enum
                 // value instead of failing.
-                model.ProductEdition = (SoftwareComponent.mNOfgrlabotV)int.Parse(parts[5]);
+                model.ProductEdition = (SoftwareComponent.ComponentKind)int.Parse(parts[5]);
                 model.LicenseType = (NorvimexFeatures.ProductEdition.EditionLevel)int.Parse(parts[6]);
                 // An empty version field makes AppVersion fall back to the resource version
                 // instead of failing.

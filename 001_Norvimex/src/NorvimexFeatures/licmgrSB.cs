@@ -57,7 +57,7 @@ namespace NorvimexFeatures
 		//static common helpers
         internal static bool ExportLicense(string sName)
 		{
-			if(!ydtKnMXb.vHMhthDxkXnb.vNqkZgZFLslf(sName))
+			if(!SecurityUtilities.KeyValidator.IsValidName(sName))
 				return(false);
 			string sGUIDuser = Hierarchy.kpXugFKXkept.ediMvyHHPwJG(sName);
 			string ext = Hierarchy.kpXugFKXkept.lQmisYQPkxLL(sName);

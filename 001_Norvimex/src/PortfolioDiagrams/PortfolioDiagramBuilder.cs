@@ -26,7 +26,7 @@ namespace PortfolioDiagrams
                 {
                     Utilities.MessageHelper.ShowInfo("- Deleting all generated portfolio diagrams", true, false);
                 }
-                flag = App.DiagramMaintenance.DiagramQueries.CheckDiagramsWritable("select Diagram_ID AS RRRESULTTT from t_diagram where version = 'GENERATED'", null);
+                flag = EaProcesses.DiagramDeletion.DeleteByQuery("select Diagram_ID AS RRRESULTTT from t_diagram where version = 'GENERATED'", null);
             }
             // Outside PowerShell the project is reloaded so the open model shows the deletions.
             if (!NorvimexFeatures.ProductInfo.Current.IsPowerShell)

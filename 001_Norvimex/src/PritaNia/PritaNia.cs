@@ -135,7 +135,7 @@ namespace PritaNia
 		{
 			// Unlike the selection callback above, this one goes to the router without calling
 			// OnDebug.
-			EventRouter.OnContextItemModified(repo, GUID, ot);
+			EventRouter.HandlePostItemChange(repo, GUID, ot);
 		}
 
 		/// <summary>

@@ -7,7 +7,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml.Linq;
-using ClosedXML.Excel;
 
 namespace QuickLinksExport
 {
@@ -32,9 +31,8 @@ namespace QuickLinksExport
         {
             string output = null;
                 
-                // Mode 0 uses the local parser below; any other value hands the text to
-                // MdgXmlConverter, which is also stored in MdgXmlConverter.Current. bSilentMode is
-                // not passed to either path.
+                // Mode 0 uses the local parser below; any other value takes the quick link data
+                // stored in the MDG itself. bSilentMode is not passed to either path.
                 if (Norvimex.Utilities.PackageLocator.StartupService.QuickLinksMode == 0)
                 {
                     output = GenerateQuickLinksCsvFromMMInMdgString(
@@ -45,8 +43,7 @@ namespace QuickLinksExport
                 else
                 {
                     
-                    MdgXmlConverter o = MdgXmlConverter.Current = new MdgXmlConverter(sMdgXml);
-                    output = o.CsvText;
+                    output = new Norvimex.Startup.MdgProfileDocument(sMdgXml).QuickLinkData;
 
                 }
 
@@ -87,15 +84,15 @@ namespace QuickLinksExport
                 Dictionary<string, StereotypeInfo> stByName = ParseStereotypes(doc);
                 Dictionary<string, string> fqnToName = BuildFqnToNameMap(stByName);
                 AnalyzeAppliesTo(stByName);
-                HashSet<RelationTriple> triples = CollectTriples(stByName, fqnToName);
+                HashSet<RedirectMapping> triples = CollectTriples(stByName, fqnToName);
 
                 var rows = new List<string[]>();  // normal direction
                 var flipRows = new List<string[]>();  // reversed direction
 
-                foreach (RelationTriple triple in triples)
+                foreach (RedirectMapping triple in triples)
                 {
                     if (!stByName.TryGetValue(triple.Src, out StereotypeInfo? src)) continue;
-                    if (!stByName.TryGetValue(triple.Tgt, out StereotypeInfo? tgt)) continue;
+                    if (!stByName.TryGetValue(triple.Target, out StereotypeInfo? tgt)) continue;
                     if (!stByName.TryGetValue(triple.Link, out StereotypeInfo? lnk)) continue;
 
                     // COLUMN 12 (normal)
@@ -103,7 +100,7 @@ namespace QuickLinksExport
                     rows.Add(BuildRow(src, tgt, lnk, "to", normalCaption, PrettifyStereotypeName(tgt.Name)));
 
                     // reversed only if NOT self-link
-                    if (!string.Equals(triple.Src, triple.Tgt, StringComparison.Ordinal))
+                    if (!string.Equals(triple.Src, triple.Target, StringComparison.Ordinal))
                     {
                         string flipCaption =
                             NullIfBlank(lnk.MeaningBackwards) ??
@@ -165,15 +162,15 @@ namespace QuickLinksExport
             Dictionary<string, StereotypeInfo> stByName = ParseStereotypes(doc);
             Dictionary<string, string> fqnToName = BuildFqnToNameMap(stByName);
             AnalyzeAppliesTo(stByName);
-            HashSet<RelationTriple> triples = CollectTriples(stByName, fqnToName);
+            HashSet<RedirectMapping> triples = CollectTriples(stByName, fqnToName);
 
             var rows = new List<string[]>();
             var flipRows = new List<string[]>();
 
-            foreach (RelationTriple triple in triples)
+            foreach (RedirectMapping triple in triples)
             {
                 if (!stByName.TryGetValue(triple.Src,  out StereotypeInfo? src))  continue;
-                if (!stByName.TryGetValue(triple.Tgt,  out StereotypeInfo? tgt))  continue;
+                if (!stByName.TryGetValue(triple.Target,  out StereotypeInfo? tgt))  continue;
                 if (!stByName.TryGetValue(triple.Link, out StereotypeInfo? lnk))  continue;
 
                 // -------------- Normal direction (column 12) ----------------
@@ -182,7 +179,7 @@ namespace QuickLinksExport
 
                 // -------------- Reversed (only when allowed) ----------------
                 // Do NOT create reversed links for self-links (Source == Target)
-                if (!string.Equals(triple.Src, triple.Tgt, StringComparison.Ordinal))
+                if (!string.Equals(triple.Src, triple.Target, StringComparison.Ordinal))
                 {
                     string flipCaption =
                         NullIfBlank(lnk.MeaningBackwards) ??
@@ -398,9 +395,9 @@ namespace QuickLinksExport
             return s;
         }
 
-        private static HashSet<RelationTriple> CollectTriples(Dictionary<string, StereotypeInfo> stByName, Dictionary<string, string> fqnToName)
+        private static HashSet<RedirectMapping> CollectTriples(Dictionary<string, StereotypeInfo> stByName, Dictionary<string, string> fqnToName)
         {
-            HashSet<RelationTriple> triples = new HashSet<RelationTriple>();
+            HashSet<RedirectMapping> triples = new HashSet<RedirectMapping>();
 
             foreach (KeyValuePair<string, StereotypeInfo> kv in stByName)
             {
@@ -429,10 +426,10 @@ namespace QuickLinksExport
                         if (string.IsNullOrWhiteSpace(tgt)) continue;
                         // The triple's Link is the stereotype that declares the
                         // stereotypedrelationship (st.Name), while Src comes from the "stereotype"
-                        // attribute and each Tgt from one constraint entry. HashSet dedupes
+                        // attribute and each Target from one constraint entry. HashSet dedupes
                         // identical triples, so a constraint listing the same target twice yields
                         // one row.
-                        triples.Add(new RelationTriple(st.Name, src, tgt));
+                        triples.Add(new RedirectMapping(src, st.Name, tgt));
                     }
                 }
             }

@@ -1,6 +1,7 @@
 using EA;
 using System;
 using System.Collections.Generic;
+using Menus;
 
 namespace Security
 {

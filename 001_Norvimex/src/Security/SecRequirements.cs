@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using NorvimexFeatures;
+using Menus;
 
 namespace Security
 {

@@ -47,6 +47,16 @@ namespace Utilities
             }
         }
 
+        // The add-in is busy with a repository job while these are on: the wait cursor shows.
+        internal static void SetBusy(bool bOn) { SetWaitCursor(bOn); }
+        internal static void SetBusyState(bool bOn) { SetWaitCursor(bOn); }
+        internal static void ShowProgress(bool bOn) { SetWaitCursor(bOn); }
+        internal static void LockCommand(bool bOn) { SetWaitCursor(bOn); }
+        internal static void SetDialogActive(bool bOn) { SetWaitCursor(bOn); }
+        internal static void ToggleEventHandling(bool bOn) { SetWaitCursor(bOn); }
+        internal static void SetRepositoryListenerActive(bool bOn) { SetWaitCursor(bOn); }
+        internal static void SetRepositoryWriteAccessEnabled(bool bOn) { SetWaitCursor(bOn); }
+
         internal static void ShowMessage(string sText, MessageSeverity MessageType)
         {
             if (MessageType == MessageSeverity.Warning)

@@ -138,7 +138,7 @@ namespace CalculatedTaggedValues
         internal static CalculatedTaggedValue CreateForTag(CalculatedValueSet parentCtvd, string aTagName)
         {
             if (aTagName == "MyCalculatedTag")
-                return new CustomCalculatedTaggedValue(parentCtvd, aTagName);
+                return new CustomTaggedValue(parentCtvd, aTagName);
             else
                 return null;
         }

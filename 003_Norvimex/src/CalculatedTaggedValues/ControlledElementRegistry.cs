@@ -64,7 +64,7 @@ namespace CalculatedTaggedValues
             LanguageConfiguration uiTwXLfwBybAIns = LanguageConfiguration.Instance;
             if (uiTwXLfwBybAIns.LoadConfiguration(false, false) == true)
             {
-                package = uiTwXLfwBybAIns.GetControlledElementsPackage(false);
+                package = uiTwXLfwBybAIns.GetControlledValuesPackage(false);
             }
             else
             {

@@ -96,7 +96,7 @@ namespace CalculatedTaggedValues
                 {
                     if (!double.TryParse(varName, out res))
                     {
-                        if (!(MathEvaluator.ExpressionTokens.ReservedWords as IEnumerable<string>).Contains(varName.ToLower()))
+                        if (!(MathEvaluator.ExpressionTokens.FunctionNames as IEnumerable<string>).Contains(varName.ToLower()))
                         {
                             names.Add(varName);
                         }

@@ -1,4 +1,3 @@
-using SummaryNamespace;
 using System.Windows.Forms;
 
 namespace CalculatedTaggedValues

@@ -1,5 +1,5 @@
 using System;
-using fmEtrkUH;
+using CsvMapping;
 using Norvimex.Logging;
 using Norvimex.Startup;
 
@@ -13,9 +13,9 @@ namespace ConnectorCatalog
     /// </summary>
     internal ConnectorStereotypeMappings()
     {
-      // Mapping text is space separated, one key and value per line, loaded from the MDG profile
+      // Mapping text is comma separated, one key and value per line, loaded from the MDG profile
       // or from the built-in resource.
-      if (!LoadSpaceSeparatedTextMappings(GetMappingsText(), false, false))
+      if (!LoadFromCsvString(GetMappingsText(), false, false))
       {
         Logger.LogError("Cannot load Connector Stereotype to Type Mappings", false);
         throw new Exception();

@@ -4,7 +4,7 @@ using System;
 
 namespace ConnectorCatalog
 {
-  class DiagramNamePrefixMappings : fmEtrkUH.CsvKeyValueMap, ISingletonCleanup
+  class DiagramNamePrefixMappings : CsvMapping.CsvKeyValueMap, ISingletonCleanup
   {
     static DiagramNamePrefixMappings instance;
 
@@ -16,7 +16,7 @@ namespace ConnectorCatalog
       // Registering lets the registry call Cleanup, which resets the static field.
       Norvimex.Settings.SingletonRegistry.RegisterSingleton(GetType().Name, this);
 
-      if (!LoadSpaceSeparatedTextMappings(Norvimex.Properties.Resources.DiagramStereotypePrefixMappings, false, false))
+      if (!LoadFromCsvString(Norvimex.Properties.Resources.DiagramStereotypePrefixMappings, false, false))
       {
         Norvimex.Logging.Logger.LogError("Cannot load diagram stereotype to name prefix Mappings", false);
         throw new Exception();

@@ -1,5 +1,5 @@
 using System;
-using fmEtrkUH;
+using CsvMapping;
 using Norvimex.Logging;
 
 namespace ConnectorCatalog
@@ -25,7 +25,7 @@ namespace ConnectorCatalog
     internal DiagramTypeMappings()
     {
       // Unlike the other maps, a load failure here is only logged, leaving an empty map.
-      if (!LoadSpaceSeparatedTextMappings(Norvimex.Startup.StereotypeCatalog.BuildStereotypeList(), false, false))
+      if (!LoadFromCsvString(Norvimex.Startup.StereotypeCatalog.BuildStereotypeList(), false, false))
       {
         Logger.LogError("Cannot load Diagram Stereotype to Type Mappings", false);
       }

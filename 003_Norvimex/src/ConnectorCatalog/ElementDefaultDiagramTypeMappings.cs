@@ -1,4 +1,4 @@
-using fmEtrkUH;
+using CsvMapping;
 using Norvimex.Startup;
 using System;
 
@@ -8,7 +8,7 @@ namespace ConnectorCatalog
   /// Maps element stereotypes to default diagram types. Instance builds a fresh map on every call
   /// because the static field is never assigned.
   /// </summary>
-  class ElementDefaultDiagramTypeMappings : fmEtrkUH.CsvKeyValueMap
+  class ElementDefaultDiagramTypeMappings : CsvMapping.CsvKeyValueMap
   {
     static ElementDefaultDiagramTypeMappings instance;
     internal static ElementDefaultDiagramTypeMappings Instance
@@ -32,7 +32,7 @@ namespace ConnectorCatalog
     internal ElementDefaultDiagramTypeMappings()
     {
       // A load failure is logged and then thrown, so callers of Instance receive the exception.
-      if (!LoadSpaceSeparatedTextMappings(Norvimex.Properties.Resources.ElementDefDiagramTypeMappings, false, false))
+      if (!LoadFromCsvString(Norvimex.Properties.Resources.ElementDefDiagramTypeMappings, false, false))
       {
         Norvimex.Logging.Logger.LogError("Cannot load Element Stereotype to Default Diagram Type Mappings", false);
         throw new Exception();
@@ -44,7 +44,7 @@ namespace ConnectorCatalog
   /// Maps element stereotypes to element types, taken from the MDG profile when one is loaded and
   /// otherwise from built-in mappings.
   /// </summary>
-  class ElementTypeMappings2 : fmEtrkUH.CsvKeyValueMap
+  class ElementTypeMappings2 : CsvMapping.CsvKeyValueMap
   {
     static ElementTypeMappings2 instance;
     internal static ElementTypeMappings2 Instance
@@ -67,7 +67,7 @@ namespace ConnectorCatalog
     /// </summary>
     internal ElementTypeMappings2()
     {
-      if (!LoadSpaceSeparatedTextMappings(GetMappingsText(), false, false))
+      if (!LoadFromCsvString(GetMappingsText(), false, false))
       {
         Norvimex.Logging.Logger.LogError("Cannot load Element Stereotype to Type Mappings", false);
         throw new Exception();
@@ -103,7 +103,7 @@ namespace ConnectorCatalog
   /// Maps element stereotypes to package stereotypes; an empty or null result lets callers fall
   /// back to their own naming rule.
   /// </summary>
-  class ElementPackageStereotypeMappings : fmEtrkUH.CsvKeyValueMap
+  class ElementPackageStereotypeMappings : CsvMapping.CsvKeyValueMap
   {
     static ElementPackageStereotypeMappings instance;
     internal static ElementPackageStereotypeMappings Instance
@@ -126,7 +126,7 @@ namespace ConnectorCatalog
     /// </summary>
     internal ElementPackageStereotypeMappings()
     {
-      if (!LoadSpaceSeparatedTextMappings(Norvimex.Properties.Resources.ElementVsPackageStereotypeMappings, false, false))
+      if (!LoadFromCsvString(Norvimex.Properties.Resources.ElementVsPackageStereotypeMappings, false, false))
       {
         Norvimex.Logging.Logger.LogError("Cannot load Element Stereotype to Package Stereotype Mappings", false);
         throw new Exception();

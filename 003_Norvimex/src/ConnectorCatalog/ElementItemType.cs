@@ -8,7 +8,7 @@ namespace ConnectorCatalog
 {
     /// <summary>
     /// Element-category item type. The static factories return null rather than build an instance
-    /// whose element type is not in SupportedElementTypes.
+    /// whose element type is not in KnownElementTypes.
     /// </summary>
     class ElementItemType : ModelingItemType
     {
@@ -17,7 +17,7 @@ namespace ConnectorCatalog
         /// </summary>
         internal static ElementItemType FromElement(EA.Element element)
         {
-            if (!DiagramConversion.ElementHelper.SupportedElementTypes.Contains(element.Type))
+            if (!DiagramConversion.ElementHelper.KnownElementTypes.Contains(element.Type))
                 return null;
             return new ElementItemType(element);
         }
@@ -28,24 +28,24 @@ namespace ConnectorCatalog
         internal static ElementItemType TryFromCombinedString(string sTypeAndOrStereotype, bool bIsFriendlyName = false)
         {
             ElementItemType newModelingElementType = new ElementItemType(sTypeAndOrStereotype, bIsFriendlyName);
-            if (!DiagramConversion.ElementHelper.SupportedElementTypes.Contains(newModelingElementType.ItemType)) return null;
+            if (!DiagramConversion.ElementHelper.KnownElementTypes.Contains(newModelingElementType.ItemType)) return null;
             return newModelingElementType;
         }
         internal ElementItemType(EA.Element element)
         {
-            ItemCategory = ItemCategoryKind.Element;
+            ItemCategory = ModelingCategory.Element;
             ItemType = element.Type;
             ItemStereotype = element.Stereotype;
             _itemFQStereotype = DiagramConversion.ElementHelper.GetFullyQualifiedName(element);
         }
-        internal ElementItemType(string sType, string sStereotype) : base(ItemCategoryKind.Element, sType, sStereotype) { }
+        internal ElementItemType(string sType, string sStereotype) : base(ModelingCategory.Element, sType, sStereotype) { }
         internal static ElementItemType FromRelatedElement(EA.Element element)
         {
-            EA.Element newElement = DiagramConversion.ElementHelper.GetRelatedElement(element);
+            EA.Element newElement = DiagramConversion.ElementHelper.GetParentElement(element);
             if (newElement == null) return null;
             return new ElementItemType(newElement);
         }
-        internal ElementItemType(string sTypeAndOrStereotype, bool bIsFriendlyName = false) : base(ItemCategoryKind.Element, sTypeAndOrStereotype, bIsFriendlyName) { }
+        internal ElementItemType(string sTypeAndOrStereotype, bool bIsFriendlyName = false) : base(ModelingCategory.Element, sTypeAndOrStereotype, bIsFriendlyName) { }
         internal override bool IsNorvimexStereotype()
         {
             return !string.IsNullOrEmpty(ElementTypeMappings2.Instance.GetValueByKey(ItemStereotype));

@@ -263,7 +263,7 @@ namespace ConnectorCatalog
                 return true;
 
             bool bOK = false;
-            EA.Package _CMProfileMasterPackage = LanguageConfiguration.Instance.GetControlledElementsPackage(false);
+            EA.Package _CMProfileMasterPackage = LanguageConfiguration.Instance.GetControlledValuesPackage(false);
             if (_CMProfileMasterPackage != null)
             {
                 controlledElementPrototypeDictionary = new ControlledElementRegistry();

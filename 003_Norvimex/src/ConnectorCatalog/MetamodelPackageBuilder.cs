@@ -205,16 +205,16 @@ namespace ConnectorCatalog
 
         internal ConnectorModelingItemType(EA.Connector connector)
         {
-            ItemCategory = ItemCategoryKind.Connector;
+            ItemCategory = ModelingCategory.Connector;
             ItemType = connector.Type;
             ItemStereotype = connector.Stereotype;
             _itemFQStereotype = connector.FQStereotype;
         }
 
-        internal ConnectorModelingItemType(string sType, string sStereotype) : base(ItemCategoryKind.Connector, sType, sStereotype) { }
+        internal ConnectorModelingItemType(string sType, string sStereotype) : base(ModelingCategory.Connector, sType, sStereotype) { }
 
         internal ConnectorModelingItemType(string sTypeAndOrStereotype, bool bIsFriendlyName = false)
-            : base(ItemCategoryKind.Connector, sTypeAndOrStereotype, bIsFriendlyName) { }
+            : base(ModelingCategory.Connector, sTypeAndOrStereotype, bIsFriendlyName) { }
 
         internal override string ItemTypeInDatabase
         {
@@ -272,17 +272,17 @@ namespace ConnectorCatalog
 
         internal DiagramModelingItemType(EA.Diagram diagram)
         {
-            ItemCategory = ItemCategoryKind.Diagram;
+            ItemCategory = ModelingCategory.Diagram;
             ItemType = diagram.Type;
             ItemStereotype = diagram.MetaType;
             _itemFQStereotype = diagram.MetaType;
         }
 
-        internal DiagramModelingItemType(string sType, string sStereotype) : base(ItemCategoryKind.Diagram, sType, sStereotype) { }
+        internal DiagramModelingItemType(string sType, string sStereotype) : base(ModelingCategory.Diagram, sType, sStereotype) { }
 
         internal DiagramModelingItemType(string sTypeAndOrStereotype, bool bIsFriendlyName=false)
         {
-            ItemCategory = ItemCategoryKind.Diagram;
+            ItemCategory = ModelingCategory.Diagram;
 
             if (bIsFriendlyName)
             {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using fmEtrkUH;
+using CsvMapping;
 using Norvimex.Logging;
 using Norvimex;
 using Norvimex.ModelingLanguage;

@@ -15,7 +15,7 @@ namespace ConnectorCatalog
             Norvimex.Settings.SingletonRegistry.RegisterSingleton(this.GetType().Name, this);
             // On failure the constructor throws, so instance stays null and the next access tries
             // the load again.
-            if (!this.LoadFromCsvText(Norvimex.Properties.Resources.ChildParentMappings, false, true))
+            if (!this.LoadFromCsvString(Norvimex.Properties.Resources.ChildParentMappings, false, true))
             {
                 Norvimex.Logging.Logger.LogError("Cannot load Child-Parent Element Stereotype Mappings", false);
                 throw new System.Exception();

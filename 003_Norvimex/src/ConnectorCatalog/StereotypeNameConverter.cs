@@ -1,7 +1,7 @@
 using System;
 using Norvimex;
 using Norvimex.ModelingLanguage;
-using DateFormatting;
+using Norvimex.Reporting;
 
 namespace ConnectorCatalog
 {

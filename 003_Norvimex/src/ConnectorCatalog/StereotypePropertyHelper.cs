@@ -1,10 +1,10 @@
-using fmEtrkUH;
+using CsvMapping;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Norvimex.Startup;
 using Norvimex.Logging;
-using DateFormatting;
+using Norvimex.Reporting;
 using DiagramConversion;
 
 namespace ConnectorCatalog

@@ -167,7 +167,7 @@ namespace Csv
             {
                 return "";
             }
-            string s = TextHelper.GetTextBetween(sFileName, "[", "]");
+            string s = TextHelper.SubstringBetween(sFileName, "[", "]");
             if (string.IsNullOrEmpty(s))
             {
                 return "";

@@ -13,7 +13,7 @@ using System.Xml.Linq;
 using Norvimex.Environment;
 using ConnectorCatalog;
 using Norvimex.Logging;
-using DateFormatting;
+using Norvimex.Reporting;
 using HtmlAgilityPack;
 using Norvimex.Menu;
 using Norvimex.Settings;

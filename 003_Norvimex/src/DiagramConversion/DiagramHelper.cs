@@ -576,7 +576,7 @@ namespace DiagramConversion
         {
           // Elements are taken from the contents of packages shown on the diagram, not from the
           // elements placed on it directly.
-          if (System.Linq.Enumerable.Contains(ElementHelper.PreferredElementTypes, element.Type))
+          if (System.Linq.Enumerable.Contains(ElementHelper.PrimaryElementTypes, element.Type))
           {
             elements.Add(element);
           }

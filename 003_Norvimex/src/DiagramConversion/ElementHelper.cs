@@ -350,14 +350,14 @@ namespace DiagramConversion
         /// <summary>
         /// Dot-joined names of the enclosing non-package parent elements, outermost first. For
         /// example, element C inside B inside A inside a package gives "A.B". An element with no
-        /// element parent gives "", and that empty result is cached too.
+        /// element parent gives "" (an empty result is not cached).
         /// </summary>
         internal static string GetElementPath(EA.Element element)
         {
             string sHash;
             // Cached per ElementID for the session, so renaming or moving a parent afterwards is
             // not reflected until the cache is cleared.
-            sHash = SessionCaches.Current.DiagramCache.Lookup(element.ElementID);
+            sHash = SessionCaches.Current.DiagramCache.GetValueByKey(element.ElementID);
             if (sHash != null)
             {
                 return sHash;
@@ -393,7 +393,7 @@ namespace DiagramConversion
             }
 
 
-            SessionCaches.Current.DiagramCache.Store(element.ElementID, sHash);
+            SessionCaches.Current.DiagramCache.AddEntry(element.ElementID, sHash);
 
             return sHash;
         }
@@ -404,7 +404,7 @@ namespace DiagramConversion
         internal static string GetParentPackagePath(EA.Element element)
         {
             string sHash;
-            sHash = SessionCaches.Current.PackageCache.Lookup(element.PackageID);
+            sHash = SessionCaches.Current.PackageCache.GetValueByKey(element.PackageID);
             if (sHash != null)
             {
                 return sHash;
@@ -427,7 +427,7 @@ namespace DiagramConversion
             // BuildPackagePath.
             sHash = PackageHelper.BuildPackagePath(package_Element.TargetPackage, PackageHelper.PathStringFormat.DotSeparated, 10);
             
-            SessionCaches.Current.PackageCache.Store(element.PackageID, sHash);
+            SessionCaches.Current.PackageCache.AddEntry(element.PackageID, sHash);
 
 
             return sHash;
@@ -439,7 +439,7 @@ namespace DiagramConversion
             string sHash;
             // The root-package name is cached by PackageID in ElementCache, a different cache from
             // the one GetElementPath uses, so the IDs do not collide.
-            sHash = SessionCaches.Current.ElementCache.Lookup(element.PackageID);
+            sHash = SessionCaches.Current.ElementCache.GetValueByKey(element.PackageID);
             if (sHash != null)
             {
                 return sHash;
@@ -454,7 +454,7 @@ namespace DiagramConversion
             }
 
             sHash = package_Element.Name;
-            SessionCaches.Current.ElementCache.Store(element.PackageID, sHash);
+            SessionCaches.Current.ElementCache.AddEntry(element.PackageID, sHash);
 
             return sHash;
         }
@@ -1075,7 +1075,7 @@ namespace DiagramConversion
                 // and the tag restore.
                 StereotypeProperties.DeleteDuplicateProperties(repo, element);
                 StereotypeName juggler = new StereotypeName(toModelingItemType.ItemFQStereotype);
-                bResult = StereotypeProperties.ChangeElementType(repo, element, elementType, juggler);
+                bResult = StereotypeProperties.UpdateElementTypeAndStereotype(repo, element, elementType, juggler);
 
                 if (bResult)
                 {
@@ -1138,7 +1138,7 @@ namespace DiagramConversion
                 StereotypeName juggler = new StereotypeName(toModelingItemType.ItemFQStereotype);
 
 
-                bResult = StereotypeProperties.ChangeElementType(repo, element, elementType, juggler);
+                bResult = StereotypeProperties.UpdateElementTypeAndStereotype(repo, element, elementType, juggler);
                 if (bResult)
                 {
                     bResult = StereotypeProperties.SaveStereotypeXref(repo, element, juggler);

@@ -76,7 +76,7 @@ namespace DiagramConversion
                 // the caller to treat the value as memo text.
                 case "notes":
                     IsMemoOrNotes = true;
-                    return DateFormatting.TextHelper.HtmlToText(element.Notes);                   
+                    return Norvimex.Reporting.TextHelper.HtmlToText(element.Notes);                   
                 // Gives a fixed day-first format such as "05/03/2024", whatever the current
                 // culture.
                 case "modified":
@@ -169,7 +169,7 @@ namespace DiagramConversion
 
                     // The newlines are normalized before the comparison so that a difference only
                     // in line endings does not mark the element for saving.
-                    string sNotesToSave = DateFormatting.TextHelper.NormalizeNewlines(sValue);
+                    string sNotesToSave = Norvimex.Reporting.TextHelper.NormalizeNewlines(sValue);
 
                     if(element.Notes != sNotesToSave)
                     {

@@ -22,7 +22,7 @@ namespace DiagramConversion
         {
             string sTrimmedAndGuaranteeCurlBrackets = sEaGuid.Trim();
             if(!sTrimmedAndGuaranteeCurlBrackets.StartsWith("{")) return sTrimmedAndGuaranteeCurlBrackets;
-            return DateFormatting.TextHelper.StripEnclosing(sTrimmedAndGuaranteeCurlBrackets, "{", "}");
+            return Norvimex.Reporting.TextHelper.SubstringBetween(sTrimmedAndGuaranteeCurlBrackets, "{", "}");
         }
 
         static internal string NewGuidString() // Ex: {03CAE277-86EF-48f1-9E44-DA742D4C083C}

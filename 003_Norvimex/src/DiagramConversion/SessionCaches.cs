@@ -40,10 +40,10 @@ namespace DiagramConversion
             DiagramCache.Clear();
         }
 
-        internal fmEtrkUH.IntValueMap PackageCache = new fmEtrkUH.IntValueMap();
+        internal CsvMapping.IntValueMap PackageCache = new CsvMapping.IntValueMap();
 
-        internal fmEtrkUH.IntValueMap ElementCache = new fmEtrkUH.IntValueMap();
+        internal CsvMapping.IntValueMap ElementCache = new CsvMapping.IntValueMap();
 
-        internal fmEtrkUH.IntValueMap DiagramCache = new fmEtrkUH.IntValueMap();
+        internal CsvMapping.IntValueMap DiagramCache = new CsvMapping.IntValueMap();
     }
 }

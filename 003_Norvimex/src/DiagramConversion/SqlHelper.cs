@@ -123,7 +123,7 @@ namespace DiagramConversion
             }
             // Cuts the text between the first RRRESULTTT tags straight out of the raw XML, without
             // parsing it.
-            return TextHelper.finOYzAgMNGY (sXml, "<RRRESULTTT>", "</RRRESULTTT>");
+            return TextHelper.SubstringBetween (sXml, "<RRRESULTTT>", "</RRRESULTTT>");
         }
 
 
@@ -294,7 +294,7 @@ namespace DiagramConversion
 
         internal static string LoadSqlFile (string sFileName, bool bUncommmentedUnformattedSingleLineVariablesReplaced = true)
         {
-            string sQuery = Norvimex.Logging.EnKsgorEsOIr.ReadFileText(sFileName);
+            string sQuery = Norvimex.Logging.FileHelper.ReadFileText(sFileName);
             if (bUncommmentedUnformattedSingleLineVariablesReplaced)
             {
                 sQuery = TextHelper.ToSanitizedText (sQuery);

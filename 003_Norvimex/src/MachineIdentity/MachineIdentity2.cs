@@ -100,7 +100,7 @@ namespace MachineIdentity
         {
             get
             {
-                byte[] bytes = Cryptography.CryptoHelper.GetBytes(this.EncryptedName);
+                byte[] bytes = Cipher.MaskCipher.CipherTextToBytes(this.EncryptedName);
                 // Needs at least 32 bytes of encrypted name or the loop below throws.
                 int iCount = bytes.Length;
 
@@ -147,13 +147,13 @@ namespace MachineIdentity
                         serial[++count] = 0x2d;
                 }
                 
-                byte[] cripto_ = Cryptography.CryptoHelper.GetBytes(DefaultVersion);
+                byte[] cripto_ = Cipher.MaskCipher.CipherTextToBytes(DefaultVersion);
                 
                 // The first character is always overwritten with the first byte of the default
                 // version.
                 serial[0] = cripto_[0];
 
-                return Cryptography.CryptoHelper.GetString(serial);
+                return Cipher.MaskCipher.BytesToCipherText(serial);
             }
         }
 
@@ -193,7 +193,7 @@ namespace MachineIdentity
         {
             get
             {
-                byte[] bytes = Cryptography.CryptoHelper.GetBytes(ProtectedName);
+                byte[] bytes = Cipher.MaskCipher.CipherTextToBytes(ProtectedName);
                 int iCount = bytes.Length;
 
                 for (int i = 0; i < iCount; i++)
@@ -211,7 +211,7 @@ namespace MachineIdentity
                     bytes[i] = Convert.ToByte(int_aux);
                 }
 
-                String cString = Cryptography.CryptoHelper.GetString(bytes);
+                String cString = Cipher.MaskCipher.BytesToCipherText(bytes);
 
                 // An empty name never grows, so this loop would not end.
                 while (cString.Length < 35)
@@ -219,7 +219,7 @@ namespace MachineIdentity
                     cString = cString + cString;
                 }
 
-                return Cryptography.CryptoHelper.Encrypt(cString, ConfigNames.EncryptionKey, true);
+                return Cipher.MaskCipher.ProcessWithChecksum(cString, ConfigNames.EncryptionKey, true);
             }
         }
     }

@@ -168,7 +168,7 @@ namespace PropertyRenamer
           if (entry != null)
           {
             string input = entry.Element.Notes;
-            input = Norvimex.Reporting.TextHelper.ToPlainText(input);
+            input = Norvimex.Reporting.TextHelper.HtmlToText(input);
             if (!string.IsNullOrWhiteSpace(input))
             {
               foreach (string str in Norvimex.Reporting.TextHelper.SplitLines(input))

@@ -299,7 +299,7 @@ namespace App.Calculations
 
                         // Word-level replacement in the notes, which hold each step's expression,
                         // so longer names merely containing the old name are left untouched.
-                        var updatedExpression = ActionContext.StereotypeMatcher.ReplaceWord(oldExpression, sExistingPropertyName, sNewPropertyName);
+                        var updatedExpression = Hierarchy.StereotypeMatcher.ReplaceWord(oldExpression, sExistingPropertyName, sNewPropertyName);
                         try
                         {
                             // A locked definition is reported once per attribute and skipped; the

@@ -268,7 +268,7 @@ namespace App.Configuration
                 {
                     // The header row is the column aliases, so two properties that shorten to the
                     // same alias give duplicate headers.
-                    App.DiagramMaintenance.RepositoryHolder.WriteCsvRow(x.Headers, sw, null);
+                    App.DiagramMaintenance.RepositoryHolder.WriteCsvRow(x.Columns, sw, null);
                     foreach ( List<String> xx in x.Rows )
                     {
                         App.DiagramMaintenance.RepositoryHolder.WriteCsvRow(xx, sw, null);
@@ -314,7 +314,7 @@ namespace App.Configuration
             sPropName = sPropName.Replace('-', '_');
             // Truncated to 25 characters; example "Planned Date-Of Change" becomes
             // "Planned_Date_Of_Change".
-            sPropName = ActionContext.StereotypeMatcher.Truncate(sPropName, 25);
+            sPropName = Hierarchy.StereotypeMatcher.Truncate(sPropName, 25);
 
             return sPropName;
         }

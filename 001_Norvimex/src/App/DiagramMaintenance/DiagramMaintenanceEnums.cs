@@ -31,7 +31,9 @@ namespace App.DiagramMaintenance
   {
     ChangeTypeNoCheck,
     CheckLocksAndChangeType,
-    CheckLocksAndPreviewOnly
+    CheckLocksAndPreviewOnly,
+    Preview = CheckLocksAndPreviewOnly,
+    Update = CheckLocksAndChangeType
   }
 
   enum VisibilityFilter

@@ -17,7 +17,7 @@ namespace App.DiagramMaintenance
             {
                 List<int> diagramIDs = GetDiagramIdsByStyleAndParent(sDiagramType, iElementId);
                 if (diagramIDs != null && diagramIDs.Count > 0)
-                    returnVal = ProjectContext2.RepositoryAccess.ElementRepository.GetDiagramByID(diagramIDs[0]);
+                    returnVal = RepositoryHolder.Connection.ElementRepository.GetDiagramByID(diagramIDs[0]);
             }
             catch (Exception e)
             {
@@ -51,7 +51,7 @@ namespace App.DiagramMaintenance
 
             sSQLSelect += " ORDER BY Name";
 
-            return SqlRunner.GetIntList(sSQLSelect, null, true);
+            return DiagramConversion.SqlHelper.SelectIntColumn(sSQLSelect, null, true);
         }
 
         internal static List<int> GetDiagramIdsInPackage(Norvimex.ModelingLanguage.ModelingItemType modelingItemType, int parentPackageId, bool bFullPackageHierarchy)
@@ -62,7 +62,7 @@ namespace App.DiagramMaintenance
             List<int> packageIDs;
             if (bFullPackageHierarchy)
             {
-                packageIDs = PackageHierarchy.GetPackageIdsRecursive(parentPackageId);
+                packageIDs = DiagramConversion.PackageHelper.GetPackageIdsRecursive(parentPackageId);
 
             }
             else
@@ -104,7 +104,7 @@ namespace App.DiagramMaintenance
 
             sSQLSelect += " ORDER BY Name";
 
-            return SqlRunner.GetIntList(sSQLSelect, null, true);
+            return DiagramConversion.SqlHelper.SelectIntColumn(sSQLSelect, null, true);
         }
 
 
@@ -115,10 +115,10 @@ namespace App.DiagramMaintenance
                 // Return null if the diagram type is not supplied
                 if (string.IsNullOrEmpty(sDiagramType))
                     return null;
-                // The #WC# placeholders are resolved by SqlRunner.ReplaceWildcards before the
+                // The #WC# placeholders are resolved by DiagramConversion.SqlHelper.ReplaceWildcards before the
                 // query runs.
-                string sqlGetFolderID = SqlRunner.ReplaceWildcards("select Diagram_ID from t_diagram where StyleEx LIKE '#WC#MDGDgm=" + EscapeSql(sDiagramType) + "#WC#' AND t_diagram.ParentID =" + iElementId.ToString());
-                return SqlRunner.GetIntList(sqlGetFolderID, "Diagram_ID", true);
+                string sqlGetFolderID = DiagramConversion.SqlHelper.ReplaceWildcards("select Diagram_ID from t_diagram where StyleEx LIKE '#WC#MDGDgm=" + EscapeSql(sDiagramType) + "#WC#' AND t_diagram.ParentID =" + iElementId.ToString());
+                return DiagramConversion.SqlHelper.SelectIntColumn(sqlGetFolderID, "Diagram_ID", true);
 
             }
             catch (Exception e)
@@ -133,7 +133,7 @@ namespace App.DiagramMaintenance
         {
             try
             {
-                return SqlRunner.GetIntList("select Diagram_ID from t_diagram", "Diagram_ID", true);
+                return DiagramConversion.SqlHelper.SelectIntColumn("select Diagram_ID from t_diagram", "Diagram_ID", true);
 
             }
             catch (Exception e)
@@ -158,7 +158,7 @@ namespace App.DiagramMaintenance
         {
             // With security off nothing counts as locked, so the result is an empty list, never
             // null.
-            if (!ProjectContext2.RepositoryAccess.ElementRepository.IsSecurityEnabled)
+            if (!RepositoryHolder.Connection.ElementRepository.IsSecurityEnabled)
             {
                 return new List<int>();
             }
@@ -168,7 +168,7 @@ namespace App.DiagramMaintenance
             // a group the user is not in.
             string userID = Security.PermissionChecker.GetLoginUserFull();
 
-            return SqlRunner.GetIntList(@"SELECT DISTINCT d.Diagram_ID, d.Name, d.Locked
+            return DiagramConversion.SqlHelper.SelectIntColumn(@"SELECT DISTINCT d.Diagram_ID, d.Name, d.Locked
 FROM t_diagram d
 LEFT JOIN t_seclocks s ON d.ea_guid = s.EntityID AND s.EntityType = 'Diagram'
 WHERE d.Locked = 1  -- Diagrams that are fully locked
@@ -181,7 +181,7 @@ ORDER BY d.Diagram_ID;".Replace("#USER_GUID#", EscapeSql(userID)), null, true);
 
         internal static bool CheckDiagramsWritable(string sSQL_SELECT_ListOfDiagramIDsInColumnNamedRRRESULTTT, Norvimex.CoreTypeWrappers.LNProgressTracker progressTrackerL1 = null)
         {
-            List<int> m_DiagramIdList = SqlRunner.GetIdList(sSQL_SELECT_ListOfDiagramIDsInColumnNamedRRRESULTTT);
+            List<int> m_DiagramIdList = DiagramConversion.SqlHelper.SelectIntValues(sSQL_SELECT_ListOfDiagramIDsInColumnNamedRRRESULTTT);
             // A query that returns no list counts as not writable.
             if (m_DiagramIdList == null)
                 return false;
@@ -197,7 +197,7 @@ ORDER BY d.Diagram_ID;".Replace("#USER_GUID#", EscapeSql(userID)), null, true);
             // short of its total. An empty list returns true.
             foreach (int modelId in m_DiagramIdList)
             {
-                if (!DiagramAccess.CheckDiagramWritable(modelId))
+                if (!DiagramElementLoader.CheckDiagramWritable(modelId))
                     return false;
                 if (fixElementsProgressTracker != null)
                 {
@@ -217,7 +217,7 @@ ORDER BY d.Diagram_ID;".Replace("#USER_GUID#", EscapeSql(userID)), null, true);
                 // an update.
                 foreach (int modelId in m_DiagramIdList)
                 {
-                    Diagram diagram = ProjectContext2.RepositoryAccess.ElementRepository.GetDiagramByID(modelId);
+                    Diagram diagram = RepositoryHolder.Connection.ElementRepository.GetDiagramByID(modelId);
                     diagram.Update();
                 }
             }

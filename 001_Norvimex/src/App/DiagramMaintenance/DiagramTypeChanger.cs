@@ -34,11 +34,11 @@ namespace App.DiagramMaintenance
 
 
             bool returnValue = false;
-            ProjectContext2 cloudArchitectWorkingModel = ProjectContext2.RepositoryAccess;
+            RepositoryHolder cloudArchitectWorkingModel = RepositoryHolder.Connection;
             try
             {
 
-                string sWildCharacter = ProjectContext2.RepositoryAccess.SearchWildCharacter;
+                string sWildCharacter = RepositoryHolder.Connection.LikeWildcard;
                 // The ';' after the stereotype makes this match the whole value: "Foo" matches
                 // "MDGDgm=Foo;" but not "MDGDgm=FooBar;".
                 string lookupSQL = "select Diagram_ID from t_diagram where StyleEx like '" + sWildCharacter + "MDGDgm=" + DiagramQueries.EscapeSql(sFromDiagramStereotypeName) + ";" + sWildCharacter + "'";
@@ -99,7 +99,7 @@ namespace App.DiagramMaintenance
         {
             try
             {
-                EA.Repository rep = ProjectContext2.RepositoryAccess.ElementRepository;
+                EA.Repository rep = RepositoryHolder.Connection.ElementRepository;
 
                 string sOldStyleEx = diagram.StyleEx;
                 string sNewStyleEx = "";

@@ -122,17 +122,17 @@ namespace App.DiagramMaintenance
 
             // Names that are not standard properties may still name a parent scope, which is
             // returned before falling back to tags.
-            ParentScope? oObjectType = ScopeParser.ParseParentScope(sFriendlyPropName);
+            DiagramConversion.ParentScope? oObjectType = DiagramConversion.ExtraFieldNames.Instance.FindTypeByName(sFriendlyPropName);
             if (oObjectType.HasValue && oObjectType.HasValue)
             {
                 switch (oObjectType.GetValueOrDefault())
                 {
-                    case ParentScope.ParentElements:
-                        return ElementNavigator.GetParentElements(element);
-                    case ParentScope.ParentPackages:
-                        return ElementNavigator.GetParentPackages(element);
-                    case ParentScope.RootPackage:
-                        return ElementNavigator.GetRootPackage(element);
+                    case DiagramConversion.ParentScope.ParentElements:
+                        return DiagramConversion.ElementHelper.GetElementPath(element);
+                    case DiagramConversion.ParentScope.ParentPackages:
+                        return DiagramConversion.ElementHelper.GetParentPackagePath(element);
+                    case DiagramConversion.ParentScope.RootPackage:
+                        return DiagramConversion.ElementHelper.GetRootPackageName(element);
                     default:
                         break;
                 }
@@ -142,7 +142,7 @@ namespace App.DiagramMaintenance
             // Get a tagged value or custom property
             bool isMemoOrNotes;
             // Reached for any name that matched neither a standard property nor a parent scope.
-            string value = PropertyResolver.GetPropertyValue(element, sFriendlyPropName, out isMemoOrNotes, true);
+            string value = DiagramConversion.TagProperty.GetTagText(element, sFriendlyPropName, out isMemoOrNotes, true);
 
             IsMemoOrNotes = isMemoOrNotes;
             return value;
@@ -275,10 +275,10 @@ namespace App.DiagramMaintenance
 
                 try
                 {
-                    PropertyResolver.PropertyKind enumPropType = (PropertyRules.IsFormattedProperty(sFriendlyPropName)
-                        ? PropertyResolver.PropertyKind.FormattedTag : PropertyResolver.PropertyKind.SimpleTag);
+                    DiagramConversion.TagProperty.TagStorage enumPropType = (DiagramConversion.PropertyTypeCache.Instance.IsMemo(sFriendlyPropName)
+                        ? DiagramConversion.TagProperty.TagStorage.Memo : DiagramConversion.TagProperty.TagStorage.String);
 
-                    PropertyResolver.SetPropertyValue(element, sFriendlyPropName, sValue, enumPropType);
+                    DiagramConversion.TagProperty.SetTagValue(element, sFriendlyPropName, sValue, enumPropType);
                 }
                 catch (Exception ex)
                 {

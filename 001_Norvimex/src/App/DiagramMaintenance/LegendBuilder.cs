@@ -43,7 +43,7 @@ namespace App.DiagramMaintenance
         {
             // A legend already on the diagram counts as success, so repeated calls do not add it
             // twice.
-            if (DiagramAccess.FindDiagramObject(Element, diagram) != null) { return true; }
+            if (DiagramElementLoader.FindDiagramObject(Element, diagram) != null) { return true; }
 
             // Get the diagram from the repository by its ID.
             int diagramId = diagram.DiagramID;
@@ -54,7 +54,7 @@ namespace App.DiagramMaintenance
             int w = 20 + nbLegendsAlreadyAdded * 30; // y1
             // The second pair is negated and offset by 10, giving a 10 by 10 box, e.g. 10,20 to
             // -20,-30 for the first legend.
-            string rect = RectangleFormatter.FormatRect(h, w, (-1) * h - 10, (-1) * w - 10); // x2, y2
+            string rect = DiagramConversion.BoundsFormatter.FormatBounds(h, w, (-1) * h - 10, (-1) * w - 10); // x2, y2
             EA.DiagramObject diagObj = legendsDiagram.DiagramObjects.AddNew(rect, "");
 
             diagObj.ElementID = Element.ElementID;

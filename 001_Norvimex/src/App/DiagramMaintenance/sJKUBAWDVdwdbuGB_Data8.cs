@@ -29,7 +29,7 @@ namespace App.DiagramMaintenance
 			List<string> list = null;
 			if (QuickLinksExport.Current2.MdgTechnology != null)
 			{
-				list = QuickLinksExport.Current2.MdgTechnology.GetTagNames(this.Element.Stereotype);
+				list = QuickLinksExport.Current2.MdgTechnology.GetStereotypeTags(this.Element.Stereotype);
 			}
 			Collection taggedValues = this.Element.TaggedValues;
 			bool result;
@@ -63,9 +63,9 @@ namespace App.DiagramMaintenance
 			}
 			else
 			{
-				if (templateRegistry.RootPackage != null)
+				if (templateRegistry.TargetPackage != null)
 				{
-					foreach (object obj in templateRegistry.RootPackage.Diagrams)
+					foreach (object obj in templateRegistry.TargetPackage.Diagrams)
 					{
 						EA.Diagram diagram = (EA.Diagram)obj;
 						if (DiagramElementLoader.FindDiagramObject(this.Element, diagram) != null)
@@ -125,7 +125,7 @@ namespace App.DiagramMaintenance
 			}
 			else
 			{
-				EA.Package rootPackage = templateRegistry.RootPackage;
+				EA.Package rootPackage = templateRegistry.TargetPackage;
 				if (rootPackage != null)
 				{
 					EA.Diagram diagram = (EA.Diagram)rootPackage.Diagrams.AddNew(this.Element.Name, "Norvimex - Common::Free Text");
@@ -169,7 +169,7 @@ namespace App.DiagramMaintenance
 	{
 		private TemplateRegistry(int ID) : base(ID)
 		{
-			Configuration.SingletonRegistry.Register(base.GetType().Name, this);
+			global::Configuration.SingletonRegistry.Register(base.GetType().Name, this);
 		}
 
 		public void Cleanup()
@@ -303,7 +303,7 @@ namespace App.DiagramMaintenance
 				}
 				else
 				{
-					EA.Package package3 = PackageLocator.CreatePackagePath(new ConfigurationElementBuilder("Norvimex / Strategy & Architecture Framework / Configuration; Stereotype = LNCONT_Configuration / Template Package For Element And Diagram Types"), true);
+					EA.Package package3 = PackageLocator.CreatePackagePath(new DiagramConversion.ElementPath("Norvimex / Strategy & Architecture Framework / Configuration; Stereotype = LNCONT_Configuration / Template Package For Element And Diagram Types"), true);
 					if (package3 == null)
 					{
 						result = null;
@@ -352,7 +352,7 @@ namespace App.DiagramMaintenance
 
 		private bool LoadTemplateElements()
 		{
-			this.TemplateElements = PackageLocator.GetPackageElements(this.RootPackage);
+			this.TemplateElements = PackageLocator.GetPackageElements(this.TargetPackage);
 			this.TemplatesByStereotype = null;
 			bool result;
 			if (this.TemplateElements == null)
@@ -435,7 +435,7 @@ namespace App.DiagramMaintenance
 			if (templateElement == null)
 			{
 				var create = Norvimex.Utilities.StereotypeNames.GetElementType(stereotype);
-				EA.Element newElement = ElementChangeService.AddElement(this.RootPackage, create, stereotype, true, null);
+				EA.Element newElement = ElementChangeService.AddElement(this.TargetPackage, create, stereotype, true, null);
 				if (newElement != null)
 				{
 					newElement.Refresh();
@@ -592,7 +592,7 @@ namespace App.DiagramMaintenance
 			{
 				result = false;
 			}
-			else if (element.PackageID == this.RootPackage.PackageID)
+			else if (element.PackageID == this.TargetPackage.PackageID)
 			{
 				result = true;
 			}
@@ -644,6 +644,11 @@ namespace App.DiagramMaintenance
 		internal static string BuildElementLink(EA.Element element)
 		{
 			return ElementLinks.BuildElementLinkFromGuid(element.ElementGUID, element.Name);
+		}
+
+		internal static string BuildNotesElementLink(EA.Element element)
+		{
+			return ElementLinks.BuildElementLink(element);
 		}
 
 		internal static string BuildElementLinkFromGuid(string sEaGuid, string sText)

@@ -185,7 +185,7 @@ namespace App.Scopes
         public System.Collections.Generic.IEnumerator<EA.Element> GetEnumerator()
         {
             if ( this.scopeIsSelectedItems ) {
-                var va = ActiveModelContext.SelectionHelper.GetElementArray(this.itemType, false);
+                var va = EaIntegration.SelectionHelper.GetElementArray(this.itemType, false);
                 this.selectedElements = va;
             } else if ( this.scopeDiagram != null ) {
                 this.scopeElements = DiagramElementLoader.GetScopeElements(this.scopeDiagram, this.itemType);

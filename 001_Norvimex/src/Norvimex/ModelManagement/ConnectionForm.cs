@@ -26,7 +26,7 @@ namespace Norvimex.ModelManagement
         private StereotypeConnectorMap mTransferObject;
         private ConnectorTypeCollection mTransferHandler;
 
-        private ProjectModel mMetamodelFileInfo;
+        private ConnectorCatalog.CanonicalConnectorDictionary mMetamodelFileInfo;
 
         private EA.Element sourceElement = null;
         private EA.Element targetElement = null;
@@ -89,8 +89,8 @@ namespace Norvimex.ModelManagement
             mTransferHandler = ConnectorTypeCollection.Instance;
             // Load the connector types, from the active profile when there is one
             bool initializedSuccessfully;
-            if (PackageLocator.StartupService.GetActiveProfile() != null) {
-                initializedSuccessfully = mTransferHandler.GetMetamodelFileInfo(PackageLocator.StartupService.ActiveProfileHelpString, false);
+            if (Norvimex.Utilities.PackageLocator.StartupService.GetActiveProfile() != null) {
+                initializedSuccessfully = mTransferHandler.GetMetamodelFileInfo(Norvimex.Utilities.PackageLocator.StartupService.ActiveProfileHelpString, false);
             }
             else {
                 initializedSuccessfully = mTransferHandler.GetMetamodelFileInfo();

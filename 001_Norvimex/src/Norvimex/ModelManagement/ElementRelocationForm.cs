@@ -63,7 +63,7 @@ namespace Norvimex.ModelManagement
         {
             // With only an element given, its owning package becomes the source package.
             if (anElement != null && aPackage == null)
-                aPackage = new PackageLocator(anElement.PackageID).Package;
+                aPackage = new App.DiagramMaintenance.PackageLocator(anElement.PackageID).Package;
 
             newForm._SourcePackage = aPackage;
             // The stereotype is taken as is, so an element with an empty stereotype leaves this
@@ -144,7 +144,7 @@ namespace Norvimex.ModelManagement
             EA.Element anElement = SelectionHelper.SelectedElement;
             if (anElement != null)
             {
-                PackageLocator sp = new PackageLocator(anElement.PackageID);
+                App.DiagramMaintenance.PackageLocator sp = new App.DiagramMaintenance.PackageLocator(anElement.PackageID);
                 _SourcePackage = sp.Package;
 
                 // SetElementStereotype already refreshes the buttons after _SourcePackage is
@@ -201,7 +201,7 @@ namespace Norvimex.ModelManagement
             if (package == null)
                 return;
 
-            tbPackagePath.Text = PackageLocator.GetQualifiedName(package, PackageLocator.PathFormat.DotSeparated, 10);
+            tbPackagePath.Text = App.DiagramMaintenance.PackageLocator.GetQualifiedName(package, App.DiagramMaintenance.PackageLocator.PathFormat.DotSeparated, 10);
             // A package may have no Element, and then the type box is left empty.
             tbFriendlyStereotypeName.Text = package.Element == null ? "" : StereotypeNames.GetFriendlyPackageStereotype(package.Element.Stereotype);
 
@@ -616,6 +616,7 @@ namespace Norvimex.ModelManagement
         private System.Windows.Forms.CheckBox ckbIncludeChildPackages;
         private System.Windows.Forms.CheckBox ckbIncludeChildElements;
         private System.Windows.Forms.ToolTip toolTip1;
+        private System.Windows.Forms.Button btUseTypeOfSelectedElement;
         #endregion
 
 

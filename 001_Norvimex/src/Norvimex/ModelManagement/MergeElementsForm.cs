@@ -94,7 +94,7 @@ namespace Norvimex.ModelManagement
 
             if (lbxPreparedElements.SelectedItems.Count != 1)
             {
-                Utilities.MessageHelper.ShowError("Please select the single element that we will merge into", false);
+                global::Utilities.MessageHelper.ShowError("Please select the single element that we will merge into", false);
                 return;
             }
 
@@ -103,7 +103,7 @@ namespace Norvimex.ModelManagement
             var s = lbxPreparedElements.SelectedItem.ToString();
             if (string.IsNullOrEmpty(s))
             {
-                Utilities.MessageHelper.ShowError("Please select the element with the property values to be preserved", false);
+                global::Utilities.MessageHelper.ShowError("Please select the element with the property values to be preserved", false);
                 return;
             }
 
@@ -118,7 +118,7 @@ namespace Norvimex.ModelManagement
                     // merge is refused.
                     if (licenseManager == null || licenseManager.IsRestrictedStereotype(mergeSet.TargetElement.Stereotype))
                     {
-                        Utilities.MessageHelper.ShowInfo("You need a license to merge elements that are not of Norvimex type", true, false);
+                        global::Utilities.MessageHelper.ShowInfo("You need a license to merge elements that are not of Norvimex type", true, false);
                     }
                     else
                     {

@@ -77,7 +77,7 @@ namespace Norvimex.ModelManagement {
 
         public TransferElementPropertyValuesForm() {
             InitializeComponent();
-            PackageLocator.StartupService.EnsureStarted();
+            Norvimex.Utilities.PackageLocator.StartupService.EnsureStarted();
         }
 
         internal static bool InitializeForm(TransferElementPropertyValuesForm newForm) {
@@ -195,7 +195,7 @@ namespace Norvimex.ModelManagement {
             }
         }
 
-        private List<string> GetPropertiesToSelect(Element element) => PropertyReader.GetTransferablePropertyNames(element);
+        private List<string> GetPropertiesToSelect(Element element) => PropertyRenamer.PropertySourceCache.GetSourcesForAuthor(element);
 
         #endregion
 

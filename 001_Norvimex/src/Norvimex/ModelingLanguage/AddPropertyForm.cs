@@ -68,7 +68,7 @@ namespace Norvimex.ModelingLanguage
             // The query is reloaded each time the form opens, so the list reflects the current
             // model; the combo box is sorted, so insertion order does not matter.
             ModelAccess.ElementKindQuery.Load();
-            foreach (KeyValuePair<string, EditableSourceOfPropertyValuesConfiguration> kvp in ModelAccess.ElementKindQuery)
+            foreach (KeyValuePair<string, DiagramConversion.PropertyTypeInfo> kvp in ModelAccess.ElementKindQuery)
             {
                 cxbNewPropertyName.Items.Add(kvp.Key);
             }

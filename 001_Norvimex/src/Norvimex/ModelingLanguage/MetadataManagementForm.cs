@@ -532,7 +532,7 @@ namespace Norvimex.ModelingLanguage
 
         private void btDeleteDuplicateTags_Click(object sender, EventArgs e)
         {
-            DeleteDuplicateTagsForm.ShowForm();
+            ViewDuplicateTagsForm.TryShowDuplicateTagsForm();
         }
 
         private void btHelp_Click(object sender, EventArgs e)

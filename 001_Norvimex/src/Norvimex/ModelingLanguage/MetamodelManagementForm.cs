@@ -8,6 +8,7 @@ using Norvimex.Utilities;
 using NorvimexFeatures;
 using QuickLinksExport;
 using Utilities;
+using PackageLocator = Norvimex.Utilities.PackageLocator;
 
 namespace Norvimex.ModelingLanguage
 {
@@ -241,7 +242,7 @@ namespace Norvimex.ModelingLanguage
                     _inactivate_control_events = false;
 
                     // Load new metamodel and activate
-                    MainAddin.CommandHandler.ExecuteCommand(NorvimexCommand.Configure_Metamodel_ActivateStandard, null);
+                    CommandRouter.Instance.Execute(NorvimexCommand.Configure_Metamodel_ActivateStandard, null);
                     RefreshView();
                 }
                 else
@@ -269,7 +270,7 @@ namespace Norvimex.ModelingLanguage
                     _inactivate_control_events = false;
 
                     // Load new metamodel and activate
-                    MainAddin.CommandHandler.ExecuteCommand(NorvimexCommand.Configure_Metamodel_ActivateLastCustomizations, null);
+                    CommandRouter.Instance.Execute(NorvimexCommand.Configure_Metamodel_ActivateLastCustomizations, null);
                     RefreshView();
                 }
                 else
@@ -420,7 +421,7 @@ namespace Norvimex.ModelingLanguage
             else if (metamodel_source == EnumLoadMdgFrom.AddIn &&
                      services.CanActivateCustomizations)
             {
-                MainAddin.CommandHandler.ExecuteCommand(NorvimexCommand.Configure_Metamodel_ActivateLastCustomizations, null);
+                CommandRouter.Instance.Execute(NorvimexCommand.Configure_Metamodel_ActivateLastCustomizations, null);
             }
             else if (metamodel_source == EnumLoadMdgFrom.Repository)
             {
@@ -473,22 +474,22 @@ namespace Norvimex.ModelingLanguage
 
             if (output_folder_path != null)
             {
-                DynamicMetamodel rynamic_metamodel = new DynamicMetamodel();
+                ConnectorCatalog.MetamodelManager2 rynamic_metamodel = new ConnectorCatalog.MetamodelManager2();
                 switch (metamodelType)
                 {
                     case MetamodelManagementForm.MetamodelType.Standard:
                         file_name = "Metamodel_Connections_Standard.csv";
-                        status = rynamic_metamodel.LoadFromMdg(StandardMdg.GetTechnology());
+                        status = rynamic_metamodel.LoadFromText(Norvimex.Startup.ResourceQuickLinks.GetQuickLinks());
                         break;
                     case MetamodelManagementForm.MetamodelType.Custom:
                         file_name = "Metamodel_Connections_Custom.csv";
                         EA.Package final_metamodel_package = PackageLocator.StartupService.FinalMetamodelPackage;
-                        status = rynamic_metamodel.LoadFromPackage(final_metamodel_package, ExpansionState.Expanded);
+                        status = rynamic_metamodel.PopulateFromPackage(final_metamodel_package, ConnectorCatalog.ExpansionState.Expanded);
                         break;
                     case MetamodelManagementForm.MetamodelType.Active:
                     default:
                         file_name = "Metamodel_Connections_Active.csv";
-                        // For the Active type, the new DynamicMetamodel created above is replaced
+                        // For the Active type, the new metamodel created above is replaced
                         // by the active metamodel from the services, which may be null.
                         rynamic_metamodel = IAddinServices.GetCurrent().ActiveMetamodel;
                         status = rynamic_metamodel != null;
@@ -500,7 +501,7 @@ namespace Norvimex.ModelingLanguage
                     // For example, an output folder of C:\Out and the Standard type give
                     // C:\Out\Metamodel_Connections_Standard.csv.
                     full_path = output_folder_path + @"\" + file_name;
-                    status = rynamic_metamodel.SaveAsCsv(full_path);
+                    status = rynamic_metamodel.ExportConnectors(full_path);
                 }
             }
 

@@ -68,11 +68,11 @@ namespace Norvimex.ModelingLanguage
                     + "; DiagramName = " + DiagramName + "; DiagramType = " + DiagramType;
 
                 // = Knowing the path, get a handle for the configuration element..
-                ConfigurationElementBuilder aConfigurationElementBuilder = new ConfigurationElementBuilder(sPathToSimpleConfigElement);
+                DiagramConversion.ElementPath aConfigurationElementBuilder = new DiagramConversion.ElementPath(sPathToSimpleConfigElement);
 
                 // When nothing is found, _ConfigurationElement keeps whatever value it held
                 // before.
-                _ConfigurationElement = aConfigurationElementBuilder.GetConfigurationElement(ConfigurationElementBuilder.ConfigurationBuildOption.None);
+                _ConfigurationElement = aConfigurationElementBuilder.ResolveElement(DiagramConversion.ElementPath.ElementCreateOptions.None);
             }
             else
             {

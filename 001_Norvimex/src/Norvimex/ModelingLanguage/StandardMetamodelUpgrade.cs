@@ -6,6 +6,7 @@ using Norvimex.Utilities;
 using Utilities;
 using App.DiagramMaintenance;
 using GuidanceTopics;
+using PackageLocator = Norvimex.Utilities.PackageLocator;
 
 namespace Norvimex.ModelingLanguage
 {

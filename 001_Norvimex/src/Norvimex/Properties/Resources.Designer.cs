@@ -68,6 +68,11 @@ namespace Norvimex.Properties
             get { return ResourceManager.GetString("e", resourceCulture); }
         }
 
+        internal static string GenericText
+        {
+            get { return ResourceManager.GetString("e", resourceCulture); }
+        }
+
         internal static string ElementAbstractionHierarchiesAsIDs
         {
             get { return ResourceManager.GetString("ElementAbstractionHierarchiesAsIDs", resourceCulture); }

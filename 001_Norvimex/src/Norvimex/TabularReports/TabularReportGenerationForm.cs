@@ -38,7 +38,7 @@ namespace Norvimex.TabularReports
             }
             else
             {
-                txtActionDescriptionsLog.AppendText(sValue + Environment.NewLine);
+                txtActionDescriptionsLog.AppendText(sValue + System.Environment.NewLine);
                 lbDetailedActionDescription.Text = "";
             }
         }
@@ -308,7 +308,7 @@ namespace Norvimex.TabularReports
             NorvimexFeatures.EaLicenseManager ob = (NorvimexFeatures.EaLicenseManager)NorvimexFeatures.LicenseManagerBase.Instance;
 
             // No licence manager means no import.
-            return ob == null ? false : ob.CanUseProfiles() && gIMuPenu.PermissionChecker.HasFeatureAccess(NorvimexFeatures.NorvimexCommand.ImportTabularReport);
+            return ob == null ? false : ob.CanUseProfiles() && Security.PermissionChecker.HasFeatureAccess(NorvimexFeatures.NorvimexCommand.ImportTabularReport);
         }
 
         bool HasPropertyToImport()
@@ -681,7 +681,7 @@ namespace Norvimex.TabularReports
                                 App.DiagramMaintenance.DiagramElementLoader.qhfYEeqHlHPI(photographDiagram);
                             }
 
-                            txtActionDescriptionsLog.Text = "Created Tabular Report Template Name: '" + templateElementCreated + "'" + Environment.NewLine + Environment.NewLine + "Remove the '--' prefix if you don't want the Norvimex PowerShell to ignore this template.";
+                            txtActionDescriptionsLog.Text = "Created Tabular Report Template Name: '" + templateElementCreated + "'" + System.Environment.NewLine + System.Environment.NewLine + "Remove the '--' prefix if you don't want the Norvimex PowerShell to ignore this template.";
                         }
 
                         // Re-initialises so that the new template appears in the predefined lists.

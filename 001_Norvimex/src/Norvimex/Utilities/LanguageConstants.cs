@@ -208,6 +208,8 @@ namespace Norvimex.Utilities
             return sOperationName.ToUpper().StartsWith(CommentPrefix);
         }
 
+        internal static bool IsCommentedOut(string sOperationName) => HasCommentPrefix(sOperationName);
+
         /// <summary>
         /// Removes exactly CommentPrefix.Length characters without checking, so it is meant only
         /// for names that passed HasCommentPrefix; shorter strings throw.

@@ -43,6 +43,16 @@ namespace Norvimex.Utilities
         internal HashSet<int> ObjectIds = new HashSet<int>();
         internal bool HasMetamodelConnections;
 
+        /// <summary>
+        /// The standard metamodel upgrade updates the active metamodel by itself (so a restart
+        /// activates it) only when the active elements belong to the customized standard
+        /// metamodel.
+        /// </summary>
+        internal static class FileUpgradeRunType
+        {
+            internal const MetamodelSource AUTOMATIC = MetamodelSource.CustomizedStandard;
+        }
+
         internal MetamodelManager() { Configuration.SingletonRegistry.Register(GetType().Name, this); }
         public void Cleanup() { oInstance = null; }
 
@@ -119,7 +129,7 @@ namespace Norvimex.Utilities
 
                         // Argument order is type before stereotype for connector, source and
                         // destination, the reverse of the field order in the line.
-                        if (!ProjectModel.FindConnection(
+                        if (!ConnectorCatalog.CanonicalConnectorDictionary.FindConnectorIds(
                             PackageLocator.StartupService.MetamodelElementsPackage.PackageID, arrTokensElementType[1], arrTokensElementType[0],
                             arrTokensElementType[3], arrTokensElementType[2], arrTokensElementType[5], arrTokensElementType[4],
                             out iConnectorID, out iSrcElementID, out iDestElementID))
@@ -153,18 +163,18 @@ namespace Norvimex.Utilities
         }
         
         // ----------------------------------------------------------------------
-        private MetamodelConnectionList BuildMetamodelConnections(LanguageMetamodel languageMetamodel)
+        private MetamodelConnectionList BuildMetamodelConnections(ConnectorCatalog.MetamodelManager2 languageMetamodel)
         {
             if (languageMetamodel == null) return null;
 
-            var dctElementStereotypecConnectorsInfo = languageMetamodel.ConnectorsByKey;
+            var dctElementStereotypecConnectorsInfo = languageMetamodel.Connectors;
             if (dctElementStereotypecConnectorsInfo == null) return null;
 
             List<string> metaModelConnectionsListing = new List<string>();
-            foreach(KeyValuePair<string, ConnectorInfo> record in dctElementStereotypecConnectorsInfo)
+            foreach(KeyValuePair<string, ConnectorCatalog.ConnectorLink> record in dctElementStereotypecConnectorsInfo)
             {
-                ConnectorInfo itemInfo = record.Value;
-                metaModelConnectionsListing.Add(itemInfo.ToConnectionLine());
+                ConnectorCatalog.ConnectorLink itemInfo = record.Value;
+                metaModelConnectionsListing.Add(itemInfo.ToExportString());
             } // foreach
 
             return new MetamodelConnectionList(metaModelConnectionsListing);
@@ -441,7 +451,7 @@ namespace Norvimex.Utilities
                 // Lines with fewer than six fields are skipped rather than rejected.
                 if (arrSubTokens.Length > 5)
                 {
-                    bool bRestored = LanguageMetamodel.RestoreCustomConnection(arrSubTokens[0],
+                    bool bRestored = ConnectorCatalog.MetamodelManager2.IsConnectorAllowed(arrSubTokens[0],
                                     arrSubTokens[1],
                                     arrSubTokens[2],
                                     arrSubTokens[3],
@@ -546,7 +556,7 @@ namespace Norvimex.Utilities
                 newDiagram = App.DiagramMaintenance.RepositoryHolder.Connection.ElementRepository.GetDiagramByID(newDiagram.DiagramID);
 
                 // PUBLISH UNIQUE CONNECTORS BETWEEN ELEMENTS...
-                string sUniqueConnectors = UniqueConnectorSettings.Instance.ConnectorTypesText;
+                string sUniqueConnectors = ConnectorCatalog.UniqueConnectorTypeSet.Instance.UniqueConnectorsCsv;
                 // Each note is added only when its list is non-empty; the last argument orders the
                 // notes.
                 if (!string.IsNullOrEmpty(sUniqueConnectors))

@@ -15,9 +15,9 @@ namespace Norvimex.Utilities
         /// Each connector's short comma-delimited string is split; fragment 2 is the source
         /// stereotype, 4 the target and 0 the connector. Fewer than five fragments throws.
         /// </summary>
-        internal StereotypeConnectorMap(CanonicalConnectorDictionary theCanonicalConnectorDictionary)
+        internal StereotypeConnectorMap(ConnectorCatalog.CanonicalConnectorDictionary theCanonicalConnectorDictionary)
         {
-            foreach (KeyValuePair<string, ConnectorInfo> kvp in theCanonicalConnectorDictionary)
+            foreach (KeyValuePair<string, ConnectorCatalog.ConnectorLink> kvp in theCanonicalConnectorDictionary)
             {
                 string[] asKeyStringFragments = kvp.Value.AsShortCommaDelimitedString().Split(',');
                 AddConnectorStereotype(asKeyStringFragments[2], asKeyStringFragments[4], asKeyStringFragments[0]);

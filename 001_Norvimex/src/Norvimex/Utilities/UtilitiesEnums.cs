@@ -42,12 +42,15 @@ namespace Norvimex.Utilities
   }
 
   /// <summary>
-  /// OK is zero, so an unset result reads as success.
+  /// OK is zero, so an unset result reads as success; NoError and Undefined are that same value.
+  /// Same order as ConnectorCatalog.ConnectorResult.
   /// </summary>
   enum ConnectorCheckResult
   {
     OK,
     ErrorNotFoundInMetamodel,
-    ErrorConnectorMustBeUnique
+    ErrorConnectorMustBeUnique,
+    NoError = OK,
+    Undefined = OK
   }
 }

@@ -180,7 +180,7 @@ namespace Norvimex.Commands
                         continue;
                     }
 
-                    bOk = ElementHelper.ChangeElementType(cr.Repository, element, new ElementItemType(sToElmType, sToElmStereotype), true);
+                    bOk = ElementHelper.MoveElementToAnotherKind(cr.Repository, element, new ElementItemType(sToElmType, sToElmStereotype), true);
 
                     if (!bOk)
                     {

@@ -144,7 +144,7 @@ namespace Norvimex.Commands
             if (Args.Count() > 0)
             {
                 sNorvimexScriptFileAsArg = Args[0];
-                sNorvimexScriptFilePath = Logging.FileLocator.ValidateOutputPath(
+                sNorvimexScriptFilePath = Logging.FileHelper.ValidateOutputPath(
                     sNorvimexScriptFileAsArg,
                     true);
 

@@ -32,7 +32,7 @@ namespace Norvimex.Logging
             folderBrowserDialog1.ShowNewFolderButton = true;
             // Rooting at My Computer lets the user browse every drive while the start folder stays
             // preselected.
-            folderBrowserDialog1.RootFolder = Environment.SpecialFolder.MyComputer;
+            folderBrowserDialog1.RootFolder = System.Environment.SpecialFolder.MyComputer;
             folderBrowserDialog1.SelectedPath = sStartDirectory;
 
             if (folderBrowserDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK)

@@ -16,7 +16,7 @@ namespace Norvimex.Logging
         internal static bool HasReportedWriteError = false;
         internal static string LastError = "";
         private static string currentLogFile = null;
-        internal static string FallbackLogFile = (SystemFolders.DesktopPath + @"\NorvimexLog.txt");
+        internal static string FallbackLogFile = (FileHelper.DesktopPath + @"\NorvimexLog.txt");
         internal const string LogFileSuffix = "_Log.txt";
         internal const string DefaultTraceFileName = "NorvimexTraceLog.txt";
         internal const string LogFolderTemplate = "%APPDATA%\\Norvimex\\Log\\";

@@ -34,7 +34,7 @@ namespace Norvimex.Logging
             get
             {
                 // Element 0 of the command-line arguments is the program path.
-                string sExecutingFilePath = Environment.GetCommandLineArgs()[0];
+                string sExecutingFilePath = System.Environment.GetCommandLineArgs()[0];
                 return sExecutingFilePath;
             }
         }
@@ -395,7 +395,7 @@ namespace Norvimex.Logging
         */
         internal static void SetProcessEnvironmentVariable(string name, string value)
         {
-            Environment.SetEnvironmentVariable(name, value, EnvironmentVariableTarget.Process);
+            System.Environment.SetEnvironmentVariable(name, value, EnvironmentVariableTarget.Process);
         }
 
         /**
@@ -409,7 +409,7 @@ namespace Norvimex.Logging
             if (!string.IsNullOrEmpty(s))
             {
                 // Unknown variables are left as written, for example "%nope%" stays unchanged.
-                return Environment.ExpandEnvironmentVariables(s);
+                return System.Environment.ExpandEnvironmentVariables(s);
             }
 
             return s;

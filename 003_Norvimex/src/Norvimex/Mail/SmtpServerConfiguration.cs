@@ -58,7 +58,7 @@ namespace Norvimex.Mail
         {
             Norvimex.Logging.Logger.LogInfo("Loading smtp server configuration.", true, false);
             // Returns null when the file is missing, and also when the content is invalid.
-            if (!Norvimex.Logging.EnKsgorEsOIr.ValidateFileExists(filename))
+            if (!Norvimex.Logging.FileHelper.ValidateFileExists(filename))
             {
                 return null;
             }

@@ -57,8 +57,8 @@ namespace Norvimex.Menu
     {
       if (!SecurityUtilities.KeyValidator.IsValidName(sName))
         return false;
-      string baseName = Norvimex.Reporting.NameParser.GetFileNameWithoutExtension(sName);
-      string extension = Norvimex.Reporting.NameParser.GetExtension(sName);
+      string baseName = Helpers.PathParts.GetNameWithoutExtension(sName);
+      string extension = Helpers.PathParts.GetExtension(sName);
       string targetPath;
       if (baseName != "" && extension.ToUpperInvariant() == ConfigKeys.ConfigNames.LicenseFileExtension.ToUpperInvariant())
       {
@@ -68,7 +68,7 @@ namespace Norvimex.Menu
       {
         return false;
       }
-      return Norvimex.Logging.FileUtilities.CopyFileSafe(sName, targetPath);
+      return Norvimex.Logging.FileHelper.CopyFileSafe(sName, targetPath);
     }
 
     /// <summary>
@@ -77,8 +77,8 @@ namespace Norvimex.Menu
     /// </summary>
     internal static bool DeleteLicenseFile(string sName)
     {
-      string baseName = Norvimex.Reporting.NameParser.GetFileNameWithoutExtension(sName);
-      string extension = Norvimex.Reporting.NameParser.GetExtension(sName);
+      string baseName = Helpers.PathParts.GetNameWithoutExtension(sName);
+      string extension = Helpers.PathParts.GetExtension(sName);
       string targetPath;
       if (baseName != "" && extension.ToUpperInvariant() == ConfigKeys.ConfigNames.LicenseFileExtension.ToUpperInvariant())
       {

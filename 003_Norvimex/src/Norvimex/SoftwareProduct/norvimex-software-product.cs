@@ -200,7 +200,7 @@ namespace Norvimex.SoftwareProduct
 		{
 			return
 				File.Exists(
-					Environment.ExpandEnvironmentVariables(
+					System.Environment.ExpandEnvironmentVariables(
 						ConfigKeys.ConfigNames.bzqBtHNqKprf + "\\"
 						+ ConfigKeys.ConfigNames.ZGwwlOxtBbDI
 					));
@@ -513,7 +513,7 @@ namespace Norvimex.Menu
         bool FoundFileMakingLicenseValidForAnyComputer()
         {
             return
-                System.IO.File.Exists(Environment.ExpandEnvironmentVariables(ConfigKeys.ConfigNames.bzqBtHNqKprf + "\\" + ConfigKeys.ConfigNames.cRsHaMOCRSSH));
+                System.IO.File.Exists(System.Environment.ExpandEnvironmentVariables(ConfigKeys.ConfigNames.bzqBtHNqKprf + "\\" + ConfigKeys.ConfigNames.cRsHaMOCRSSH));
         }
 
         internal override bool IsLicenseCertificateValidForThisComputer(LicenseRecord slc)

@@ -36,7 +36,7 @@ namespace Norvimex.Startup
                 // An empty or null repository read leaves MetamodelPath untouched, so a value from
                 // an earlier call can survive.
                 if (!string.IsNullOrEmpty(ActiveMdgPath))
-                    MetamodelPath = PathResolver.ExtractMetamodelConfig(ActiveMdgPath, true);
+                    MetamodelPath = QuickLinksExport.MdgQuickLinksExporter.ExportCsvText(ActiveMdgPath, true);
 
                 return ActiveMdgPath;
             }
@@ -60,7 +60,7 @@ namespace Norvimex.Startup
                     ActiveMdgPath = mdgProfile.Document.ToString();
 
                     // Load the metamodel config from the user-defined quick linkers
-                    Norvimex.Reporting.QuickLinkFragment quickLinks = new Norvimex.Reporting.QuickLinkFragment();
+                    Norvimex.Reporting.XmlDocumentFile quickLinks = new Norvimex.Reporting.XmlDocumentFile();
                     // Returning here leaves ActiveMdgPath set to the unmerged profile while
                     // MetamodelPath keeps its previous value.
                     if (!quickLinks.Load(sDefaultMdgEmbedded, "User-defined QuickLinkers")) return null;
@@ -107,7 +107,7 @@ namespace Norvimex.Startup
                 {
                     MetamodelManager metamodel = MetamodelManager.Instance;
 
-                    Norvimex.Reporting.QuickLinkFragment quickLinks = null;
+                    Norvimex.Reporting.XmlDocumentFile quickLinks = null;
 
                     // Only add-in initialization reads the metamodel file. Other callers skip this
                     // and end with the embedded config below.
@@ -115,7 +115,7 @@ namespace Norvimex.Startup
                     {
                         if (System.IO.File.Exists(metamodel.MetamodelFilePath))
                         {
-                            quickLinks = new Norvimex.Reporting.QuickLinkFragment();
+                            quickLinks = new Norvimex.Reporting.XmlDocumentFile();
                             if (!quickLinks.Load(metamodel.MetamodelFilePath, ConfigKeys.ConfigNames.UserDefinedQuickLinkers))
                                 quickLinks = null; // Let us fall in error, which will default anyway to the embedded one
                         }
@@ -137,7 +137,7 @@ namespace Norvimex.Startup
                             if (mdgProfile.ApplyQuickLinkFragment(quickLinks))
                             {
                                 ActiveMdgPath = mdgProfile.Document.ToString();
-                                MetamodelPath = mdgProfile.MetamodelConfig;
+                                MetamodelPath = mdgProfile.QuickLinkData;
                             }
                     }
                 }
@@ -145,7 +145,7 @@ namespace Norvimex.Startup
                 // Checks null only, so a MetamodelPath set by an earlier call or an earlier branch
                 // is kept rather than replaced by the embedded one.
                 if (MetamodelPath == null) // Default in none of the above situations, namely for ADD_IN without imported
-                    MetamodelPath = PathResolver.ExtractMetamodelConfig(sEmbeddedMdg, true);
+                    MetamodelPath = QuickLinksExport.MdgQuickLinksExporter.ExportCsvText(sEmbeddedMdg, true);
 
                 Norvimex.Settings.LicenseLimit.currentMode = Norvimex.Settings.LicenseLimit.LicenseMode.AddIn;
             }
@@ -199,7 +199,7 @@ namespace Norvimex.Startup
                         {
                             Norvimex.Logging.Logger.LogInfo("- Loading connection metamodel", true, false);
 
-                            Norvimex.Reporting.QuickLinkFragment quickLinks = null;
+                            Norvimex.Reporting.XmlDocumentFile quickLinks = null;
 
                             if (metamodel.IsCustomMetamodelActive)
                             {
@@ -207,7 +207,7 @@ namespace Norvimex.Startup
 
                                 string sStoredMetamodel = metamodel.StoredMetamodel;
                                 if (!string.IsNullOrEmpty(sStoredMetamodel))
-                                    quickLinks = new Norvimex.Reporting.QuickLinkFragment(sStoredMetamodel);
+                                    quickLinks = new Norvimex.Reporting.XmlDocumentFile(sStoredMetamodel);
                             }
                             else  // We should ensure reloading the metamodel configs from the file (imported by the installer), because after the installer runs, Sparx was already opened
                             {     // so it has loaded the metamodel from the repository instead, which could be an outdated one
@@ -224,7 +224,7 @@ namespace Norvimex.Startup
                                 if (mdgProfile.ApplyQuickLinkFragment(quickLinks))
                                 {
                                     ActiveMdgPath = mdgProfile.Document.ToString();
-                                    MetamodelPath = mdgProfile.MetamodelConfig;
+                                    MetamodelPath = mdgProfile.QuickLinkData;
                                 }
                             }
                         }

@@ -351,7 +351,7 @@ namespace Norvimex.Startup
         /// </summary>
         internal bool ApplyQuickLinkFragment(Norvimex.Reporting.XmlDocumentFile mdgXmlDocQuickLinksFragment)
         {
-            bool bRetVal = this.Document.CleanMetamodel(true);
+            bool bRetVal = MdgCleaner.CleanMetamodel(this.Document, true);
             if (bRetVal == false)
             {
                 return false;
@@ -871,7 +871,7 @@ namespace Norvimex.Startup
         {
             // An empty input gives an empty string. Keys or values that contain commas are not
             // escaped.
-            return string.Join(Environment.NewLine, pairs.Select(kv => kv.Key + "," + kv.Value));
+            return string.Join(System.Environment.NewLine, pairs.Select(kv => kv.Key + "," + kv.Value));
         }
 
         private static string MakeQualifiedName(string profile, string stereo)

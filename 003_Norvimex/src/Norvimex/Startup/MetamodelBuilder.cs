@@ -125,7 +125,7 @@ namespace Norvimex.Startup
             {
                 // If cleaning fails, the method stops before any quick-link data is applied. The
                 // document may then already be partly cleaned.
-                if (!MetamodelHelpers.CleanMetamodel(mdgDoc, bSilentMode))
+                if (!MdgCleaner.CleanMetamodel(mdgDoc, bSilentMode))
                     return false;
 
                 LogMessage("Building stereotype map...", bSilentMode);
@@ -738,7 +738,7 @@ namespace Norvimex.Startup
         static void RemoveLegacyQuickLinkElements(XDocument mdgDoc)
         {
             // The second argument is passed as true.
-            MetamodelHelpers.RemoveQuickLinks(mdgDoc, true);
+            MdgCleaner.RemoveQuickLinks(mdgDoc, true);
         }
 
         #endregion

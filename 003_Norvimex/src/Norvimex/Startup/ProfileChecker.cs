@@ -46,7 +46,7 @@ namespace Norvimex.Startup {
 					);
 
 				mdgQuickLinks =
-					profileDocument.QuickLinksXml;
+					profileDocument.QuickLinkData;
 			}
 
 			return mdgQuickLinks;

@@ -55,7 +55,7 @@ namespace Norvimex.Startup
 			if (ResourceText() != null)
 			{
 				{
-					quickLinksCsv = PathResolver
+					quickLinksCsv = QuickLinksExport.MdgQuickLinksExporter
 						.GenerateQuickLinksCsvFromMMInMdgString(
 							resourceText, true);
 				}
@@ -77,7 +77,7 @@ namespace Norvimex.Startup
 					= new MdgProfileDocument(resourceText);
 
 				profileQuickLinks
-					= profileDocument.QuickLinksXml;
+					= profileDocument.QuickLinkData;
 			}
 			
 			return profileQuickLinks;

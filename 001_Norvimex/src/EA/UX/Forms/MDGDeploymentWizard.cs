@@ -41,7 +41,7 @@ namespace EA.UX.Forms
 		{
 			this.InitializeComponent();
 			string loadedFrom;
-			string loadSource = Configuration.RegistrySettings.Current.LoadSource;
+			string loadSource = Configuration.RegistrySettings.Instance.LoadSource;
 			if (loadSource == Messages.ReportMessages.LoadSourceLocal)
 			{
 				loadedFrom = Messages.ReportMessages.LoadedLocally;

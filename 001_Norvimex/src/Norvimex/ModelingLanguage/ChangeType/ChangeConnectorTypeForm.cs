@@ -19,7 +19,7 @@ namespace Norvimex.ModelingLanguage.ChangeType
     {
         private const string msgSelectTheAppropriate = "Please select the current type, the new type, and the set of connectors to be changed.";
 
-        private ConnectorItem typeForCurrentConnectorType, typeForNewConnectorType;
+        private ConnectorCatalog.ConnectorModelingItemType typeForCurrentConnectorType, typeForNewConnectorType;
         private ModelingItemType2 typeForCurrentSourceElementType, typeForCurrentTargetElementType;
 
 
@@ -90,7 +90,7 @@ namespace Norvimex.ModelingLanguage.ChangeType
 
             //Select selected connector as "Current" connector type
             EA.Connector localConnector = SelectionHelper.GetConnectorEndpoints(out EA.Element sourceElement, out EA.Element targetElement);
-            newForm.typeForCurrentConnectorType = ConnectorItem.GetTypeForConnector(localConnector);
+            newForm.typeForCurrentConnectorType = ConnectorCatalog.ConnectorModelingItemType.FromConnector(localConnector);
             if (newForm.typeForCurrentConnectorType != null)
             {
                 newForm.ShowDetailedModelingTypeName(newForm.typeForCurrentConnectorType, newForm.tbCurrentDetailedTypeName);
@@ -107,15 +107,15 @@ namespace Norvimex.ModelingLanguage.ChangeType
             {
                 // Connector combos have no "Any" entry, so -1 is passed here, while the element
                 // combos pass 0, the index of the "Any" item added first.
-                newForm.typeForCurrentConnectorType.SetStereotypeComboBoxIndex(newForm.cmbCurrentFriendlyConnectorType, pickPutIfExists: -1);
+                newForm.typeForCurrentConnectorType.SetStereotypeComboBoxIndex(newForm.cmbCurrentFriendlyConnectorType, -1);
             }
             if (newForm.typeForCurrentSourceElementType != null)
             {
-                newForm.typeForCurrentSourceElementType.SetStereotypeComboBoxIndex(newForm.cmbFriendlySourceElementType, pickPutIfExists: 0);
+                newForm.typeForCurrentSourceElementType.SetStereotypeComboBoxIndex(newForm.cmbFriendlySourceElementType, 0);
             }
             if (newForm.typeForCurrentTargetElementType != null)
             {
-                newForm.typeForCurrentTargetElementType.SetStereotypeComboBoxIndex(newForm.cmbFriendlyTargetElementType, pickPutIfExists: 0);
+                newForm.typeForCurrentTargetElementType.SetStereotypeComboBoxIndex(newForm.cmbFriendlyTargetElementType, 0);
             }
 
             // Repository scope and the configuration option stay disabled for non-administrators.
@@ -265,7 +265,7 @@ namespace Norvimex.ModelingLanguage.ChangeType
         {
             if (! string.IsNullOrEmpty(cmbCurrentFriendlyConnectorType.Text))
             {
-                typeForCurrentConnectorType = ConnectorItem.GetFullyDefinedModelingTypeFromModelingTypeAndStereotypeString(cmbCurrentFriendlyConnectorType.Text, true);
+                typeForCurrentConnectorType = ConnectorCatalog.ConnectorModelingItemType.CreateFromString(cmbCurrentFriendlyConnectorType.Text, true);
             }
 
             // The box is cleared first and then refilled. When the type stays null, the helper
@@ -279,7 +279,7 @@ namespace Norvimex.ModelingLanguage.ChangeType
         {
             if (!string.IsNullOrEmpty(cmbNewFriendlyConnectorType.Text))
             {
-                typeForNewConnectorType = ConnectorItem.GetFullyDefinedModelingTypeFromModelingTypeAndStereotypeString(cmbNewFriendlyConnectorType.Text, true);
+                typeForNewConnectorType = ConnectorCatalog.ConnectorModelingItemType.CreateFromString(cmbNewFriendlyConnectorType.Text, true);
             }
 
             if (typeForNewConnectorType != null)
@@ -347,10 +347,10 @@ namespace Norvimex.ModelingLanguage.ChangeType
 
             //Get type of connector in friendly format, for instance  "Analysis Link"
             //or "Service" 
-            typeForCurrentConnectorType = ConnectorItem.GetTypeForConnector(localConnector);
+            typeForCurrentConnectorType = ConnectorCatalog.ConnectorModelingItemType.FromConnector(localConnector);
             ShowDetailedModelingTypeName(typeForCurrentConnectorType, tbCurrentDetailedTypeName);
 
-            typeForCurrentConnectorType.SetStereotypeComboBoxIndex(cmbCurrentFriendlyConnectorType, pickPutIfExists: -1);
+            typeForCurrentConnectorType.SetStereotypeComboBoxIndex(cmbCurrentFriendlyConnectorType, -1);
         }
 
         private void btUseLocalConnectorAsNewType_Click(object sender, EventArgs e)
@@ -363,10 +363,10 @@ namespace Norvimex.ModelingLanguage.ChangeType
 
             //Get type of connector in friendly format, for instance  "Analysis Link"
             //or "Service" 
-            typeForNewConnectorType = ConnectorItem.GetTypeForConnector(localConnector);
+            typeForNewConnectorType = ConnectorCatalog.ConnectorModelingItemType.FromConnector(localConnector);
             ShowDetailedModelingTypeName(typeForNewConnectorType, tbNewDetailedTypeName);
 
-            typeForNewConnectorType.SetStereotypeComboBoxIndex(cmbNewFriendlyConnectorType, pickPutIfExists: -1);
+            typeForNewConnectorType.SetStereotypeComboBoxIndex(cmbNewFriendlyConnectorType, -1);
         }
 
         private void btSwapCurrentForNewConnectorType_Click(object sender, EventArgs e)
@@ -376,7 +376,7 @@ namespace Norvimex.ModelingLanguage.ChangeType
                 return;
             }
 
-            ConnectorItem swapModelingItemType = typeForCurrentConnectorType;
+            ConnectorCatalog.ConnectorModelingItemType swapModelingItemType = typeForCurrentConnectorType;
             typeForCurrentConnectorType = typeForNewConnectorType;
             typeForNewConnectorType = swapModelingItemType;
 
@@ -385,8 +385,8 @@ namespace Norvimex.ModelingLanguage.ChangeType
             ShowDetailedModelingTypeName(typeForCurrentConnectorType, tbCurrentDetailedTypeName, false);
             ShowDetailedModelingTypeName(typeForNewConnectorType, tbNewDetailedTypeName);
 
-            typeForCurrentConnectorType.SetStereotypeComboBoxIndex(cmbCurrentFriendlyConnectorType, pickPutIfExists: -1);
-            typeForNewConnectorType.SetStereotypeComboBoxIndex(cmbNewFriendlyConnectorType, pickPutIfExists: -1);
+            typeForCurrentConnectorType.SetStereotypeComboBoxIndex(cmbCurrentFriendlyConnectorType, -1);
+            typeForNewConnectorType.SetStereotypeComboBoxIndex(cmbNewFriendlyConnectorType, -1);
         }
 
         private void btUseLocalConnectorAsCurrentSourceElementType_Click(object sender, EventArgs e)
@@ -402,7 +402,7 @@ namespace Norvimex.ModelingLanguage.ChangeType
 
             ShowDetailedModelingTypeName(typeForCurrentSourceElementType, tbDetailedSourceElementTypeName);
 
-            typeForCurrentSourceElementType.SetStereotypeComboBoxIndex(cmbFriendlySourceElementType, pickPutIfExists: 0);
+            typeForCurrentSourceElementType.SetStereotypeComboBoxIndex(cmbFriendlySourceElementType, 0);
         }
 
         private void btUseLocalConnectorAsCurrentTargetType_Click(object sender, EventArgs e)
@@ -418,7 +418,7 @@ namespace Norvimex.ModelingLanguage.ChangeType
 
             ShowDetailedModelingTypeName(typeForCurrentTargetElementType, tbDetailedTargetElementTypeName);
 
-            typeForCurrentTargetElementType.SetStereotypeComboBoxIndex(cmbFriendlyTargetElementType, pickPutIfExists: 0);
+            typeForCurrentTargetElementType.SetStereotypeComboBoxIndex(cmbFriendlyTargetElementType, 0);
         }
 
         /// <summary>
@@ -436,7 +436,7 @@ namespace Norvimex.ModelingLanguage.ChangeType
 
             if (typeForCurrentSourceElementType != null)
             {
-                typeForCurrentSourceElementType.SetStereotypeComboBoxIndex(cmbFriendlySourceElementType, pickPutIfExists: 0);
+                typeForCurrentSourceElementType.SetStereotypeComboBoxIndex(cmbFriendlySourceElementType, 0);
             }
             else
             {
@@ -445,7 +445,7 @@ namespace Norvimex.ModelingLanguage.ChangeType
 
             if (typeForCurrentTargetElementType != null)
             {
-                typeForCurrentTargetElementType.SetStereotypeComboBoxIndex(cmbFriendlyTargetElementType, pickPutIfExists: 0);
+                typeForCurrentTargetElementType.SetStereotypeComboBoxIndex(cmbFriendlyTargetElementType, 0);
                 return;
             }
             cmbFriendlyTargetElementType.SelectedIndex = 0;

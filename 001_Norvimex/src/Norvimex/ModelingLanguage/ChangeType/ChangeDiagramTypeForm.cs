@@ -114,7 +114,7 @@ namespace Norvimex.ModelingLanguage.ChangeType
             }
             newForm.updatingCurrentCombo = false;
 
-            newForm.EnableAdministratorOptions(Permissions.PermissionChecker.IsAdministrator());
+            newForm.EnableAdministratorOptions(Security.PermissionChecker.IsAdministrator());
             newForm.CheckLicense();
             return true;
         }
@@ -522,7 +522,7 @@ namespace Norvimex.ModelingLanguage.ChangeType
 
         private void btListOfDiagramStereotypes_Click(object sender, EventArgs e)
         {
-            string docPathWrite = QuickLinksExport.FolderPicker.PickFolder();
+            string docPathWrite = Norvimex.Startup.StereotypeCatalog.BuildStereotypeCsv();
 
             if (!string.IsNullOrEmpty(docPathWrite))
             {

@@ -151,7 +151,7 @@ namespace Norvimex.ModelingLanguage.ChangeType
 			}
 
 			// License dependent options
-			newForm.EnableNonOpenSourceProjectOptions(PermissionChecker.IsAdministrator());
+			newForm.EnableNonOpenSourceProjectOptions(Security.PermissionChecker.IsAdministrator());
 
 			// License dependent prompt
 			newForm.UpdatePromptAndButtonBasedOnUserLicence();

@@ -8,7 +8,6 @@ using App.DiagramMaintenance;
 using Norvimex.Utilities;
 using Utilities;
 using FeatureGroups;
-using System.Windows.Controls;
 using System.Windows;
 using ClosedXML;
 

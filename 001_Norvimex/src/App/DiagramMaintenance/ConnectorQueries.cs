@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using Norvimex.ModelingLanguage;
+
+namespace App.DiagramMaintenance
+{
+    /// <summary>
+    /// Finds connectors and connected elements, under the names the add-in uses.
+    /// </summary>
+    internal class ConnectorQueries : DiagramConversion.ConnectorQueries
+    {
+        internal static List<int> FindExistingConnection(EA.Element sourceElement, EA.Element targetElement, string sConnectorStereotype)
+        {
+            return GetConnectorIdsBetween(sourceElement, targetElement, sConnectorStereotype);
+        }
+
+        internal static List<int> GetListOfConnectorsMatchingSetOfGUIDs(ModelingItemType connectorModelingItemType, ModelingItemType sourceElementModelingItemType, ModelingItemType targetElementModelingItemType, HashSet<int> hsOnlyForConnectedElementIds, List<int> liExcludeParentPackageIds)
+        {
+            return GetConnectorIdsByItemTypes(connectorModelingItemType, sourceElementModelingItemType, targetElementModelingItemType, hsOnlyForConnectedElementIds, liExcludeParentPackageIds);
+        }
+
+        internal static string CreatePreviewMessage(List<int> lIdsOfConnectors)
+        {
+            return BuildConnectorReport(lIdsOfConnectors);
+        }
+
+        internal static EA.Collection UUvLrLIDOkvy(EA.Element referenceElement, bool bRefElementIsStart, string connectorStereotype, string connectedElementStereotype, string extraCondition)
+        {
+            return GetConnectedElements(referenceElement, bRefElementIsStart, connectorStereotype, connectedElementStereotype, extraCondition);
+        }
+
+        /// <summary>
+        /// Merge: the connectors conveying the merged element.
+        /// </summary>
+        internal static List<int> PArSEseESINM(EA.Element conveyedElement)
+        {
+            return GetConveyedConnectorIds(conveyedElement);
+        }
+
+        /// <summary>
+        /// Merge: the connectors of the merged element are moved to the target.
+        /// </summary>
+        internal static bool XXFBgidifygf(EA.Element mergedElement, EA.Element targetElement)
+        {
+            return ReassignConnectors(mergedElement, targetElement);
+        }
+    }
+}

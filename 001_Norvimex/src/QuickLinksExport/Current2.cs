@@ -1,0 +1,38 @@
+namespace QuickLinksExport
+{
+    /// <summary>
+    /// The Norvimex MDG technology of the session: the one the MDG loader activated, or else the
+    /// add-in's embedded MDG. Callers keep it in NorvimexModel once loaded.
+    /// </summary>
+    internal static class Current2
+    {
+        internal static Norvimex.Startup.MdgProfileDocument NorvimexModel;
+
+        /// <summary>
+        /// Null when no MDG is loaded and the embedded MDG cannot be read.
+        /// </summary>
+        internal static Norvimex.Startup.MdgProfileDocument Getcosep_NorvimexModel()
+        {
+            return Norvimex.Startup.MdgProfileDocument.Instance ?? Norvimex.Startup.MdgProfileDocument.TryCreate();
+        }
+
+        /// <summary>
+        /// The MDG technology set by the MDG loader; null until an MDG has been loaded.
+        /// </summary>
+        internal static Norvimex.Startup.MdgProfileDocument MdgTechnology
+        {
+            get { return Norvimex.Startup.MdgProfileDocument.Instance; }
+        }
+
+        internal static Norvimex.Startup.MdgProfileDocument AlrAcWMtFrVM
+        {
+            get { return NorvimexModel; }
+            set { NorvimexModel = value; }
+        }
+
+        internal static Norvimex.Startup.MdgProfileDocument RcglmQjkfLwI()
+        {
+            return Getcosep_NorvimexModel();
+        }
+    }
+}
