@@ -515,7 +515,7 @@ namespace EaIntegration
                                 }
                             case NorvimexFeatures.NorvimexCommand.DeleteGeneratedApplicationPortfolioDiagrams:
                                 {
-                                    PortfolioDiagrams.PortfolioDiagramActions.SioAftptHlVP(true);
+                                    PortfolioDiagrams.PortfolioDiagramActions.deletePortfolioDiagrams(true);
                                     break;
                                 }
                             case NorvimexFeatures.NorvimexCommand.ImplicitData:
@@ -624,7 +624,7 @@ namespace EaIntegration
                                 templateDiagram = lTDia;
                                 lGenDgmSpec = new PortfolioDiagrams.ElementNode(
                                     element, 
-                                    lTDia.diagramObjects.qCqNVjANdMAS(),
+                                    lTDia.diagramObjects.GetStereotypes(),
                                     Norvimex.Utilities.StereotypeNames.AssocSFBquPu + "Realization",
                                     Norvimex.Utilities.StereotypeNames.AssocSFBquPu + "Application",
                                     false
@@ -643,7 +643,7 @@ namespace EaIntegration
                                 templateDiagram = lTDia;
                                 lGenDgmSpec = new PortfolioDiagrams.ElementNode(
                                     element, 
-                                    lTDia.diagramObjects.qCqNVjANdMAS(),
+                                    lTDia.diagramObjects.GetStereotypes(),
                                     Norvimex.Utilities.StereotypeNames.AssocSFBquPu + "Realization",
                                     Norvimex.Utilities.StereotypeNames.AssocSFBquPu + "Application",
                                     false
@@ -661,7 +661,7 @@ namespace EaIntegration
                                 templateDiagram = lTDia;
                                 lGenDgmSpec = new PortfolioDiagrams.ElementNode(
                                     element, 
-                                    lTDia.diagramObjects.qCqNVjANdMAS(),
+                                    lTDia.diagramObjects.GetStereotypes(),
                                     Norvimex.Utilities.StereotypeNames.AssocSFBquPu + "Ownership",
                                     Norvimex.Utilities.StereotypeNames.AssocSFBquPu + "Application",
                                     false

@@ -195,8 +195,8 @@ namespace ConnectorCatalog
             GotDataRow[7] = ((items[1].Equals("Realisation")) ? "Realization" : items[1]);
             GotDataRow[8] = items[0];
             GotDataRow[9] = "to";
-            GotDataRow[10] = ConnectorVerbCatalog.Instance.GetVerbLabel(items[0], true);
-            GotDataRow[11] = ConnectorVerbCatalog.Instance.GetVerbDescription(items[0], true, items[5], items[4]);
+            GotDataRow[10] = ConnectorVerbDictionary.Instance.GetVerbLabel(items[0], true);
+            GotDataRow[11] = ConnectorVerbDictionary.Instance.GetVerbDescription(items[0], true, items[5], items[4]);
             GotDataRow[12] = "TRUE";
             GotDataRow[13] = "TRUE";
             GotDataRow[14] = "";
@@ -232,8 +232,8 @@ namespace ConnectorCatalog
             GotDataRow[7] = ((items[1].Equals("Realisation")) ? "Realization" : items[1]);
             GotDataRow[8] = items[0];
             GotDataRow[9] = "from";
-            GotDataRow[10] = ConnectorVerbCatalog.Instance.GetVerbLabel(items[0], false);
-            GotDataRow[11] = ConnectorVerbCatalog.Instance.GetVerbDescription(items[0], false, items[3], items[2]);
+            GotDataRow[10] = ConnectorVerbDictionary.Instance.GetVerbLabel(items[0], false);
+            GotDataRow[11] = ConnectorVerbDictionary.Instance.GetVerbDescription(items[0], false, items[3], items[2]);
             GotDataRow[12] = "TRUE";
             GotDataRow[13] = "TRUE";
             GotDataRow[14] = "";

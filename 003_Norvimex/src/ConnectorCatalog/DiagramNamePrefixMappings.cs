@@ -54,7 +54,7 @@ namespace ConnectorCatalog
     }
     internal bool HasNamePrefix(string sDiagramNamePrefix)
     {
-      return !string.IsNullOrEmpty(LlXiNfgEqfeI(sDiagramNamePrefix));
+      return !string.IsNullOrEmpty(GetKeyByValue(sDiagramNamePrefix));
     }
 
     internal string GetDiagramDisplayName(EA.Diagram diagram)
@@ -65,7 +65,7 @@ namespace ConnectorCatalog
         return diagram.Name;
       }
 
-      string existingPrefix = DiagramConversion.DiagramHelper.ueegGMKrstca(diagram);
+      string existingPrefix = DiagramConversion.DiagramHelper.GetDiagramTypePrefix(diagram);
       if (HasNamePrefix(existingPrefix))
       {
         // A diagram already carrying the expected prefix keeps its name unchanged.

@@ -275,7 +275,7 @@ namespace ConnectorCatalog
                 // guidance URL and the package GUIDs are copied into fields instead.
                 foreach (EA.Attribute at in configElement.Attributes)
                 {
-                    TokenReplacementList.Items.Add(new TokenReplacement(at.Name, at.Default));
+                    TokenReplacementList.Instance.Add(new TokenReplacement(at.Name, at.Default));
                     try
                     {
                         switch (at.Name)

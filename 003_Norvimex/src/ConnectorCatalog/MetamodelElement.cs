@@ -125,7 +125,7 @@ namespace ConnectorCatalog
             // excluded, leaving only concrete metamodel elements.
             strSQLSelectElementsInPackage += strLNMTPackageID + " AND NOT Stereotype is null AND NOT stereotype = 'LNMT_AbstractMME' AND NOT Object_Type in ('Boundary', 'Note', 'Text')";
 
-            List<EA.Element> lstAllConstructs = myEA.Repository.GetElementSet(strSQLSelectElementsInPackage, 2);
+            EA.Collection lstAllConstructs = myEA.Repository.GetElementSet(strSQLSelectElementsInPackage, 2);
 
             foreach (EA.Element oneElement in lstAllConstructs)
             {

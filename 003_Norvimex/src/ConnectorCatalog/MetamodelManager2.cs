@@ -83,14 +83,14 @@ namespace ConnectorCatalog
             }
 
             // Make sure the Quick Metamodel Generalization Connectors Stereotypes are defined.
-            var mmConnectorsStereotypes = MetamodelConnectorStereotypes.Instance;
+            var mmConnectorsStereotypes = ConnectorVerbDictionary.Instance;
             // Connector stereotypes are loaded before the element count is checked, so they are
             // loaded even when this method then returns false.
             mmConnectorsStereotypes.LoadVerbs(LanguageMetamodelElementsPackage, false);
 
 
             // Make sure dictionaries have been populated.
-            if (MetamodelElements.GetElementCount() <= 0)
+            if (MetamodelElements.LoadFromRepository() <= 0)
             {
                 return false;
             }
@@ -302,7 +302,7 @@ namespace ConnectorCatalog
 
             switch (typeOfMetamodelInfo)
             {
-                case ElementHierarchyMode.ConnectorTypes:
+                case ElementHierarchyMode.ExpandedListOfConnectionTypesAndStereotypes:
                     {
                         string sCSVFileContent = Connectors.ExportConnectorsCsv(false);
                         return (Norvimex.Logging.FileHelper.WriteFileText(sCsvFileName, sCSVFileContent, false));

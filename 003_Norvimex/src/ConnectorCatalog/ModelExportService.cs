@@ -53,7 +53,7 @@ namespace ConnectorCatalog
 
             if (ccd != null)
             {
-                if (XMLorCSV == DiagramConversion.ExportFormat.Xml)
+                if (XMLorCSV == DiagramConversion.ExportFormat.XML)
                 {
                     // The XML format is produced by ToQuickLink.
                     sReturnValue = ccd.ToQuickLink();
@@ -83,7 +83,7 @@ namespace ConnectorCatalog
                 return null;
             }
 
-            return BuildExportData(metamodelManager.LanguageMetamodel.CanonicalConnectors);
+            return BuildExportData(metamodelManager.LanguageMetamodel.Connectors);
         }
 
         /// <summary>

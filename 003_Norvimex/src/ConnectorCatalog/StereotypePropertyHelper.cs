@@ -28,7 +28,7 @@ namespace ConnectorCatalog
       var templateElementValidationStereotypes = default(List<string>);
       if (source == StereotypeCatalog.StereotypeSource.TemplatePackage || source == StereotypeCatalog.StereotypeSource.NorvimexLanguageStereotypesAndTemplatePackage)
       {
-        TemplatePackageManager metamodelRecord = TemplatePackageManager.GetInstance(bInitIfNecessary: true);
+        TemplatePackageManager metamodelRecord = TemplatePackageManager.GetInstance(bCreateTemplatePackageIfItDoesNotExist: true);
 
         // A missing template package returns an empty list even when the source also asks for MDG
         // profile tags.
@@ -43,7 +43,7 @@ namespace ConnectorCatalog
         }
       }
 
-      if (source == StereotypeCatalog.StereotypeSource.NorvimexLanguageStereotypesAndTemplatePackage || source == StereotypeCatalog.StereotypeSource.NorvimexLanguageStereotype)
+      if (source == StereotypeCatalog.StereotypeSource.NorvimexLanguageStereotypesAndTemplatePackage || source == StereotypeCatalog.StereotypeSource.NorvimexLanguageStereotypes)
       {
         if (buildpackValidationStereotypes != null)
         {
@@ -85,7 +85,7 @@ namespace ConnectorCatalog
 
       List<string> result = new List<string>();
       TemplateElement templateMetamodelElementRecord = null;
-      TemplatePackageManager metamodelRecord = TemplatePackageManager.GetInstance(bInitIfNecessary: false);
+      TemplatePackageManager metamodelRecord = TemplatePackageManager.GetInstance(bCreateTemplatePackageIfItDoesNotExist: false);
       bool bTemplateProperties_Loaded = metamodelRecord != null && metamodelRecord.ElementsByStereotype.TryGetValue(stereotype, out templateMetamodelElementRecord);
       List<string> buildpackValidationStereotypes = null;
       if (MdgProfileDocument.Instance != null)
@@ -138,7 +138,7 @@ namespace ConnectorCatalog
     internal static bool RemoveProperty(string sElementStereotype, string sExistingPropertyName)
     {
       DiagramConversion.TemplatePackageManager metamodelRecord = DiagramConversion.TemplatePackageManager.Load(false);
-      bool result = DiagramConversion.TagPropertyList.VbaHeNgavlIB(sExistingPropertyName, sElementStereotype, null, false);
+      bool result = DiagramConversion.TagPropertyList.DeleteTagInScope(sExistingPropertyName, sElementStereotype, null, false);
       // Template elements left empty are pruned only after a successful removal.
       if (result)
       {

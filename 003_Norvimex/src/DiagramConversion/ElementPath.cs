@@ -111,7 +111,7 @@ namespace DiagramConversion
                         false);
                     return null;
                 }
-                else if (repoNodePathPkgOrElement.FRLSwZpOiara)
+                else if (repoNodePathPkgOrElement.HasStereotype)
                 {
                     bool bWasFoundInRepo;
                     EA.Package packageWithStereotype = PackageHelper.FindUniquePackageByStereotype (

@@ -220,7 +220,7 @@ namespace DiagramConversion
                 {
                     TagProperty.TagStorage eFilePropType =
                         (PropertyTypeCache.Instance.IsMemo(sFriendlyPropName) ? TagProperty.TagStorage.Memo :
-                        TagProperty.TagStorage.Value);
+                        TagProperty.TagStorage.String);
 
 
                     TagProperty.SetTagValue(element, sFriendlyPropName, sValue, eFilePropType);

@@ -237,7 +237,7 @@ namespace DiagramConversion
 			{
 				// The hierarchy lookup may return an empty list, which is caught by the count
 				// check below. SQL does not accept an empty IN ().
-				LPackageIDs = PackageHelper.GetPackageHierarchyIds(parentPackageId);
+				LPackageIDs = PackageHelper.GetDescendantPackageIds(parentPackageId);
 			}
 			else
 			{

@@ -549,7 +549,7 @@ namespace DiagramConversion
 
             for(int i = 0; i < eaRepositoryNodePathDefinition.Count; i++)
             {      
-                EA.Package thisPack = eaRepositoryNodePathDefinition[i].ResolvePackage(retVal, true);
+                EA.Package thisPack = eaRepositoryNodePathDefinition[i].CreatePackage(retVal, true);
                 if(thisPack == null) return null;
                 retVal = thisPack;
             }

@@ -330,7 +330,7 @@ namespace DiagramConversion
 
             // Token replacement runs before wildcard replacement, so tokens added by the
             // replacement list are still converted.
-            sQueryTrm = ConnectorCatalog.TokenReplacementList.clisRrGjbaDD.ApplyReplacements (sQueryTrm);
+            sQueryTrm = ConnectorCatalog.TokenReplacementList.Instance.ApplyReplacements (sQueryTrm);
 
             sQueryTrm = ReplaceWildcards (sQueryTrm);
 
@@ -376,7 +376,7 @@ namespace DiagramConversion
                 bDefaultSql = true; // skip behind check...
             }
 
-            sSql = ConnectorCatalog.TokenReplacementList.clisRrGjbaDD.ApplyReplacements (sSql);
+            sSql = ConnectorCatalog.TokenReplacementList.Instance.ApplyReplacements (sSql);
 
             sSql = ReplaceWildcards (sSql);
 

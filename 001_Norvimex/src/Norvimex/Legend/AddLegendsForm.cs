@@ -105,7 +105,7 @@ namespace Norvimex.Legend
             ListBox.SelectedObjectCollection selectedAutoLegends = lbxAutoLegends.SelectedItems;
             if (selectedSimpleLegends.Count + selectedAutoLegends.Count < 1)
             {
-                Utilities.MessageHelper.ShowError("Please select the legends to be added to the active diagram", false);
+                global::Utilities.MessageHelper.ShowError("Please select the legends to be added to the active diagram", false);
                 return;
             }
 

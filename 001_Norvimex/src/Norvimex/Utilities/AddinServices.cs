@@ -17,9 +17,9 @@ namespace Norvimex.Utilities
         /// </summary>
         internal static bool LoadMetamodel(bool bReload)
         {
-            if (!LanguageConfiguration.Instance.LoadConfiguration(false)) return false;
-            if (LanguageConfiguration.Instance.LoadFromRepository) return Manager.LoadFromRepository(bReload);
-            return Manager.LoadFromFile(Norvimex.Startup.ResourceQuickLinks.GetQuickLinks(), bReload);
+            if (!bReload && Manager.LanguageMetamodel != null) return true;
+            if (LanguageConfiguration.Instance.LoadFromRepository) return Manager.LoadFromRepository(true);
+            return Manager.LoadFromFile(Norvimex.Startup.ResourceQuickLinks.GetQuickLinks(), true);
         }
 
         internal override void Initialize(EA.Repository repository) { LoadMetamodel(false); }
@@ -86,7 +86,8 @@ namespace Norvimex.Utilities
 
         internal override bool CanActivateCustomizations => LanguageConfiguration.Instance.GetMetamodelElementsPackage() != null;
 
-        internal override bool MetamodelWasLoadedIntoAddIn => Manager.metamodelSource == CatalogManager.MetamodelSource.AddIn;
+        // The metamodel in use is the one built into the add-in, not the repository's.
+        internal override bool MetamodelWasLoadedIntoAddIn => Manager.LanguageMetamodel != null && !LanguageConfiguration.Instance.LoadFromRepository;
 
         internal override bool CommitMetamodelChanges(bool bAskToRestart) => Manager.SaveToRepositoryMdg(bAskToRestart);
 

@@ -7,6 +7,7 @@ using EA;
 using ConnectorValidation;
 using Norvimex.Utilities;
 using App.DiagramMaintenance;
+using PackageLocator = App.DiagramMaintenance.PackageLocator;
 using Utilities;
 using GuidanceTopics;
 using EaIntegration;

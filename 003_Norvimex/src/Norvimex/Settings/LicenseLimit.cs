@@ -87,7 +87,7 @@ namespace Norvimex.Settings
             }
 
             // Only lite evaluation licences also cap the total file count, against freeLimit.
-            if (swlCert.LicenseType == Norvimex.Menu.ComponentType.ComponentKind.pctEvaluation 
+            if (swlCert.LicenseType == Norvimex.Menu.ComponentType.ComponentKind.pctEaAddIn 
                 && swlCert.LicenseMode == Norvimex.Menu.ProductEdition.EditionLevel.edLite)
             {
                 // In evaluation mode (lite), the total file count is limited as well
