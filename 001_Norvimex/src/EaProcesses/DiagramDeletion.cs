@@ -13,7 +13,7 @@ namespace EaProcesses
         /// </summary>
         internal static bool DeleteByQuery(string sSQL_SELECT_ListOfDiagramIDsInColumnNamedRRRESULTTT, Norvimex.CoreTypeWrappers.LNProgressTracker progressTrackerL1 = null)
         {
-            List<int> diagramIds = App.DiagramMaintenance.SqlRunner.GetIdList(sSQL_SELECT_ListOfDiagramIDsInColumnNamedRRRESULTTT);
+            List<int> diagramIds = DiagramConversion.SqlHelper.SelectIntValues(sSQL_SELECT_ListOfDiagramIDsInColumnNamedRRRESULTTT);
             if (diagramIds == null)
                 return false;
 

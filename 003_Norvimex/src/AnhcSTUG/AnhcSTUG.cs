@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.IO.Compression;
+using MetamodelHierarchy;
 namespace AnhcSTUG {
 	class ConnectorIndex: Dictionary<string, ConnectorCatalog.ConnectorLink>
 	{

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
-using ConnectorGraph;
+using AnhcSTUG;
+using MetamodelHierarchy;
 using DiagramConversion;
 
 namespace ConnectorCatalog
@@ -57,7 +58,7 @@ namespace ConnectorCatalog
                 {
                     return 0;
                 }
-                dictionaryOfLogicalElements = connectionExpander.MmeRegistry;
+                dictionaryOfLogicalElements = connectionExpander.SpecializationRegistry;
                 dictionaryOfLogicalCanonicalConnectors = connectionExpander.ConnectorIndex;
             }
 

@@ -364,8 +364,8 @@ namespace ConnectorCatalog
                 // An unprefixed connector passes only when at least one end lies outside the
                 // metamodel's element types and the two ends are not both prefixed. Two metamodel
                 // elements, or two prefixed elements, give ErrorNotFoundInMetamodel.
-                bool isOutsideMetamodel = !languageMetamodel.ElementTypes.Contains(theSourceCanonicalElement) || 
-                                    !languageMetamodel.ElementTypes.Contains(theTargetCanonicalElement);
+                bool isOutsideMetamodel = !languageMetamodel.MetamodelElements.ContainsElement(theSourceCanonicalElement) || 
+                                    !languageMetamodel.MetamodelElements.ContainsElement(theTargetCanonicalElement);
                 bool bothPrefixed = StereotypeName.HasNorvimexPrefix(theSourceCanonicalElement.StereotypeString) &&
                                     StereotypeName.HasNorvimexPrefix(theTargetCanonicalElement.StereotypeString);
 

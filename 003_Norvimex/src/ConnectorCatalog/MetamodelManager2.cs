@@ -183,7 +183,7 @@ namespace ConnectorCatalog
                 return null;
             }
 
-            List<string> csvElementAbstractionHeirarchy = graphBuilder.ElementHierarchy.GetHierarchyLines(typeOfMetamodelInfo);
+            List<string> csvElementAbstractionHeirarchy = graphBuilder.ElementHierarchy.GetSpecializationNames(typeOfMetamodelInfo);
             if (csvElementAbstractionHeirarchy == null)
             {
                 return null;

@@ -5,6 +5,7 @@ using DiagramConversion;
 using Norvimex.Logging;
 
 using ConnectorCatalog;
+using AnhcSTUG;
 
 namespace ConnectorCatalog
 {

@@ -18,7 +18,7 @@ namespace Norvimex.RiskBasedSecurity
                 " FROM t_object e, t_connector g, t_object dm, t_objectproperties v"
                 + " WHERE e.Stereotype = 'LABN_Entity' AND g.Start_Object_ID = e.Object_ID AND g.End_Object_ID = dm.Object_ID"
                 + " AND g.Stereotype IN ('LABN_Aggregation', 'LABN_Ownership') AND dm.Stereotype = 'LABN_InformationDomain'"
-                + " AND v.Object_ID = dm.Object_ID AND v.Property LIKE 'ISR%' AND v.Value IS NOT NULL AND v.Value <> ''"
+                + " AND v.Object_ID = dm.Object_ID AND v.Property LIKE 'ISR%' AND LENGTH(v.Value) > 0"
                 + " GROUP BY e.Object_ID, e.Name, v.Property";
 
             private const string ExchangerValues =
@@ -27,7 +27,7 @@ namespace Norvimex.RiskBasedSecurity
                 + " AND g.Stereotype IN ('LABN_Aggregation', 'LABN_Ownership') AND e.Stereotype = 'LABN_Entity'"
                 + " AND x.Stereotype NOT IN ('LABN_Entity', 'LABN_InformationDomain')"
                 + " AND v.Object_ID = e.Object_ID AND (v.Property LIKE 'ISR%' OR v.Property LIKE 'Implicit ISR%')"
-                + " AND v.Value IS NOT NULL AND v.Value <> ''"
+                + " AND LENGTH(v.Value) > 0"
                 + " GROUP BY x.Object_ID, x.Name, REPLACE(v.Property, 'Implicit ', '')";
 
             private const string ExistingImplicitValues =

@@ -15,7 +15,7 @@ namespace Norvimex.Utilities
         internal string _fqStereotype => QualifiedName;
         internal string Names => BareName;
 
-        internal static readonly string AssocSFBquPu;
+        internal static string AssocSFBquPu => NorvimexPrefix;
 
         internal static string LanguagePrefix => NorvimexPrefix;
         internal static string AssociationElement => NorvimexPrefix;

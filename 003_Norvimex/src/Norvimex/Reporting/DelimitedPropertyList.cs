@@ -43,7 +43,7 @@ namespace Norvimex.Reporting
             {
                 // Empty pieces are dropped, so a trailing or doubled delimiter does not produce
                 // blank entries in the rebuilt text.
-                lstProps = sListText.Split(DelimiterAsChar, StringSplitOptions.RemoveEmptyEntries).ToList();
+                lstProps = sListText.Split(new[] { DelimiterAsChar }, StringSplitOptions.RemoveEmptyEntries).ToList();
 
                 foreach (string sPropVal in lstProps)
                 {
@@ -109,7 +109,7 @@ namespace Norvimex.Reporting
                 return sListText;
             }
 
-            List<string> lstProps = sListText.Split(DelimiterAsChar, StringSplitOptions.RemoveEmptyEntries).ToList();
+            List<string> lstProps = sListText.Split(new[] { DelimiterAsChar }, StringSplitOptions.RemoveEmptyEntries).ToList();
 
             foreach (string sPropVal in lstProps)
             {

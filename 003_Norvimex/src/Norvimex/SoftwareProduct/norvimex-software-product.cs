@@ -797,7 +797,7 @@ namespace Norvimex.Menu
             }
             // Also reached for null or unmatched names. The null case puts an empty name in the
             // message.
-            throw new FCokkBSsaIgE(ConfigKeys.ConfigNames.nVMHvPmhmUKh + " " + name);
+            throw new OperationException(ConfigKeys.ConfigNames.nVMHvPmhmUKh + " " + name);
         }
     }
 
@@ -867,7 +867,7 @@ namespace Norvimex.Menu
                     return ComponentKind.pctLanguageTransformer;
             }
             // Also reached for null or unmatched names. pctUnknown is never returned.
-            throw new HHVteGioyKgJ(ConfigKeys.ConfigNames.HDUuUXpvBRsZ + " " + name);
+            throw new ProcessingException(ConfigKeys.ConfigNames.HDUuUXpvBRsZ + " " + name);
         }
     }
 
@@ -990,7 +990,7 @@ namespace Norvimex.Menu
             }
             if (!bVersionMayContainADotAsDecimalSeparator)
             {
-                throw new kNGiNDRXIwkL(ConfigKeys.ConfigNames.QuTaxRbmWcSJ + " " + name);
+                throw new StorageException(ConfigKeys.ConfigNames.QuTaxRbmWcSJ + " " + name);
             }
         }
     }

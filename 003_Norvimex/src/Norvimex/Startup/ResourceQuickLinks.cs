@@ -34,7 +34,7 @@ namespace Norvimex.Startup
 		internal static string GetQuickLinks()
 		{
 			if (ConnectorCatalog.LanguageConfiguration.Instance.Options
-				== ConnectorCatalog.LanguageOptions.None
+				== ConnectorCatalog.MetamodelSource.GlobalMetamodelDefinitions
 			)
 			{ return GetQuickLinksCsv(
 				); }
