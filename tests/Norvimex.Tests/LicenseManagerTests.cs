@@ -1,7 +1,8 @@
+extern alias LicenseManager;
 using System;
 using System.IO;
 using System.Linq;
-using Norvimex.LicenseManager;
+using LicenseManager::Norvimex.LicenseManager;
 using Xunit;
 
 namespace Norvimex.Tests
@@ -15,8 +16,8 @@ namespace Norvimex.Tests
         public LicenseManagerTests()
         {
             Directory.CreateDirectory(store);
-            Environment.SetEnvironmentVariable(SettingNames.AppStrings.LicenseFolderVariable, store);
-            Versioning.FileStore.UseEnvironmentOverride = true;
+            System.Environment.SetEnvironmentVariable(LicenseManager::SettingNames.AppStrings.LicenseFolderVariable, store);
+            LicenseManager::Versioning.FileStore.UseEnvironmentOverride = true;
         }
 
         public void Dispose() => Directory.Delete(store, true);
@@ -24,7 +25,7 @@ namespace Norvimex.Tests
         // A file put straight into the store; its name ends in a digit, never a valid check digit.
         private string Place(string name)
         {
-            Assert.False(CheckDigits.CheckDigit.HasValidCheckDigit(name));
+            Assert.False(LicenseManager::CheckDigits.CheckDigit.HasValidCheckDigit(name));
             string path = Path.Combine(store, name);
             File.WriteAllText(path, "");
             return path;
@@ -48,8 +49,8 @@ namespace Norvimex.Tests
             File.WriteAllText(Path.Combine(source, "candidate1.lic"), "");
             File.WriteAllText(Path.Combine(source, "candidate1.txt"), "");
 
-            Assert.False(Versioning.FileStore.ImportFile(Path.Combine(source, "candidate1.lic")));
-            Assert.False(Versioning.FileStore.ImportFile(Path.Combine(source, "candidate1.txt")));
+            Assert.False(LicenseManager::Versioning.FileStore.ImportFile(Path.Combine(source, "candidate1.lic")));
+            Assert.False(LicenseManager::Versioning.FileStore.ImportFile(Path.Combine(source, "candidate1.txt")));
             Assert.Empty(Directory.GetFiles(store));
         }
 
@@ -59,7 +60,7 @@ namespace Norvimex.Tests
             string kept = Place("kept1.lic");
             string removed = Place("removed1.lic");
 
-            Assert.True(Versioning.FileStore.DeleteStoredFile("removed1.lic"));
+            Assert.True(LicenseManager::Versioning.FileStore.DeleteStoredFile("removed1.lic"));
             Assert.False(File.Exists(removed));
             Assert.True(File.Exists(kept));
         }

@@ -29,7 +29,7 @@ namespace Norvimex.Tests
         public void NoArgumentWritesRegistryOptionsAndUserFolderFiles()
         {
             string appData = Path.Combine(Path.GetTempPath(), "norvimex-appdata-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("APPDATA", appData);
+            System.Environment.SetEnvironmentVariable("APPDATA", appData);
 
             RunMain();
 
@@ -42,7 +42,7 @@ namespace Norvimex.Tests
         public void HelpSwitchPrintsUsageOnly()
         {
             string appData = Path.Combine(Path.GetTempPath(), "norvimex-appdata-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("APPDATA", appData);
+            System.Environment.SetEnvironmentVariable("APPDATA", appData);
 
             Assert.Contains("Usage: OptimizeEaUxForNorvimex", RunMain("/?"));
             Assert.False(Directory.Exists(appData));

@@ -9,6 +9,7 @@ namespace PortfolioDiagrams
     internal class TemplateDiagramEntry
     {
         internal EA.DiagramObject TemplateObject;
+        internal EA.DiagramObject Bounds => TemplateObject;
         internal EA.Element Element;
         internal short Level = -1;
         internal short LevelPosition = -1;

@@ -126,6 +126,8 @@ namespace PortfolioDiagrams
             return null;
         }
 
+        internal TemplateDiagramEntry GetTemplateObject(int level, int levelPosition) => GetEntry(level, levelPosition);
+
         /// <summary>
         /// The template object that stands for the links to the element's own diagrams.
         /// </summary>

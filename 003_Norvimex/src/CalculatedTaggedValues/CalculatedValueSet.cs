@@ -2,7 +2,7 @@ using EA;
 using System.Collections.Generic;
 using DiagramConversion;
 using Norvimex.Reporting;
-using Norvimex.Reporting.TimeSeries;
+using MissingValueAction = Norvimex.Reporting.DateTimeSeries.MissingValueAction;
 using ConnectorCatalog;
 
 namespace CalculatedTaggedValues

@@ -1363,7 +1363,7 @@ namespace ConnectorCatalog
                 atLastGeneratedCache.Notes = sGeneratedQuickLinks.Trim();
 
                 if (bLoadMetamodelFromRepository && !String.IsNullOrEmpty(sGeneratedQuickLinks))
-                    atLastGeneratedCache.Default = Norvimex.Reporting.DateFormatter.FormatUtcTimestamp( DateTime.UtcNow ); // "YYYY-MM-DD HH:MM:SS.SSSSZ"    "Z" indica hora UTC
+                    atLastGeneratedCache.Default = Hierarchy.DateFormatter.FormatUtcTimestamp( DateTime.UtcNow ); // "YYYY-MM-DD HH:MM:SS.SSSSZ"    "Z" indica hora UTC
                 atLastGeneratedCache.Update();
             }
 

@@ -216,7 +216,7 @@ namespace DiagramConversion
 		}
 		/// <summary>
 		/// Rewrites only the first "select top N". For example, "select top 5 x from t" becomes
-		/// "select x from t limit 5" on MySQL and Postgres. SQL Server and Jet keep top, and
+		/// "select x from t limit 5" on MySQL, Postgres and SQLite. SQL Server and Jet keep top, and
 		/// Firebird uses first.
 		/// </summary>
 		internal string ConvertTopClause(string sqlQuery)
@@ -241,6 +241,7 @@ namespace DiagramConversion
 							{
 							case DatabaseProvider.MYSQL:
 							case DatabaseProvider.POSTGRES:
+							case DatabaseProvider.SQLite3:
 								text = text.Replace(text4, "select ");
 								text += " limit " + text3;
 								break;

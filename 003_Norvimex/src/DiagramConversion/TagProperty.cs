@@ -334,7 +334,7 @@ namespace DiagramConversion
 						// DateFormatter first. A null result keeps the original value.
 						if (TagProperty.IsKnownRichTextProperty(sTagName))
 						{
-							String sLabel = DateFormatter.InoNFszmxfOi(sValue);
+							String sLabel = Hierarchy.DateFormatter.NormalizeDate(sValue);
 							if (sLabel != null)
 								sValue = sLabel; 
 						}

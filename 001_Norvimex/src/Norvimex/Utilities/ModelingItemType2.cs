@@ -1,3 +1,5 @@
+using System.Linq;
+
 namespace Norvimex.Utilities
 {
     /// <summary>
@@ -12,7 +14,7 @@ namespace Norvimex.Utilities
 
         internal static new ModelingItemType2 FromElement(EA.Element element)
         {
-            if (!DiagramConversion.ElementHelper.SupportedElementTypes.Contains(element.Type)) return null;
+            if (!DiagramConversion.ElementHelper.KnownElementTypes.Contains(element.Type)) return null;
             return new ModelingItemType2(element);
         }
 
@@ -21,7 +23,7 @@ namespace Norvimex.Utilities
         internal static ModelingItemType2 FromFriendlyName(string sFriendlyName, bool bIsFriendlyName)
         {
             ModelingItemType2 itemType = new ModelingItemType2(sFriendlyName, bIsFriendlyName);
-            if (!DiagramConversion.ElementHelper.SupportedElementTypes.Contains(itemType.ItemType)) return null;
+            if (!DiagramConversion.ElementHelper.KnownElementTypes.Contains(itemType.ItemType)) return null;
             return itemType;
         }
 

@@ -117,8 +117,8 @@ namespace Norvimex.Commands
             {
                 throw new ArgumentException("Unsupported command : " + args[0]);
             }
-            // Requires the command type to have a constructor that takes one bool. Otherwise
-            // Activator throws MissingMethodException.
+            // The bool argument selects CreateInstance(Type, bool nonPublic), so the command's
+            // internal parameterless constructor is used.
             var hNewCommandObject = (CmdAbstract)Activator.CreateInstance(type, hNonVerbousMode);
             if (hNewCommandObject != null)
             {

@@ -394,7 +394,7 @@ namespace Norvimex.Commands
                 foreach (var command in this)
                 {
                     DateTime commandStartDateTime = DateTime.Now;
-                    string sCommandStart = Reporting.DateFormatter.FormatDateTime(commandStartDateTime);
+                    string sCommandStart = Hierarchy.DateFormatter.FormatDateTime(commandStartDateTime);
                     string sCommandName = command.Name;
 
                     command.SetSilentModeForThisCommand();
@@ -478,7 +478,7 @@ namespace Norvimex.Commands
                         if (!CommmandsRunningInQuietMode.Contains(sCommandName))
                         {
                             DateTime commandEndDateTime = DateTime.Now;
-                            string sCommandEnd = Reporting.DateFormatter.FormatDateTime(commandEndDateTime);
+                            string sCommandEnd = Hierarchy.DateFormatter.FormatDateTime(commandEndDateTime);
 
                             TimeSpan commandExecutionDuration = commandEndDateTime - commandStartDateTime;
                             string sExecTime = commandExecutionDuration.ToString();

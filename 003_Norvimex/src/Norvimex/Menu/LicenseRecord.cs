@@ -70,11 +70,11 @@ namespace Norvimex.Menu
         {
             get
             {
-                return DateFormatter.ParseDate(this.IssueDateText);
+                return Hierarchy.DateFormatter.ParseDate(this.IssueDateText);
             }
             set
             {
-                this.IssueDateText = DateFormatter.FormatDate(value);
+                this.IssueDateText = Hierarchy.DateFormatter.FormatDate(value);
             }
         }
 
@@ -82,11 +82,11 @@ namespace Norvimex.Menu
         {
             get
             {
-                return DateFormatter.ParseDate(this.ExpiryDateText);
+                return Hierarchy.DateFormatter.ParseDate(this.ExpiryDateText);
             }
             set
             {
-                this.ExpiryDateText = DateFormatter.FormatDate(value);
+                this.ExpiryDateText = Hierarchy.DateFormatter.FormatDate(value);
             }
         }
 

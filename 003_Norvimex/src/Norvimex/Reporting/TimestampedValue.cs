@@ -46,7 +46,7 @@ namespace Norvimex.Reporting
             {
                 // When parsing fails, Timestamp stays DateTime.MinValue and HasTimestamp stays
                 // false, but Value is still set.
-                Timestamp = DateFormatter.ParseDateTime(sDateTime);
+                Timestamp = Hierarchy.DateFormatter.ParseDateTime(sDateTime);
                 HasTimestamp = true;
             }
             catch (Exception)

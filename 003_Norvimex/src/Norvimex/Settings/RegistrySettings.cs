@@ -36,7 +36,7 @@ namespace Norvimex.Settings
 		{
 			get
 			{
-				return this.StorageMode == ConfigNames.TPuvBwVhgTqa;
+				return this.StorageMode == ConfigNames.StorageModeFiles;
 			}
 		}
 
@@ -46,7 +46,7 @@ namespace Norvimex.Settings
 			{
 				// Shared mode accepts two stored values, and SwitchToRepositoryMode writes the
 				// first of them.
-				return this.StorageMode == ConfigNames.LmPFlDptvqjm || this.StorageMode == ConfigNames.uaHwPUAotOez;
+				return this.StorageMode == ConfigNames.StorageModeRepository || this.StorageMode == ConfigNames.uaHwPUAotOez;
 			}
 		}
 
@@ -54,7 +54,7 @@ namespace Norvimex.Settings
 		{
 			get
 			{
-				return this.StorageMode == ConfigNames.QrxOMhDIarzr;
+				return this.StorageMode == ConfigNames.StorageModeAddIn;
 			}
 		}
 
@@ -65,12 +65,12 @@ namespace Norvimex.Settings
 				string result;
 				if (this.ForceDisabledMode)
 				{
-					result = ConfigNames.QrxOMhDIarzr;
+					result = ConfigNames.StorageModeAddIn;
 				}
 				else
 				{
 					// A missing registry value counts as disabled mode.
-					result = this.ReadRegistryValueOrDefault(ConfigNames.opfLwJtpqmJz, ConfigNames.QrxOMhDIarzr);
+					result = this.ReadRegistryValueOrDefault(ConfigNames.opfLwJtpqmJz, ConfigNames.StorageModeAddIn);
 				}
 				return result;
 			}
@@ -265,7 +265,7 @@ namespace Norvimex.Settings
 			bool flag = this.IsSharedMode;
 			if (!flag)
 			{
-				this.StorageMode = ConfigNames.LmPFlDptvqjm;
+				this.StorageMode = ConfigNames.StorageModeRepository;
 				string text = "Configuration updated to load the MDG from the repository because the MDG is available there.";
 				if (bRestartNeeded)
 				{

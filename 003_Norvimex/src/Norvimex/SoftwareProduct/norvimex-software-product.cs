@@ -154,7 +154,7 @@ namespace Norvimex.SoftwareProduct
 		internal bool IsOldLicenseWhenAllLicensesWerePerpetual(LicenseRecord slc)
 		{
 			DateTime dtBeginOfDynamicLicensesGeneration =
-				Norvimex.Reporting.DateFormatter.KSvvVCTpwrRo(
+				Hierarchy.DateFormatter.ParseDate(
 					ConfigKeys.ConfigNames.VLujfgonzSWr);
 
 			// Only certificates issued strictly before the configured cutoff date count as
@@ -272,7 +272,7 @@ namespace Norvimex.SoftwareProduct
 		{
 			return
 				string.Format(ConfigKeys.ConfigNames.FfadhoGoULda,
-				   Norvimex.Reporting.DateFormatter.cxHzdoTchvGE(dtLicenseEndDateTime)
+				   Hierarchy.DateFormatter.FormatDate(dtLicenseEndDateTime)
 				);
 		}
 
@@ -281,8 +281,8 @@ namespace Norvimex.SoftwareProduct
 		{
 			return
 				string.Format(ConfigKeys.ConfigNames.IRUYFbqMBqOo,
-				   Norvimex.Reporting.DateFormatter.cxHzdoTchvGE(dtLicenseEndDateTime)
-				   , Norvimex.Reporting.DateFormatter.cxHzdoTchvGE(dtBuildDateTime)
+				   Hierarchy.DateFormatter.FormatDate(dtLicenseEndDateTime)
+				   , Hierarchy.DateFormatter.FormatDate(dtBuildDateTime)
 				);
 		}
 
@@ -347,7 +347,7 @@ namespace Norvimex.SoftwareProduct
 			if (SwLicenseCertif != null && SwLicenseCertif.SerialNumber == 1)
 			{
 				var dtBeginOfDynamicLicensesGeneration =
-					Norvimex.Reporting.DateFormatter.KSvvVCTpwrRo(ConfigKeys.ConfigNames.ITwnVAZoDQyy);
+					Hierarchy.DateFormatter.ParseDate(ConfigKeys.ConfigNames.ITwnVAZoDQyy);
 				if (DateTime.Today < dtBeginOfDynamicLicensesGeneration)
 				{
 					return 0;
@@ -386,7 +386,7 @@ namespace Norvimex.SoftwareProduct
 			else
 			{
 				var sdt = ConfigKeys.ConfigNames.iJbxGHqvgVLD + " "
-					+ Norvimex.Reporting.DateFormatter.cxHzdoTchvGE(slc.IssueDate);
+					+ Hierarchy.DateFormatter.FormatDate(slc.IssueDate);
 				descLines.Add(sdt);
 
 				descLines.Add(ConfigKeys.ConfigNames.eDErUNaWoqui + " " + slc.UpdateLevel.ToString());
@@ -651,7 +651,7 @@ namespace Norvimex.Menu
                 if (_buildDate != DateTime.MaxValue) return _buildDate;
 
                 return _buildDate =
-                    Norvimex.Reporting.DateFormatter.KSvvVCTpwrRo(ConfigKeys.ConfigNames.MvneOPisAvNY);
+                    Hierarchy.DateFormatter.ParseDate(ConfigKeys.ConfigNames.MvneOPisAvNY);
             }
         }
 

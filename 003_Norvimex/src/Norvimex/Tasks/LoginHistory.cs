@@ -37,7 +37,7 @@ namespace Norvimex.Tasks
             DateTime now = DateTime.Now;
             // Months are subtracted from now. For example, 12 on 2024-05-10 gives 2023-05-10,
             // formatted for the SQL text.
-            string sinceDate = DateFormatter.FormatDate(now.AddMonths(iMonths * -1));
+            string sinceDate = Hierarchy.DateFormatter.FormatDate(now.AddMonths(iMonths * -1));
             string repositoryType = manager.Repository.RepositoryType();
             if ((repositoryType == "JET") || (repositoryType == "ACCESS2007"))
             {
