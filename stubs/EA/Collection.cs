@@ -65,7 +65,7 @@ namespace EA
             var o = GetAt(index);
             if (remove != null) remove(o);
             else if (o is IStored s) s.DeleteStored();
-            Items.RemoveAt(index);
+            // As in the host, the collection keeps its items (and their indexes) until Refresh().
         }
 
         public void DeleteAt(short index, bool refresh)

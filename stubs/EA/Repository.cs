@@ -6,6 +6,7 @@ using System.Data;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml;
 
 namespace EA
@@ -89,14 +90,22 @@ namespace EA
         public string SQLQuery(string SQL)
         {
             DataTable t;
-            try { t = Db.Query(SQL); }
+            try { t = Db.Query(Store.FromTSql(SQL)); }
             catch (Exception e)
             {
                 Console.WriteLine("[EA] SQLQuery error: " + e.Message);
                 return "";
             }
             var sb = new StringBuilder("<?xml version=\"1.0\"?>\r\n<EADATA version=\"1.0\" exporter=\"Stand-in\"><Dataset_0><Data>");
-            var names = t.Columns.Cast<DataColumn>().Select(c => XmlConvert.EncodeLocalName(c.ColumnName.Length == 0 ? "Column" : c.ColumnName)).ToArray();
+            // As the host's database drivers do, a column keeps the spelling of the query's select
+            // list ("select description ..." gives <description>); SQLite gives the declared one.
+            string list = Regex.Match(SQL, @"^\s*select\s+(.*?)\s+from\s", RegexOptions.IgnoreCase | RegexOptions.Singleline).Groups[1].Value;
+            Func<string, string> asWritten = n =>
+            {
+                var found = Regex.Matches(list, @"(?<!\w)" + Regex.Escape(n) + @"(?!\w)", RegexOptions.IgnoreCase).Cast<Match>().Select(m => m.Value).ToList();
+                return found.Count == 0 || found.Contains(n) ? n : found[0];
+            };
+            var names = t.Columns.Cast<DataColumn>().Select(c => XmlConvert.EncodeLocalName(c.ColumnName.Length == 0 ? "Column" : asWritten(c.ColumnName))).ToArray();
             foreach (DataRow r in t.Rows)
             {
                 sb.Append("<Row>");

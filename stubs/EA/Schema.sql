@@ -20,7 +20,9 @@ CREATE TABLE IF NOT EXISTS t_attribute (
 CREATE TABLE IF NOT EXISTS t_connector (
   Connector_ID INTEGER PRIMARY KEY AUTOINCREMENT,
   Name TEXT, Direction TEXT, Notes TEXT, Connector_Type TEXT, SourceRole TEXT, DestRole TEXT,
-  Start_Object_ID INTEGER, End_Object_ID INTEGER, Stereotype TEXT, StyleEx TEXT, ea_guid TEXT UNIQUE);
+  Start_Object_ID INTEGER, End_Object_ID INTEGER, Stereotype TEXT, StyleEx TEXT, ea_guid TEXT UNIQUE,
+  SourceStyle TEXT, DestStyle TEXT, DestIsAggregate INTEGER DEFAULT 0, SourceIsNavigable INTEGER DEFAULT 0,
+  DestIsNavigable INTEGER DEFAULT 0, Btm_Mid_Label TEXT);
 CREATE TABLE IF NOT EXISTS t_diagram (
   Diagram_ID INTEGER PRIMARY KEY AUTOINCREMENT,
   Package_ID INTEGER DEFAULT 0, ParentID INTEGER DEFAULT 0, Diagram_Type TEXT, Name TEXT,

@@ -35,6 +35,22 @@ namespace EA
             Bind("ucase", 1, a => a[0] == null || a[0] is DBNull ? null : Convert.ToString(a[0], CultureInfo.InvariantCulture).ToUpperInvariant());
         }
 
+        // Select items in SQL Server's form "alias = IsNull(a, b)", which the host runs on such a
+        // repository, read by SQLite as "ifnull(a, b) AS alias".
+        internal static string FromTSql(string sql)
+        {
+            var item = new System.Text.RegularExpressions.Regex(@"(?<=(,|\bselect)\s*)(\w+)\s*=\s*IsNull\s*\(", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            for (var m = item.Match(sql); m.Success; m = item.Match(sql))
+            {
+                int i = m.Index + m.Length, depth = 1;
+                for (bool quoted = false; i < sql.Length && depth > 0; i++)
+                    if (sql[i] == '\'') quoted = !quoted;
+                    else if (!quoted) depth += sql[i] == '(' ? 1 : sql[i] == ')' ? -1 : 0;
+                sql = sql.Substring(0, m.Index) + "ifnull(" + sql.Substring(m.Index + m.Length, i - m.Index - m.Length) + " AS " + m.Groups[2].Value + sql.Substring(i);
+            }
+            return sql;
+        }
+
         private void Bind(string name, int argc, Func<object[], object> f)
         {
             var attr = new SQLiteFunctionAttribute(name, argc, FunctionType.Scalar);

@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 
+// The add-in keeps its repository in static holders (as in the host, one per process): tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Norvimex.Tests
 {
     /// <summary>
@@ -10,12 +13,19 @@ namespace Norvimex.Tests
     internal sealed class TestModel : IDisposable
     {
         internal readonly string Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "norvimex-test-" + Guid.NewGuid().ToString("N") + ".qea");
-        internal readonly EA.Repository Repository = new EA.Repository();
+        // The host hands the add-in one repository object for its whole run and opens each model file in it;
+        // classes that keep it in a static field rely on that.
+        private static readonly EA.Repository HostRepository = new EA.Repository();
+        internal readonly EA.Repository Repository = HostRepository;
         internal readonly EA.Package Root;
         internal readonly EA.Package Package;
 
         internal TestModel()
         {
+            Repository.SelectedItem = null;
+            Repository.SelectedItems.Clear();
+            Repository.CurrentDiagramID = 0;
+            Repository.EAEdition = EA.EAEditionTypes.piLite;
             Repository.OpenFile(Path);
             Root = Repository.Models.AddNew("Model", "");
             Root.Update();
@@ -49,9 +59,26 @@ namespace Norvimex.Tests
 
         internal string Query(string sql) => Repository.SQLQuery(sql);
 
+        /// <summary>
+        /// The metamodel profile (MDG) the add-in loads at start, here holding the given element
+        /// stereotypes (applied to Class); dropped on Dispose.
+        /// </summary>
+        internal void UseProfile(params string[] stereotypes)
+        {
+            string xml = "";
+            foreach (string s in stereotypes)
+                xml += "<Stereotype name=\"" + s + "\"><AppliesTo><Apply type=\"Class\"/></AppliesTo></Stereotype>";
+            Norvimex.Startup.MdgProfileDocument.Instance = new Norvimex.Startup.MdgProfileDocument(
+                "<MDG.Technology><UMLProfiles><UMLProfile profile=\"Norvimex\"><Content><Stereotypes>" + xml + "</Stereotypes></Content></UMLProfile></UMLProfiles></MDG.Technology>");
+        }
+
         public void Dispose()
         {
             App.DiagramMaintenance.RepositoryHolder.Invalidate();
+            // Nothing cached from this model (configuration, registries) outlives it.
+            Norvimex.Settings.SingletonRegistry.CleanupSingletons();
+            Configuration.SingletonRegistry.CleanupAll();
+            Norvimex.Startup.MdgProfileDocument.Instance = null;
             Repository.CloseFile();
             try { File.Delete(Path); } catch (IOException) { }
         }

@@ -16,7 +16,7 @@ namespace ConnectorValidation
 
         Repository repository = RepositoryHolder.Connection.ElementRepository;
 
-        App.MdgLoading.MdgLoader Annotat = new App.MdgLoading.MdgLoader();
+        Norvimex.Startup.MdgLoader Annotat = new Norvimex.Startup.MdgLoader();
 
         internal ConnectorValidationRule()
         {
@@ -63,9 +63,9 @@ namespace ConnectorValidation
 
             IAddinServices.GetInstance();
 
-            this.Annotat.InitializeMdg(false);
+            this.Annotat.ResolveMdgPath(false);
 
-            if (!Annotat.OpenMdgOnFile(false))
+            if (!Annotat.LoadMetamodelOnFileOpen(false))
             {
                 Utilities.MessageHelper.ShowError("Could not load language metamodel.", false);
                 return false;

@@ -30,7 +30,7 @@ namespace EaIntegration
             }
         }
 
-        App.MdgLoading.MdgLoader quickLinksMenu = new App.MdgLoading.MdgLoader();
+        Norvimex.Startup.MdgLoader quickLinksMenu = new Norvimex.Startup.MdgLoader();
 
         internal EaMenuHandler()
         {
@@ -77,6 +77,8 @@ namespace EaIntegration
             ProductEdition ceMergedFile = new ProductEdition(ProductEdition.EditionLevel.edServer);
             AppVersion mdguVersionChoice = new AppVersion();
             ProductInfo mdgUVersion = new ProductInfo(cedPlatformType, ceMergedFile, mdguVersionChoice);
+            // The shared 003 code reads the running component from ProductComponent.Current.
+            new Norvimex.Menu.ProductComponent(new Norvimex.Menu.ComponentType(Norvimex.Menu.ComponentType.ComponentKind.pctEaAddIn), new Norvimex.Menu.ProductEdition(Norvimex.Menu.ProductEdition.EditionLevel.edServer), new Norvimex.Menu.ProductVersion());
             EaLicenseManager.Default.LoadCertificate(mdgUVersion);
 
             EaLicenseManager aldMDGPlatform = (EaLicenseManager)LicenseManagerBase.Instance;
@@ -102,7 +104,7 @@ namespace EaIntegration
                 return null;
             }
 
-            return quickLinksMenu.InitializeMdg(true);
+            return quickLinksMenu.ResolveMdgPath(true);
         }
 
         internal string GetStartCommand(EA.Repository repo)
@@ -159,10 +161,10 @@ namespace EaIntegration
             // refresh below runs in every case.
             if (RegistrySettings.Instance.IsRepositorySource && isAddinTheFirstLoader)
             {
-                quickLinksMenu.InitializeMdg(false);
+                quickLinksMenu.ResolveMdgPath(false);
             }
 
-            quickLinksMenu.OpenMdgOnFile(true);
+            quickLinksMenu.LoadMetamodelOnFileOpen(true);
 
             ControlledElementRegistry.Instance.TryLoadFromRepository(false);
 

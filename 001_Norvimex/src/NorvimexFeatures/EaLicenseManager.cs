@@ -335,11 +335,11 @@ namespace NorvimexFeatures
         }
 
         // Returns true if the license authorizes tabular report generation.
-        internal virtual bool LicenseAuthorizesTabularReportGeneration()
+        internal override bool AllowsModelingAccess()
         {
             return HasFullModelingAccess();
         }
-        internal virtual bool CanCreateOneMoreTabularReportRowWithoutLicense(int NbTabularReportRowsReported)
+        internal override bool CanReportRows(int NbTabularReportRowsReported)
         {
             return true;
         }

@@ -90,6 +90,8 @@ namespace Web
             }
             catch (Exception)
             {
+                // No browser or handler takes the address here: the address is printed instead.
+                Console.WriteLine("URL: " + sUrl);
                 return false;
             }
             return true;

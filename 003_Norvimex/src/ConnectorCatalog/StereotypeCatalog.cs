@@ -30,8 +30,7 @@ namespace ConnectorCatalog
             {
                 return false;
             }
-            // The false argument asks only for a lookup, so checking a stereotype never adds an
-            // element to the template package.
+            // A missing template element is made (the false argument only leaves out its diagram).
             return (templatePackageManager.GetOrCreateTemplateElement(stereotype, false) != null);
         }
 

@@ -142,7 +142,7 @@ namespace ConnectorCatalog
       // Template elements left empty are pruned only after a successful removal.
       if (result)
       {
-        metamodelRecord.RemoveEmptyTemplateElements(sElementStereotype);
+        metamodelRecord?.RemoveEmptyTemplateElements(sElementStereotype);
       }
       return result;
     }

@@ -215,7 +215,7 @@ namespace App.Configuration
                             case 2:
                                 var mappingPackage = ConnectorTypeCollection.Instance.FindConnectorName(ss, true);
                                 var sssrcdestF = (mappingPackage != null ? mappingPackage : StereotypeNames.ToDisplayName(ss));
-                                line += sssrcdestF;
+                                line += " " + sssrcdestF + " ";
                                 break;
                             case 3:
                                 line += ss;

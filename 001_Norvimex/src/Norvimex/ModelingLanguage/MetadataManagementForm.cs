@@ -38,9 +38,9 @@ namespace Norvimex.ModelingLanguage
                 Current2.NorvimexModel = Current2.Getcosep_NorvimexModel();
             }
 
-            // Resets the template registry before the constructor calls LoadInstance, so each new
+            // Resets the template package manager before the constructor calls Load, so each new
             // dialog starts from a freshly loaded registry.
-            TemplateRegistry.ResetInstance(false);
+            DiagramConversion.TemplatePackageManager.Reload(false);
 
             if (Application.OpenForms[typeof(MetadataManagementForm).Name] == null)
             {
@@ -121,7 +121,7 @@ namespace Norvimex.ModelingLanguage
         {
             InitializeComponent();
 
-            TemplateRegistry.LoadInstance(false);
+            DiagramConversion.TemplatePackageManager.Load(false);
 
             m_selectedElement = someInitialElementSelection;
 
@@ -144,7 +144,7 @@ namespace Norvimex.ModelingLanguage
         /// </summary>
         private bool UpdateProperties()
         {
-            if (TemplateRegistry.LoadInstance(false) == null)
+            if (DiagramConversion.TemplatePackageManager.Load(false) == null)
             { return false; }
 
             SelectedElementPropertiesChanged();
@@ -532,7 +532,7 @@ namespace Norvimex.ModelingLanguage
 
         private void btDeleteDuplicateTags_Click(object sender, EventArgs e)
         {
-            ViewDuplicateTagsForm.TryShowDuplicateTagsForm();
+            DeleteDuplicateTagsForm.ShowForm();
         }
 
         private void btHelp_Click(object sender, EventArgs e)

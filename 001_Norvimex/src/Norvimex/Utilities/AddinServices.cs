@@ -19,7 +19,8 @@ namespace Norvimex.Utilities
         {
             if (!bReload && Manager.LanguageMetamodel != null) return true;
             if (LanguageConfiguration.Instance.LoadFromRepository) return Manager.LoadFromRepository(true);
-            return Manager.LoadFromFile(Norvimex.Startup.ResourceQuickLinks.GetQuickLinks(), true);
+            string quickLinks = Norvimex.Startup.ResourceQuickLinks.GetQuickLinks();
+            return !string.IsNullOrEmpty(quickLinks) && Manager.LoadFromFile(quickLinks, true);
         }
 
         internal override void Initialize(EA.Repository repository) { LoadMetamodel(false); }

@@ -29,7 +29,8 @@ namespace Norvimex.Utilities
         // Report sheets are named after the stereotype they list.
         internal static string[] GetReportSheetNames(bool bIncludeConfigurationStereotypes) => GetNorvimexStereotypes(bIncludeConfigurationStereotypes).ToArray();
 
-        internal static bool ApplyForStereotype(string stereotype) => SynchronizeStereotype(stereotype, true);
+        // A custom property is kept on the stereotype's template element, made here when missing.
+        internal static bool ApplyForStereotype(string stereotype) => IsStereotypeDefined(stereotype);
 
         internal static bool ApplyFilter(string stereotype, bool bNorvimexDefinedProperties, bool bPropertyGroups, bool bDefaultDiagramType, bool bFromTemplatePackage, EA.Element singleElement)
             => SynchronizeStereotype(stereotype, bNorvimexDefinedProperties, bPropertyGroups, bDefaultDiagramType, bFromTemplatePackage, singleElement);

@@ -117,14 +117,15 @@ namespace Norvimex.Utilities
         #region Packages
 
         internal EA.Package StandardMetamodelPackage => Config.StandardMetamodelPackage;
-        internal EA.Package MetamodelElementsPackage => Config.MetamodelElementsPackage;
+        // The elements packages of the customized standard and of the user-defined metamodel, active or not.
+        internal EA.Package MetamodelElementsPackage => Config.ResolveElementsPackage;
         internal EA.Package CurrentElementsPackage => Config.MetamodelElementsPackage;
         internal EA.Package GetMetamodelQueryRoot() => Config.MetamodelElementsPackage;
         internal EA.Package GetMetamodelPackage() => Config.GetMetamodelElementsPackage();
         internal EA.Package GetLibraryPackage() => Config.GetDisabledMetamodelElementsPackage();
         internal EA.Package CustomizedStandardMetamodelPackage => Config.CustomizedMetamodelPackage;
         internal EA.Package DocumentationPackage => Config.CustomizedMetamodelPackage;
-        internal EA.Package UserMetamodelPackage => Config.UserDefinedMetamodelPackage;
+        internal EA.Package UserMetamodelPackage => Config.ResolveElementsPackageAlt;
         internal EA.Package UserDefinedMetamodelPackage => Config.UserDefinedMetamodelPackage;
         internal EA.Package FinalMetamodelPackage => Config.ResolveElementsPackage;
         internal EA.Package UserDefinedElementsPackage => Config.ResolveElementsPackageAlt;

@@ -646,8 +646,11 @@ namespace Norvimex.Reporting
         public static string[] CommandLineToArgs(string commandLine)
         {
             int argc;
-            // Uses the Windows shell's argument splitting rules for quotes and backslashes.
-            var argv = CommandLineToArgvW(commandLine, out argc);
+            IntPtr argv;
+            // Uses the Windows shell's argument splitting rules for quotes and backslashes. Where
+            // shell32 is missing (Mono), the same split for plain and "quoted" arguments.
+            try { argv = CommandLineToArgvW(commandLine, out argc); }
+            catch (DllNotFoundException) { return Regex.Matches(commandLine, "(?:\"[^\"]*\"?|[^\\s\"])+").Cast<Match>().Select(m => m.Value.Replace("\"", "")).ToArray(); }
 
             if (argv == IntPtr.Zero)
                 throw new Win32Exception();

@@ -101,7 +101,7 @@ namespace Norvimex.Startup
 
                 // The result is discarded, so only the side effects of reading IsValid matter
                 // here.
-                _ = NorvimexLicense.ExistingInstance.SwLicenseCertif.IsValid;
+                _ = NorvimexFeatures.SoftwareComponent.IsValidKind(NorvimexFeatures.LicenseManagerBase.Instance.CurrentCertificate.ProductEdition);
 
                 if (Norvimex.Settings.RegistrySettings.Instance.IsDisabledMode) // IMPORTER-ADD-IN: attempt to load a metamodel customization which was imported
                 {

@@ -1,0 +1,119 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Norvimex.ModelingLanguage.ChangeType;
+using Xunit;
+
+namespace Norvimex.Tests
+{
+    /// <summary>
+    /// Change Type, from behind the licence check: TypeChanging.fvlFsCHDgPxT.obLTfGsmMdOo() opens the screen of the
+    /// item in context, whose own change methods then retype the items.
+    /// </summary>
+    public class ChangeTypeTests : IDisposable
+    {
+        public void Dispose()
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Dispose();
+        }
+
+        [Fact]
+        public void ElementScreenChangesTheSelectedElementToANorvimexType()
+        {
+            using (var model = new TestModel())
+            using (var dialogs = new Dialogs())
+            {
+                Ui.StartAsAddIn();
+                Ui.LoadMdg();
+                EA.Element a = model.AddElement("A", "Class", "LABN_Application");
+                model.AddElement("B", "Class", "LABN_Application");
+                model.Repository.SelectedItem = a;
+                Assert.True(TypeChanging.fvlFsCHDgPxT.obLTfGsmMdOo());
+                var form = (ChangeElementTypeForm)Application.OpenForms["ChangeElementTypeForm"];
+                Assert.Equal("Application", Ui.Get<ComboBox>(form, "cmbCurrentFriendlyItemType").Text);
+                Ui.Get<ComboBox>(form, "cmbNewFriendlyItemType").Text = "Process";
+                Assert.False(Ui.Get<Label>(form, "lbNeedLicenceToChangeToThisType").Visible);
+                Ui.Get<CheckBox>(form, "cbAskConfirmation").Checked = false;
+                Ui.Call(form, "OnChangeType", null, EventArgs.Empty);
+                Assert.Equal(new[] { "A:Activity:LABN_Process", "B:Class:LABN_Application" }, Ui.Column(model, "select Name || ':' || Object_Type || ':' || Stereotype from t_object where Name in ('A', 'B') order by Name"));
+            }
+        }
+
+        [Fact]
+        public void ANonNorvimexTargetNeedsALicenceWhileANorvimexTargetIsAlwaysAllowed()
+        {
+            using (var model = new TestModel())
+            using (var dialogs = new Dialogs())
+            {
+                Ui.StartAsAddIn();
+                Ui.LoadMdg();
+                EA.Element x = model.AddElement("X", "Class", "Custom"), y = model.AddElement("Y", "Class", "Other"), a = model.AddElement("A", "Class", "LABN_Application");
+                model.Repository.SelectedItem = x;
+                Assert.True(TypeChanging.fvlFsCHDgPxT.obLTfGsmMdOo());
+                var form = (ChangeElementTypeForm)Application.OpenForms["ChangeElementTypeForm"];
+                Func<string> state = () => Ui.Get<Label>(form, "lbNeedLicenceToChangeToThisType").Visible + " " + Ui.Get<Button>(form, "btChangeType").Enabled;
+                model.Repository.SelectedItem = y;
+                Ui.Call(form, "OnTransferCurrentSelectionTypeAsNewElementType", null, EventArgs.Empty);
+                Assert.Equal("True False", state());
+                Ui.Call(form, "OnChangeType", null, EventArgs.Empty);
+                Assert.Equal("Custom", Ui.Column(model, "select Stereotype from t_object where Name = 'X'").Single());
+                Ui.Get<ComboBox>(form, "cmbNewFriendlyItemType").Text = "Process";
+                Assert.Equal("False True", state());
+                model.Repository.SelectedItem = a;
+                Ui.Call(form, "OnTransferCurrentSelectionTypeAsCurrentElementType", null, EventArgs.Empty);
+                model.Repository.SelectedItem = y;
+                Ui.Call(form, "OnTransferCurrentSelectionTypeAsNewElementType", null, EventArgs.Empty);
+                Assert.Equal("False False", state());
+            }
+        }
+
+        [Fact]
+        public void ConnectorScreenChangesTheSelectedConnectorToANorvimexType()
+        {
+            using (var model = new TestModel())
+            using (var dialogs = new Dialogs())
+            {
+                Ui.StartAsAddIn();
+                Ui.LoadMdg();
+                EA.Element a = model.AddElement("A", "Class", "LABN_Application"), p = model.AddElement("P", "Activity", "LABN_Process");
+                EA.Connector flow = model.Connect(a, p, "Dependency", "LABN_Flow");
+                model.Connect(p, a, "Dependency", "LABN_Flow");
+                model.Repository.SelectedItem = model.Repository.GetConnectorByID(flow.ConnectorID);
+                Assert.True(TypeChanging.fvlFsCHDgPxT.obLTfGsmMdOo());
+                var form = (ChangeConnectorTypeForm)Application.OpenForms["ChangeConnectorTypeForm"];
+                Assert.Equal("Flow", Ui.Get<ComboBox>(form, "cmbCurrentFriendlyConnectorType").Text);
+                Ui.Get<ComboBox>(form, "cmbNewFriendlyConnectorType").Text = "Serves";
+                Ui.Get<CheckBox>(form, "cbAskConfirmation").Checked = false;
+                Ui.Call(form, "btChangeType_Click", null, EventArgs.Empty);
+                Assert.Equal(new[] { "A-P:Association:LABN_Serves", "P-A:Dependency:LABN_Flow" }, Ui.Column(model,
+                    "select s.Name || '-' || t.Name || ':' || c.Connector_Type || ':' || c.Stereotype from t_connector c join t_object s on s.Object_ID = c.Start_Object_ID join t_object t on t.Object_ID = c.End_Object_ID order by s.Name"));
+            }
+        }
+
+        [Fact]
+        public void DiagramScreenChangesTheSelectedDiagramToTheTypeOfAnother()
+        {
+            using (var model = new TestModel())
+            using (var dialogs = new Dialogs())
+            {
+                Ui.StartAsAddIn();
+                Ui.LoadMdg();
+                EA.Diagram landscape = model.Package.Diagrams.AddNew("Landscape", "Logical"), map = model.Package.Diagrams.AddNew("Map", "Activity");
+                landscape.MetaType = "Norvimex::Landscape";
+                landscape.Update();
+                map.MetaType = "Norvimex::ProcessMap";
+                map.Update();
+                model.Repository.SelectedItem = model.Repository.GetDiagramByID(landscape.DiagramID);
+                Assert.True(TypeChanging.fvlFsCHDgPxT.obLTfGsmMdOo());
+                var form = (ChangeDiagramTypeForm)Application.OpenForms["ChangeDiagramTypeForm"];
+                model.Repository.SelectedItem = model.Repository.GetDiagramByID(map.DiagramID);
+                Ui.Call(form, "btUseSelectedAsNewDiagramType_Click", null, EventArgs.Empty);
+                model.Repository.SelectedItem = model.Repository.GetDiagramByID(landscape.DiagramID);
+                Ui.Get<CheckBox>(form, "cbAskConfirmation").Checked = false;
+                Ui.Call(form, "btChangeType_Click", null, EventArgs.Empty);
+                Assert.Equal(new[] { "Landscape:Activity:MDGDgm=Norvimex::ProcessMap;", "Map:Activity:MDGDgm=Norvimex::ProcessMap;" },
+                    Ui.Column(model, "select Name || ':' || Diagram_Type || ':' || StyleEx from t_diagram order by Name"));
+            }
+        }
+    }
+}
