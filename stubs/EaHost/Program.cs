@@ -106,22 +106,24 @@ Actions:
             }
         }
 
-        /// <summary>The event properties the host hands on for a new connector, element or diagram.</summary>
+        /// <summary>The event properties the host hands on for a new connector, element or diagram (each value as text).</summary>
         private static EA.EventProperties Properties(object item)
         {
             if (item is EA.Connector c)
-                return new EA.EventProperties(new EA.EventProperty("ConnectorID", c.ConnectorID), new EA.EventProperty("Type", c.Type),
-                    new EA.EventProperty("Subtype", ""), new EA.EventProperty("Stereotype", c.Stereotype),
-                    new EA.EventProperty("ClientID", c.ClientID), new EA.EventProperty("SupplierID", c.SupplierID),
-                    new EA.EventProperty("DiagramID", 0));
+                return new EA.EventProperties(Text("ConnectorID", c.ConnectorID), Text("Type", c.Type),
+                    Text("Subtype", ""), Text("Stereotype", c.Stereotype),
+                    Text("ClientID", c.ClientID), Text("SupplierID", c.SupplierID),
+                    Text("DiagramID", 0));
             if (item is EA.Element e)
-                return new EA.EventProperties(new EA.EventProperty("ElementID", e.ElementID), new EA.EventProperty("Type", e.Type),
-                    new EA.EventProperty("Stereotype", e.Stereotype), new EA.EventProperty("ParentID", e.ParentID),
-                    new EA.EventProperty("DiagramID", 0));
+                return new EA.EventProperties(Text("ElementID", e.ElementID), Text("Type", e.Type),
+                    Text("Stereotype", e.Stereotype), Text("ParentID", e.ParentID),
+                    Text("DiagramID", 0));
             if (item is EA.Diagram d)
-                return new EA.EventProperties(new EA.EventProperty("DiagramID", d.DiagramID));
+                return new EA.EventProperties(Text("DiagramID", d.DiagramID));
             throw new ArgumentException("select a connector, element or diagram first (--select)");
         }
+
+        private static EA.EventProperty Text(string name, object value) { return new EA.EventProperty(name, Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture)); }
 
         private static string Guid(EA.Repository repo, object item)
         {

@@ -41,7 +41,7 @@ namespace Norvimex.Tests
                     ((CheckBox)form.Controls["cbQueryConnections"]).Checked = true;
                     ((Button)form.Controls["btSubmit"]).PerformClick();
                     string prompt = Clipboard.GetText();
-                    Assert.Equal(prompt, form.Controls["tbInputStringForAIRequest"].Text.Replace("\r\n", "\n").Replace("\n", "\r\n"));
+                    Assert.Equal(prompt, form.Controls["tbInputStringForAIRequest"].Text);
                     Assert.Contains("Which capabilities have an owner?", prompt);
                     Assert.Contains("Capability CATALOG:\r\n\"Name,Owner\r\nBilling,Finance\r\nInvoicing,?\r\n\"", prompt);
                     Assert.Contains("CONNECTOR LIST:\r\n\"Billing of type 'Capability' Aggregation Invoicing of type 'Capability'\r\n\"", prompt);

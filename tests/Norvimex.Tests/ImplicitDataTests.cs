@@ -13,7 +13,7 @@ namespace Norvimex.Tests
         private sealed class Model : IDisposable
         {
             internal readonly TestModel M = new TestModel();
-            internal readonly EA.Element Options, Domain, Area;
+            internal readonly EA.Element Options, RiskOptions, Domain, Area;
 
             internal Model(bool withOptions = true)
             {
@@ -23,7 +23,7 @@ namespace Norvimex.Tests
                 if (withOptions)
                 {
                     Options = M.AddElement("Implicit Connector Generation Options", "Class", "LNCF_ImplicitConnectorGenerationOptions");
-                    M.AddElement("Implicit Risk Information Generation Options", "Class", "LNCF_ImplicitRiskInformationGenerationOptions");
+                    RiskOptions = M.AddElement("Implicit Risk Information Generation Options", "Class", "LNCF_ImplicitRiskInformationGenerationOptions");
                 }
                 Domain = M.AddElement("Domain", "Class", "LABN_FunctionalDomain");
                 Area = Child("Area", "LABN_FunctionalArea", Domain);
@@ -45,8 +45,8 @@ namespace Norvimex.Tests
                 return c;
             }
 
-            // Start,End,Alias of each aggregation
-            internal string Aggregations() => string.Join(" ", Regex.Matches(M.Query("select Start_Object_ID || ',' || End_Object_ID || ',' || coalesce(StyleEx, '') as R from t_connector order by Connector_ID"), "<R>(.*?)</R>").Cast<Match>().Select(m => m.Groups[1].Value));
+            // Start,End,Alias of each connector
+            internal string Connectors() => string.Join(" ", Regex.Matches(M.Query("select Start_Object_ID || ',' || End_Object_ID || ',' || coalesce(StyleEx, '') as R from t_connector order by Connector_ID"), "<R>(.*?)</R>").Cast<Match>().Select(m => m.Groups[1].Value));
 
             internal string Ends(EA.Element from, EA.Element to, string alias) => from.ElementID + "," + to.ElementID + "," + (alias == null ? "" : "alias=" + alias + ";");
 
@@ -92,7 +92,7 @@ namespace Norvimex.Tests
                     Field<CheckBox>(form, "m_checkBoxAggrOfChildrenByParents").Checked = true;
                     Field<Button>(form, "BtnUpdateImplData").PerformClick();
                 });
-                Assert.Equal(model.Ends(model.Area, model.Domain, "°"), model.Aggregations());
+                Assert.Equal(model.Ends(model.Area, model.Domain, "°"), model.Connectors());
                 Assert.Contains("<Property>Aggr_Children_By_Parents</Property><Value>Y</Value>", model.M.Query("select Property, Value from t_objectproperties where Object_ID = " + model.Options.ElementID));
             }
         }
@@ -108,7 +108,29 @@ namespace Norvimex.Tests
                 model.M.Connect(area2, domain2, "Aggregation", "LABN_Aggregation"); // drawn by hand: no second one
                 model.Generated(model.Area, domain2, "°"); // Area's parent is Domain now
                 Generate();
-                Assert.Equal(model.Ends(area2, domain2, null) + " " + model.Ends(model.Area, model.Domain, "°"), model.Aggregations());
+                Assert.Equal(model.Ends(area2, domain2, null) + " " + model.Ends(model.Area, model.Domain, "°"), model.Connectors());
+            }
+        }
+
+        [Fact]
+        public void EntitiesAreAggregatedByTheirExchangersAndTheParentsOfThoseUntilTheExchangeEnds()
+        {
+            using (var model = new Model())
+            {
+                model.M.SetTag(model.Options, "Aggr_Entities_By_Exchangers", "Y");
+                model.M.SetTag(model.Options, "Aggr_Entities_By_Parents", "Y");
+                EA.Element entity = model.M.AddElement("Customer", "Class", "LABN_Entity");
+                EA.Element suite = model.M.AddElement("Suite", "Class", "LABN_Application");
+                EA.Element app = model.Child("Billing", "LABN_Application", suite);
+                EA.Connector access = model.M.Connect(app, entity, "Dependency", "LABN_Access");
+                string expected = model.Ends(app, entity, null) + " " + model.Ends(entity, app, "°.") + " " + model.Ends(entity, suite, "°..");
+                Generate();
+                Assert.Equal(expected, model.Connectors());
+                Generate(); // nothing more is due
+                Assert.Equal(expected, model.Connectors());
+                model.M.Repository.Execute("delete from t_connector where Connector_ID = " + access.ConnectorID);
+                Generate();
+                Assert.Equal("", model.Connectors());
             }
         }
 
@@ -122,9 +144,9 @@ namespace Norvimex.Tests
                     model.Generated(model.Area, model.Domain, "°");
                     model.Generated(model.Domain, model.Area, "°i");
                     model.M.Connect(model.Domain, model.Area, "Aggregation", "LABN_Aggregation");
-                    string before = model.Aggregations();
+                    string before = model.Connectors();
                     WithImplicitDataForm(form => Field<Button>(form, "m_buttonDeleteAll").PerformClick(), answer);
-                    Assert.Equal(answer == DialogResult.No ? before : model.Ends(model.Domain, model.Area, null), model.Aggregations());
+                    Assert.Equal(answer == DialogResult.No ? before : model.Ends(model.Domain, model.Area, null), model.Connectors());
                 }
             }
         }
@@ -135,7 +157,24 @@ namespace Norvimex.Tests
             using (var model = new Model(withOptions: false))
             {
                 Generate();
-                Assert.Equal(model.Ends(model.Area, model.Domain, "°"), model.Aggregations());
+                Assert.Equal(model.Ends(model.Area, model.Domain, "°"), model.Connectors());
+            }
+        }
+
+        [Fact]
+        public void EntitiesTakeTheSecurityRequirementsOfTheirInformationDomains()
+        {
+            using (var model = new Model())
+            {
+                model.M.SetTag(model.RiskOptions, "Entities_ISR", "Y");
+                EA.Element domain = model.M.AddElement("Customers", "Class", "LABN_InformationDomain");
+                model.M.SetTag(domain, "ISR Confidentiality", "3");
+                EA.Element entity = model.M.AddElement("Customer", "Class", "LABN_Entity");
+                model.M.Connect(entity, domain, "Aggregation", "LABN_Aggregation");
+                model.M.SetTag(entity, "Implicit ISR Integrity", "1"); // no longer derived
+                Generate();
+                Assert.Equal("<Row><Property>Implicit ISR Confidentiality</Property><Value>3</Value></Row>",
+                    Regex.Match(model.M.Query("select Property, Value from t_objectproperties where Object_ID = " + entity.ElementID), "<Row>.*</Row>").Value);
             }
         }
 

@@ -81,6 +81,7 @@ namespace Norvimex.Tests
                 string sql = "select Connector_Type || ':' || Stereotype || ':' || Start_Object_ID || '>' || End_Object_ID as R from t_connector where Connector_ID = ";
                 Assert.Equal("Dependency:LABN_Uses:" + b.ElementID + ">" + a.ElementID + " ", Rows(model.Query(sql + flow.ConnectorID)));
                 Assert.Equal("Association:LABN_Other:" + a.ElementID + ">" + b.ElementID + " ", Rows(model.Query(sql + other.ConnectorID)));
+                Assert.Equal("«LABN_Uses»:1 ", Rows(model.Query("select Btm_Mid_Label || ':' || DestIsNavigable as R from t_connector where Connector_ID = " + flow.ConnectorID)));
             }
         }
 

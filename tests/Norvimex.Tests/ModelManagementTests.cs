@@ -232,7 +232,6 @@ namespace Norvimex.Tests
                 try
                 {
                     ListBox available = Ui.Get<ListBox>(form, "lbxAvailableProperties");
-                    Console.WriteLine(string.Join("|", available.Items.Cast<object>()));
                     available.ClearSelected();
                     available.SelectedItems.Add("Owner");
                     available.SelectedItems.Add("Region");

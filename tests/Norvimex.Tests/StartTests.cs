@@ -75,6 +75,7 @@ namespace Norvimex.Tests
                 addin.EA_Connect(model.Repository);
                 Assert.Same(model.Repository, App.DiagramMaintenance.RepositoryHolder.Connection.ElementRepository);
                 Assert.Null(addin.EA_OnInitializeTechnologies(model.Repository)); // Lite host: no technology
+                Assert.True(Norvimex.Menu.ProductComponent.Current.IsAddIn);
                 Assert.Contains(Application.OpenForms.OfType<EA.UX.Forms.MDGDeploymentWizard>(), f => f.Visible);
                 CloseAbout();
                 Assert.Equal(NorvimexFeatures.SoftwareComponent.ComponentKind.pctEaAddIn, Licence.CurrentCertificate.ProductEdition);
@@ -141,14 +142,14 @@ namespace Norvimex.Tests
                 var addin = Start(model);
                 Click(addin, model, "Test additional options");
                 // ShowErrorAsync shows the box from a pool thread: wait for it and close it.
-                Form box = null;
-                for (int i = 0; i < 100 && box == null; i++)
+                var boxes = new System.Collections.Generic.List<Form>();
+                for (int i = 0; i < 100 && boxes.Count == 0; i++)
                 {
                     Thread.Sleep(50);
-                    box = Application.OpenForms.Cast<Form>().ToList().FirstOrDefault(f => f.Text == "Error");
+                    boxes = Application.OpenForms.Cast<Form>().ToList().Where(f => f.Text == "Error").ToList();
                 }
-                Assert.NotNull(box);
-                box.BeginInvoke((Action)box.Close);
+                Assert.NotEmpty(boxes);
+                foreach (Form box in boxes) box.BeginInvoke((Action)box.Close);
                 Assert.False(Licence.IsActivated);
             }
         }
