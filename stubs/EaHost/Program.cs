@@ -55,6 +55,7 @@ Actions:
             for (int i = 0; i < actions.Count; i++)
             {
                 string action = actions[i];
+                Timer modal = Watch(timeout, f => f.Modal); // message boxes the action shows modally
                 switch (action)
                 {
                     case "menu": PrintMenu(addin, repo); break;
@@ -65,6 +66,7 @@ Actions:
                         break;
                     default: Console.WriteLine(action + ": " + RaiseEvent(addin, repo, action)); break;
                 }
+                modal.Dispose();
                 RunForms(timeout);
             }
 
@@ -176,20 +178,28 @@ Actions:
         {
             for (int i = 0; i < 10 && Application.OpenForms.Count == 0; i++) { System.Threading.Thread.Sleep(50); Application.DoEvents(); }
             if (Application.OpenForms.Count == 0) return;
+            Timer timer = Watch(timeoutSeconds, f => true);
+            timer.Tick += (s, e) => { if (Application.OpenForms.Count == 0) { timer.Stop(); Application.ExitThread(); } };
+            Application.Run();
+        }
+
+        /// <summary>A timer that prints each open form taken by the filter once (a message box with its text) and closes it after the timeout.</summary>
+        private static Timer Watch(int timeoutSeconds, Func<Form, bool> filter)
+        {
             DateTime end = DateTime.Now.AddSeconds(timeoutSeconds);
             var timer = new Timer { Interval = 200 };
             timer.Tick += (s, e) =>
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(filter).ToList())
                 {
+                    var text = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
                     if (Printed.Add(f))
-                        Console.WriteLine("form: " + string.Join(" | ", new[] { f.Text }.Concat(f.Controls.Cast<Control>().Where(c => c.Visible).Select(c => c.Text)).Where(t => t != "")));
+                        Console.WriteLine("form: " + string.Join(" | ", new[] { f.Text, text == null ? "" : (string)text.GetValue(f) }.Concat(f.Controls.Cast<Control>().Where(c => c.Visible).Select(c => c.Text)).Where(t => t != "")));
                     if (timeoutSeconds > 0 && DateTime.Now > end) f.BeginInvoke((Action)f.Close);
                 }
-                if (Application.OpenForms.Count == 0) { timer.Stop(); Application.ExitThread(); }
             };
             timer.Start();
-            Application.Run();
+            return timer;
         }
     }
 }

@@ -17,6 +17,7 @@ namespace Norvimex.Tests
 
             internal Model(bool withOptions = true)
             {
+                Ui.StartAsAddIn();
                 EA.Element packageElement = M.Package.Element;
                 packageElement.Stereotype = "LNCAT_Functions";
                 packageElement.Update();
@@ -152,12 +153,18 @@ namespace Norvimex.Tests
         }
 
         [Fact]
-        public void WithoutOptionElementsGenerationMakesTheDefaultAggregation()
+        public void MissingOptionsAreCreatedOnTheirConfigurationPathAndUsed()
         {
             using (var model = new Model(withOptions: false))
             {
-                Generate();
+                WithImplicitDataForm(form =>
+                {
+                    Field<CheckBox>(form, "m_checkBoxAggrOfChildrenByParents").Checked = true;
+                    Field<Button>(form, "BtnUpdateImplData").PerformClick();
+                });
                 Assert.Equal(model.Ends(model.Area, model.Domain, "°"), model.Connectors());
+                EA.Element options = model.M.Repository.GetElementSet("select Object_ID from t_object where Stereotype = 'LNCF_ImplicitConnectorGenerationOptions'", 2).GetAt(0);
+                Assert.Equal("LNCONT_ImplicitConnectorGeneration", model.M.Repository.GetPackageByID(options.PackageID).Element.Stereotype);
             }
         }
 

@@ -491,7 +491,8 @@ namespace EaIntegration
                     try
                     {
                         App.DiagramMaintenance.PackageLocator clone = new App.DiagramMaintenance.PackageLocator(diagram.PackageID);
-                        clone.CloneDiagram(diagram);
+                        // The owner becomes the copy of the template package, made under the diagram's package.
+                        owner = clone.CloneDiagram(diagram);
                         Utilities.MessageHelper.ShowProgress(true);
 
                         // The target package is reloaded before its diagrams are read back, so the
