@@ -9,7 +9,8 @@ namespace Norvimex.Tests
 {
     public class ImplicitDataTests
     {
-        // The configuration elements that hold the options; the two hierarchy ends of one due aggregation.
+        // The add-in as started by the host; the configuration elements that hold the options; in a «LNCAT_» package
+        // the two ends of one due aggregation (Area «LABN_FunctionalArea» nested in Domain «LABN_FunctionalDomain»).
         private sealed class Model : IDisposable
         {
             internal readonly TestModel M = new TestModel();
