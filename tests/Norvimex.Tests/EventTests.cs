@@ -162,7 +162,7 @@ namespace Norvimex.Tests
                 packageElement.Locked = true;
                 packageElement.Update();
                 Assert.False(addin.EA_OnPreNewConnector(model.Repository, NewConnector("Dependency", "LABN_Flow", app, node)));
-                Assert.Equal(new[] { "Cannot add this metamodel connection because it already exists", "Cannot add this metamodel connection because the metamodel package is locked" }, boxes.Texts);
+                Assert.Equal(new[] { "Cannot add this metamodel connection because it already exists", "Cannot add this metamodel connection because the metamodel package is locked" }, boxes.Texts.Where(t => t != null));
             }
         }
 

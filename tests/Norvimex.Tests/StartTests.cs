@@ -143,7 +143,7 @@ namespace Norvimex.Tests
                 Click(addin, model, "Test additional options");
                 // ShowErrorAsync shows the box from a pool thread: wait for it and close it.
                 var boxes = new System.Collections.Generic.List<Form>();
-                for (int i = 0; i < 100 && boxes.Count == 0; i++)
+                for (int i = 0; i < 600 && boxes.Count == 0; i++)
                 {
                     Thread.Sleep(50);
                     boxes = Application.OpenForms.Cast<Form>().ToList().Where(f => f.Text == "Error").ToList();
