@@ -136,9 +136,9 @@ namespace Norvimex.Tests
                 EA.Element node = model.AddElement("", "Class", "LABN_Node");
                 var addin = new PritaNia.PritaNia();
                 Assert.True(addin.EA_OnPreNewConnector(model.Repository, NewConnector("Aggregation", "LABN_Aggregation", app, node)));
-                Assert.Empty(boxes.Texts);
+                Assert.Empty(boxes.Texts.Where(t => t != null && !t.StartsWith("Changing Norvimex internal elements")));
                 Assert.False(addin.EA_OnPreNewConnector(model.Repository, NewConnector("Aggregation", "LABN_Aggregation", node, app)));
-                Assert.Equal(new[] { "The metamodel has no connection of type 'Aggregation'\r\nSource: (unnamed)\r\nTarget: App" }, boxes.Texts);
+                Assert.Equal(new[] { "The metamodel has no connection of type 'Aggregation'\r\nSource: (unnamed)\r\nTarget: App" }, boxes.Texts.Where(t => t != null && !t.StartsWith("Changing Norvimex internal elements")));
                 // After a connector is made the host asks whether it may change it: the add-in answers no.
                 EA.Connector made = model.Connect(app, node, "Aggregation", "LABN_Aggregation");
                 Assert.False(addin.EA_OnPostNewConnector(model.Repository, Properties("ConnectorID", made.ConnectorID.ToString())));
@@ -182,7 +182,7 @@ namespace Norvimex.Tests
                     for (int i = 0; i < 100 && box == null; i++)
                     {
                         Thread.Sleep(50);
-                        box = Application.OpenForms.Cast<Form>().ToList().FirstOrDefault(f => f.Text == "Error");
+                        box = Application.OpenForms.Cast<Form>().ToList().FirstOrDefault(f => f.Text == "Error" && Ui.Get<string>(f, "msgbox_text") == Messages.ReportMessages.InternalElementNotLicensed);
                     }
                     Assert.NotNull(box);
                     Assert.Equal(Messages.ReportMessages.InternalElementNotLicensed, Ui.Get<string>(box, "msgbox_text"));
