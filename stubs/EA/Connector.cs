@@ -73,9 +73,7 @@ namespace EA
         {
             get
             {
-                if (stereoList != null) return stereoList;
-                var l = Store.ParseStereos(guid == null ? "" : repo.Db.StereoXref(guid));
-                return l.Count > 0 ? string.Join(",", l.Select(s => s[0])) : stereotype;
+                return stereoList ?? repo.Db.StereotypeEx(guid, stereotype);
             }
             set { stereoList = value ?? ""; }
         }
@@ -85,8 +83,7 @@ namespace EA
             get
             {
                 if (stereoList != null) return stereoList.Split(',')[0].Trim();
-                var l = Store.ParseStereos(guid == null ? "" : repo.Db.StereoXref(guid));
-                return l.Count > 0 ? l[0][1] : stereotype;
+                return repo.Db.FQStereotype(guid, stereotype);
             }
         }
 

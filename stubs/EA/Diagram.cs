@@ -94,9 +94,7 @@ namespace EA
         {
             get
             {
-                if (stereoList != null) return stereoList;
-                var l = Store.ParseStereos(guid == null ? "" : repo.Db.StereoXref(guid));
-                return l.Count > 0 ? string.Join(",", l.Select(s => s[0])) : stereotype;
+                return stereoList ?? repo.Db.StereotypeEx(guid, stereotype);
             }
             set { stereoList = value ?? ""; }
         }

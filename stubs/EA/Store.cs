@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
 using System.Globalization;
+using System.Linq;
 using System.IO;
 using System.Reflection;
 
@@ -187,6 +188,19 @@ namespace EA
         internal string StereoXref(string guid)
         {
             return Str(Scalar("SELECT Description FROM t_xref WHERE Client=@p0 AND Name='Stereotypes'", guid));
+        }
+
+        // The stereotype list (fully qualified names kept in t_xref) of an item, or the plain stereotype.
+        internal string StereotypeEx(string guid, string stereotype)
+        {
+            var l = ParseStereos(guid == null ? "" : StereoXref(guid));
+            return l.Count > 0 ? string.Join(",", l.Select(s => s[0])) : stereotype;
+        }
+
+        internal string FQStereotype(string guid, string stereotype)
+        {
+            var l = ParseStereos(guid == null ? "" : StereoXref(guid));
+            return l.Count > 0 ? l[0][1] : stereotype;
         }
 
         internal static List<string[]> ParseStereos(string desc)
