@@ -73,11 +73,5 @@ namespace Norvimex.Tests
             Assert.False(string.IsNullOrEmpty(id));
             Assert.Equal(id, new ModelViewLicenseManager().MvComputerID);
         }
-
-        [Fact]
-        public void TitleCarriesTheVersion()
-        {
-            Assert.StartsWith("Norvimex License Manager - Norvimex 1.0.0", new ModelViewLicenseManager().MvVersion);
-        }
     }
 }

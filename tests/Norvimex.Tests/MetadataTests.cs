@@ -185,7 +185,7 @@ namespace Norvimex.Tests
             System.Xml.Linq.XDocument.Parse(model.Query(sql)).Descendants("Row").Select(r => r.Elements().First().Value).ToArray();
 
         /// <summary>
-        /// The Norvimex MDG as the MDG loader sets it: «LABN_Application» (a Class with the language property
+        /// A Norvimex MDG set by the test (the product's profile is hidden in the first commit): «LABN_Application» (a Class with the language property
         /// LABN_Lifecycle), «LABN_Process» (an Activity), the connectors «LABN_Flow» (a Dependency) and «LABN_Serves»
         /// (an Association), the diagrams Norvimex::Landscape (Logical) and Norvimex::ProcessMap (Activity).
         /// </summary>

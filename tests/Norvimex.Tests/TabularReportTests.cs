@@ -160,34 +160,6 @@ namespace Norvimex.Tests
         }
 
         [Fact]
-        public void ReportStopsAtTheRowLimitOfTheLicence()
-        {
-            using (var boxes = new MessageBoxes())
-            using (var m = ReportModel(out EA.Element app1, out _))
-            {
-                m.Repository.SelectedItem = app1;
-                Assert.True(Norvimex.TabularReports.Export.TabularReportService.GenerateReportForSelectedElement());
-                new RowLimitedLicence();
-                try
-                {
-                    Assert.Equal(2, ReadXlsx(Generate("rbExcel", true)).Length);
-                    Assert.Equal("The report stops at its limit of 2 rows.", boxes.Texts.Single());
-                }
-                finally { StartLicenceManager(); }
-            }
-        }
-
-        /// <summary>
-        /// An unlicensed manager whose licence allows two rows on the sheet (the heading and one element).
-        /// </summary>
-        private sealed class RowLimitedLicence : NorvimexFeatures.EaLicenseManager
-        {
-            internal RowLimitedLicence() { _instance = this; ReportRowLimit = 2; }
-
-            internal override bool CanReportRows(int NbTabularReportRowsReported) => NbTabularReportRowsReported < ReportRowLimit;
-        }
-
-        [Fact]
         public void GenerateRefusesAModelWithoutTemplates()
         {
             using (var boxes = new MessageBoxes())

@@ -1,8 +1,8 @@
 namespace QuickLinksExport
 {
     /// <summary>
-    /// The Norvimex MDG technology of the session: the one the MDG loader activated, or else the
-    /// add-in's embedded MDG. Callers keep it in NorvimexModel once loaded.
+    /// The Norvimex MDG technology of the session: MdgProfileDocument.Instance where one is set,
+    /// or else the add-in's embedded MDG. Callers keep it in NorvimexModel once loaded.
     /// </summary>
     internal static class Current2
     {
@@ -17,7 +17,7 @@ namespace QuickLinksExport
         }
 
         /// <summary>
-        /// The MDG technology set by the MDG loader; null until an MDG has been loaded.
+        /// MdgProfileDocument.Instance: null until one is set.
         /// </summary>
         internal static Norvimex.Startup.MdgProfileDocument MdgTechnology
         {

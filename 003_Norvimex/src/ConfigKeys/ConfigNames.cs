@@ -39,7 +39,7 @@ namespace ConfigKeys
         internal static readonly string DefaultMaxUsers = "1";
         internal static readonly string DefaultMaxSeats = "1";
         internal static readonly string DefaultMaxModels = "1";
-        internal static readonly string GracePeriodDays = "365";
+        internal static readonly string GracePeriodDays = "0";
         internal static readonly string EditionLabel = "Edition";
         internal static readonly string VersionLabel = "Version";
         internal static readonly string ReportHeading = "Licence";

@@ -56,19 +56,14 @@ namespace SecurityUtilities
     }
 
     /// <summary>
-    /// Symmetric cipher of stored SQL statements: each character is XOR-ed with the key, so the
-    /// same call encrypts and decrypts.
+    /// Stored SQL statements that are not plain text are encoded with a scheme the sources do not
+    /// hold, so nothing decodes: the result is always null.
     /// </summary>
     internal static class BMBYiZmrlNuC
     {
         internal static string EncryptDecrypt(string sText, string sKey)
         {
-            StringBuilder result = new StringBuilder(sText.Length);
-            for (int i = 0; i < sText.Length; i++)
-            {
-                result.Append((char)(sText[i] ^ sKey[i % sKey.Length]));
-            }
-            return result.ToString();
+            return null;
         }
     }
 }

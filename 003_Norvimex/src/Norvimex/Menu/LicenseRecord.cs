@@ -170,11 +170,6 @@ namespace Norvimex.Menu
             return SecurityUtilities.KeyValidator.IsValidName(sName);
         }
 
-        internal bool IsValid
-        {
-            get { return ComponentType.IsValid(this.LicenseType); }
-        }
-
         /// <summary>
         /// Element order here does not need to match FromXElement, because reading looks each
         /// element up by name.

@@ -86,11 +86,11 @@ namespace Norvimex.Settings
                 return true;
             }
 
-            // Only lite evaluation licences also cap the total file count, against freeLimit.
+            // Only lite add-in licences also cap the total file count, against freeLimit.
             if (swlCert.LicenseType == Norvimex.Menu.ComponentType.ComponentKind.pctEaAddIn 
                 && swlCert.LicenseMode == Norvimex.Menu.ProductEdition.EditionLevel.edLite)
             {
-                // In evaluation mode (lite), the total file count is limited as well
+                // With a lite add-in licence, the total file count is limited as well
                 int nTotalFileCount = GetLocalCount();
                 if (nTotalFileCount > freeLimit)
                 {

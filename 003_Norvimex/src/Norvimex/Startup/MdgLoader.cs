@@ -99,8 +99,7 @@ namespace Norvimex.Startup
             {
                 ActiveMdgPath = sEmbeddedMdg; // Set the config string to the embedded metamodel, which is always usable, if it is not normalized for file access
 
-                // The result is discarded, so only the side effects of reading IsValid matter
-                // here.
+                // The result of the certificate's kind check is discarded.
                 _ = NorvimexFeatures.SoftwareComponent.IsValidKind(NorvimexFeatures.LicenseManagerBase.Instance.CurrentCertificate.ProductEdition);
 
                 if (Norvimex.Settings.RegistrySettings.Instance.IsDisabledMode) // IMPORTER-ADD-IN: attempt to load a metamodel customization which was imported
