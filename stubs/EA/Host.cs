@@ -37,12 +37,12 @@ namespace EA
         private readonly Repository repo;
         internal Project(Repository repo) { this.repo = repo; }
 
-        /// <summary>XMI import is a feature of the host program that the stand-in does not have: the package is left as it is.</summary>
+        /// <summary>Imports the XMI 1.1 (a file path or the XMI text itself) into the package (see Xmi); "" when done.</summary>
         public string ImportPackageXMI(string PackageGUID, string Filename, int ImportDiagrams, int StripGUID)
         {
-            string msg = "ImportPackageXMI is not available in the stand-in";
-            Console.WriteLine("[EA] ImportPackageXMI(" + PackageGUID + "): not available in the stand-in");
-            return msg;
+            string error = Xmi.Import(repo, PackageGUID, Filename, StripGUID == 0);
+            Console.WriteLine("[EA] ImportPackageXMI(" + PackageGUID + ")" + (error.Length == 0 ? "" : ": " + error));
+            return error;
         }
 
         public bool ReloadProject()

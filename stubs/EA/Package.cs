@@ -39,6 +39,9 @@ namespace EA
         public int ParentID { get; set; }
         internal string Notes { get; set; }
 
+        // The GUID a new package is written with (an XMI import keeping the file's GUIDs); a new one when null.
+        internal string ImportGuid { set { if (id == 0) guid = value; } }
+
         private string IdText { get { return id.ToString(CultureInfo.InvariantCulture); } }
 
         /// <summary>The package's element (null for a root model, which has none).</summary>
@@ -58,7 +61,7 @@ namespace EA
             string now = Store.Now();
             if (id == 0)
             {
-                guid = Store.NewGuid();
+                if (string.IsNullOrEmpty(guid)) guid = Store.NewGuid();
                 id = db.Insert("INSERT INTO t_package (Name, Parent_ID, Notes, ea_guid) VALUES (@p0,@p1,@p2,@p3)",
                     Name, ParentID, Notes, guid);
             }

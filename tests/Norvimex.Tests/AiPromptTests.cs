@@ -6,21 +6,20 @@ namespace Norvimex.Tests
     // Issue 9, Natural Language Query: the prompt built from the question and the model's catalogs.
     public class AiPromptTests
     {
-        // Two capabilities (one with an Owner) and a connector in a capability catalog, an application in an application catalog.
+        // Two functional areas (one with an Owner) and a connector in a functional area catalog, an application in an application catalog.
         private static TestModel CatalogModel()
         {
             var model = new TestModel();
-            model.UseProfile("LABN_Capability", "LABN_Application");
             EA.Package applications = model.Root.Packages.AddNew("Applications", "");
             applications.Update();
             foreach (EA.Package package in new[] { model.Package, applications })
             {
                 EA.Element catalog = package.Element;
-                catalog.Stereotype = package == applications ? "LNCAT_Application" : "LNCAT_Capability";
+                catalog.Stereotype = package == applications ? "LNCAT_Application" : "LNCAT_FunctionalArea";
                 catalog.Update();
             }
-            EA.Element billing = model.AddElement("Billing", "Class", "LABN_Capability");
-            EA.Element invoicing = model.AddElement("Invoicing", "Class", "LABN_Capability");
+            EA.Element billing = model.AddElement("Billing", "Class", "LABN_FunctionalArea");
+            EA.Element invoicing = model.AddElement("Invoicing", "Class", "LABN_FunctionalArea");
             model.AddElement("Ledger", "Class", "LABN_Application", applications);
             model.SetTag(billing, "Owner", "Finance");
             model.Connect(billing, invoicing, "Association", "LABN_Aggregation");
@@ -37,14 +36,14 @@ namespace Norvimex.Tests
                 try
                 {
                     Assert.False(Norvimex.AI.NaturalLanguageQueryForm.ShowNewInstance());
-                    form.Controls["tbUserInput"].Text = "Which capabilities have an owner?";
+                    form.Controls["tbUserInput"].Text = "Which functional areas have an owner?";
                     ((CheckBox)form.Controls["cbQueryConnections"]).Checked = true;
                     ((Button)form.Controls["btSubmit"]).PerformClick();
                     string prompt = Clipboard.GetText();
                     Assert.Equal(prompt, form.Controls["tbInputStringForAIRequest"].Text);
-                    Assert.Contains("Which capabilities have an owner?", prompt);
-                    Assert.Contains("Capability CATALOG:\r\n\"Name,Owner\r\nBilling,Finance\r\nInvoicing,?\r\n\"", prompt);
-                    Assert.Contains("CONNECTOR LIST:\r\n\"Billing of type 'Capability' Aggregation Invoicing of type 'Capability'\r\n\"", prompt);
+                    Assert.Contains("Which functional areas have an owner?", prompt);
+                    Assert.Contains("Functional Area CATALOG:\r\n\"Name,Owner\r\nBilling,Finance\r\nInvoicing,?\r\n\"", prompt);
+                    Assert.Contains("CONNECTOR LIST:\r\n\"Billing of type 'Functional Area' Aggregation Invoicing of type 'Functional Area'\r\n\"", prompt);
                 }
                 finally { form.Close(); }
             }
@@ -58,9 +57,9 @@ namespace Norvimex.Tests
                 // Only the catalog named in the question; properties not named are left out unless all are asked for.
                 string prompt = new AiQueryPrompts.NaturalLanguagePromptBuilder().BuildPrompt("List the applications", false, false);
                 Assert.Contains("Application CATALOG:\r\n\"Name\r\nLedger\r\n\"", prompt);
-                Assert.DoesNotContain("Capability CATALOG", prompt);
+                Assert.DoesNotContain("Functional Area CATALOG", prompt);
                 Assert.DoesNotContain("CONNECTOR LIST", prompt);
-                prompt = new AiQueryPrompts.NaturalLanguagePromptBuilder().BuildPrompt("Name every capability", false, true);
+                prompt = new AiQueryPrompts.NaturalLanguagePromptBuilder().BuildPrompt("Name every functional area", false, true);
                 Assert.Contains("\"Name,Owner\r\nBilling,Finance", prompt);
             }
         }

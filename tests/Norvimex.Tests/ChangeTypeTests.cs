@@ -24,18 +24,17 @@ namespace Norvimex.Tests
             using (var dialogs = new Dialogs())
             {
                 Ui.StartAsAddIn();
-                Ui.LoadMdg();
                 EA.Element a = model.AddElement("A", "Class", "LABN_Application");
                 model.AddElement("B", "Class", "LABN_Application");
                 model.Repository.SelectedItem = a;
                 Assert.True(TypeChanging.fvlFsCHDgPxT.obLTfGsmMdOo());
                 var form = (ChangeElementTypeForm)Application.OpenForms["ChangeElementTypeForm"];
                 Assert.Equal("Application", Ui.Get<ComboBox>(form, "cmbCurrentFriendlyItemType").Text);
-                Ui.Get<ComboBox>(form, "cmbNewFriendlyItemType").Text = "Process";
+                Ui.Get<ComboBox>(form, "cmbNewFriendlyItemType").Text = "Node";
                 Assert.False(Ui.Get<Label>(form, "lbNeedLicenceToChangeToThisType").Visible);
                 Ui.Get<CheckBox>(form, "cbAskConfirmation").Checked = false;
                 Ui.Call(form, "OnChangeType", null, EventArgs.Empty);
-                Assert.Equal(new[] { "A:Activity:LABN_Process", "B:Class:LABN_Application" }, Ui.Column(model, "select Name || ':' || Object_Type || ':' || Stereotype from t_object where Name in ('A', 'B') order by Name"));
+                Assert.Equal(new[] { "A:Node:LABN_Node", "B:Class:LABN_Application" }, Ui.Column(model, "select Name || ':' || Object_Type || ':' || Stereotype from t_object where Name in ('A', 'B') order by Name"));
             }
         }
 
@@ -46,7 +45,6 @@ namespace Norvimex.Tests
             using (var dialogs = new Dialogs())
             {
                 Ui.StartAsAddIn();
-                Ui.LoadMdg();
                 EA.Element x = model.AddElement("X", "Class", "Custom"), y = model.AddElement("Y", "Class", "Other"), a = model.AddElement("A", "Class", "LABN_Application");
                 model.Repository.SelectedItem = x;
                 Assert.True(TypeChanging.fvlFsCHDgPxT.obLTfGsmMdOo());
@@ -57,7 +55,7 @@ namespace Norvimex.Tests
                 Assert.Equal("True False", state());
                 Ui.Call(form, "OnChangeType", null, EventArgs.Empty);
                 Assert.Equal("Custom", Ui.Column(model, "select Stereotype from t_object where Name = 'X'").Single());
-                Ui.Get<ComboBox>(form, "cmbNewFriendlyItemType").Text = "Process";
+                Ui.Get<ComboBox>(form, "cmbNewFriendlyItemType").Text = "Node";
                 Assert.Equal("False True", state());
                 model.Repository.SelectedItem = a;
                 Ui.Call(form, "OnTransferCurrentSelectionTypeAsCurrentElementType", null, EventArgs.Empty);
@@ -74,18 +72,17 @@ namespace Norvimex.Tests
             using (var dialogs = new Dialogs())
             {
                 Ui.StartAsAddIn();
-                Ui.LoadMdg();
-                EA.Element a = model.AddElement("A", "Class", "LABN_Application"), p = model.AddElement("P", "Activity", "LABN_Process");
-                EA.Connector flow = model.Connect(a, p, "Dependency", "LABN_Flow");
-                model.Connect(p, a, "Dependency", "LABN_Flow");
+                EA.Element a = model.AddElement("A", "Class", "LABN_Application"), p = model.AddElement("P", "Node", "LABN_Node");
+                EA.Connector flow = model.Connect(a, p, "Aggregation", "LABN_Aggregation");
+                model.Connect(p, a, "Aggregation", "LABN_Aggregation");
                 model.Repository.SelectedItem = model.Repository.GetConnectorByID(flow.ConnectorID);
                 Assert.True(TypeChanging.fvlFsCHDgPxT.obLTfGsmMdOo());
                 var form = (ChangeConnectorTypeForm)Application.OpenForms["ChangeConnectorTypeForm"];
-                Assert.Equal("Flow", Ui.Get<ComboBox>(form, "cmbCurrentFriendlyConnectorType").Text);
-                Ui.Get<ComboBox>(form, "cmbNewFriendlyConnectorType").Text = "Serves";
+                Assert.Equal("Aggregation", Ui.Get<ComboBox>(form, "cmbCurrentFriendlyConnectorType").Text);
+                Ui.Get<ComboBox>(form, "cmbNewFriendlyConnectorType").Text = "Realization";
                 Ui.Get<CheckBox>(form, "cbAskConfirmation").Checked = false;
                 Ui.Call(form, "btChangeType_Click", null, EventArgs.Empty);
-                Assert.Equal(new[] { "A-P:Association:LABN_Serves", "P-A:Dependency:LABN_Flow" }, Ui.Column(model,
+                Assert.Equal(new[] { "A-P:Realization:LABN_Realization", "P-A:Aggregation:LABN_Aggregation" }, Ui.Column(model,
                     "select s.Name || '-' || t.Name || ':' || c.Connector_Type || ':' || c.Stereotype from t_connector c join t_object s on s.Object_ID = c.Start_Object_ID join t_object t on t.Object_ID = c.End_Object_ID order by s.Name"));
             }
         }
@@ -97,7 +94,6 @@ namespace Norvimex.Tests
             using (var dialogs = new Dialogs())
             {
                 Ui.StartAsAddIn();
-                Ui.LoadMdg();
                 EA.Diagram landscape = model.Package.Diagrams.AddNew("Landscape", "Logical"), map = model.Package.Diagrams.AddNew("Map", "Activity");
                 landscape.MetaType = "Norvimex::Landscape";
                 landscape.Update();

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Resources;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -214,33 +211,18 @@ namespace Norvimex.Tests
             }
         }
 
-        // The add-in's table of diagram name prefixes (a resource), here giving Norvimex::Landscape the prefix LSC.
-        private sealed class Prefixes : ResourceManager
-        {
-            internal static readonly FieldInfo Field = typeof(Norvimex.Properties.Resources).GetField("resourceMan", BindingFlags.NonPublic | BindingFlags.Static);
-            private readonly ResourceManager resources = Norvimex.Properties.Resources.ResourceManager;
-            public override string GetString(string name, CultureInfo culture) =>
-                name == "DiagramStereotypePrefixMappings" ? "Landscape,LSC" : resources.GetString(name, culture);
-        }
-
         [Fact]
         public void ANewNorvimexDiagramWithoutTemplateIsRenamedToTheNameWithItsPrefix()
         {
             using (var model = new TestModel())
             {
-                EA.Diagram landscape = AddDiagram(model.Package, "Sales", "MDGDgm=Norvimex::Landscape;");
+                EA.Diagram map = AddDiagram(model.Package, "Sales", "MDGDgm=Norvimex::Process Map;");
                 EA.Diagram plain = AddDiagram(model.Package, "Sales", "");
-                object resources = Prefixes.Field.GetValue(null);
-                Prefixes.Field.SetValue(null, new Prefixes());
-                try
-                {
-                    var addin = new PritaNia.PritaNia();
-                    Assert.True(addin.EA_OnPostNewDiagram(model.Repository, Properties("DiagramID", landscape.DiagramID.ToString())));
-                    Assert.False(addin.EA_OnPostNewDiagram(model.Repository, Properties("DiagramID", plain.DiagramID.ToString())));
-                    Assert.False(addin.EA_OnPostNewDiagram(model.Repository, Properties("DiagramID", landscape.DiagramID.ToString())));
-                }
-                finally { Prefixes.Field.SetValue(null, resources); }
-                Assert.Equal(new[] { "LSC Sales", "Sales" }, Ui.Column(model, "select Name from t_diagram order by Diagram_ID"));
+                var addin = new PritaNia.PritaNia();
+                Assert.True(addin.EA_OnPostNewDiagram(model.Repository, Properties("DiagramID", map.DiagramID.ToString())));
+                Assert.False(addin.EA_OnPostNewDiagram(model.Repository, Properties("DiagramID", plain.DiagramID.ToString())));
+                Assert.False(addin.EA_OnPostNewDiagram(model.Repository, Properties("DiagramID", map.DiagramID.ToString())));
+                Assert.Equal(new[] { "PRM Sales", "Sales" }, Ui.Column(model, "select Name from t_diagram order by Diagram_ID"));
             }
         }
 

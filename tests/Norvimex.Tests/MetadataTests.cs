@@ -87,6 +87,7 @@ namespace Norvimex.Tests
             using (var model = new TestModel())
             using (var dialogs = new Dialogs())
             {
+                Ui.LoadMdg();
                 var form = Open(Tagged(model, "LABN_Lifecycle")[0]);
                 try
                 {
@@ -164,7 +165,6 @@ namespace Norvimex.Tests
         private static MetadataManagementForm Open(EA.Element element)
         {
             Ui.StartAsAddIn();
-            Ui.LoadMdg();
             Assert.True(MetadataManagementForm.ShowForm(element));
             var form = (MetadataManagementForm)Application.OpenForms["MetadataManagementForm"];
             Ui.Get<RadioButton>(form, "rbAllElementTypes").Checked = true;
@@ -184,18 +184,11 @@ namespace Norvimex.Tests
         internal static string[] Column(TestModel model, string sql) =>
             System.Xml.Linq.XDocument.Parse(model.Query(sql)).Descendants("Row").Select(r => r.Elements().First().Value).ToArray();
 
-        /// <summary>
-        /// A Norvimex MDG set by the test (the product's profile is hidden in the first commit): «LABN_Application» (a Class with the language property
-        /// LABN_Lifecycle), «LABN_Process» (an Activity), the connectors «LABN_Flow» (a Dependency) and «LABN_Serves»
-        /// (an Association), the diagrams Norvimex::Landscape (Logical) and Norvimex::ProcessMap (Activity).
-        /// </summary>
+        // The product's profile is hidden in the first commit: the test sets one where the code reads a stereotype's tagged-value definitions («LABN_Application» with LABN_Lifecycle).
         internal static void LoadMdg() => Norvimex.Startup.MdgProfileDocument.Instance = new Norvimex.Startup.MdgProfileDocument(
             "<MDG.Technology version=\"1.0\"><Documentation id=\"NORVIMEX\" name=\"Norvimex\"/><UMLProfiles><UMLProfile><Documentation name=\"LABN\"/><Content><Stereotypes>" +
             "<Stereotype name=\"LABN_Application\" baseClass=\"Class\"><TaggedValues><Tag name=\"LABN_Lifecycle\"/></TaggedValues></Stereotype>" +
-            "<Stereotype name=\"LABN_Process\" baseClass=\"Activity\"/><Stereotype name=\"LABN_Flow\" baseClass=\"Dependency\"/><Stereotype name=\"LABN_Serves\" baseClass=\"Association\"/>" +
-            "</Stereotypes></Content></UMLProfile></UMLProfiles><DiagramProfile><UMLProfile><Documentation name=\"Norvimex\"/><Content><Stereotypes>" +
-            "<Stereotype name=\"Landscape\"><AppliesTo><Apply type=\"Diagram_Logical\"/></AppliesTo></Stereotype><Stereotype name=\"ProcessMap\"><AppliesTo><Apply type=\"Diagram_Activity\"/></AppliesTo></Stereotype>" +
-            "</Stereotypes></Content></UMLProfile></DiagramProfile></MDG.Technology>");
+            "</Stereotypes></Content></UMLProfile></UMLProfiles></MDG.Technology>");
 
         /// <summary>The running component and its certificate (none here: Lite), as EaMenuHandler.StartAddIn sets them.</summary>
         internal static void StartAsAddIn()

@@ -69,7 +69,7 @@ namespace Norvimex.Tests
                     f.Close();
                 });
                 Assert.True(MetamodelManagementForm.ShowIfNotOpen());
-                Assert.Contains("LABN_Flow", csv ?? string.Join("|", dialogs.Texts));
+                Assert.Contains("LABN_Aggregation", csv ?? string.Join("|", dialogs.Texts));
             }
         }
 
@@ -92,8 +92,25 @@ namespace Norvimex.Tests
                 dialogs.On<MetamodelManagementForm>(f => { Ui.Call(f, "btUpgradeOptions_Click", null, EventArgs.Empty); f.Close(); });
                 Assert.True(MetamodelManagementForm.ShowIfNotOpen());
                 Assert.Contains("Creating a baseline for the current standard metamodel package... DONE", log);
-                Assert.Contains("Importing the new version of the standard metamodel... DONE", log);
+                Assert.Equal(new[] { "LNCONT_StandardMetamodel" }, Ui.Column(model, "select Stereotype from t_object where Object_Type = 'Package' and ea_guid = '{1BE32EC6-33B3-4305-A155-79FAE376F4B5}'"));
+                Assert.Equal(new[] { "LNCONT_MetamodelElements" }, Ui.Column(model, "select o.Stereotype from t_object o join t_package p on o.PDATA1 = p.Package_ID join t_package s on p.Parent_ID = s.Package_ID where o.Object_Type = 'Package' and s.ea_guid = '{1BE32EC6-33B3-4305-A155-79FAE376F4B5}'"));
                 Assert.Equal(new[] { standard }, Ui.Column(model, "select ElementID from t_document where DocType = 'Baseline'"));
+            }
+        }
+
+        [Fact]
+        public void ManagerCreatesTheMissingConfigurationElementWhenAskedTo()
+        {
+            using (var model = new TestModel())
+            using (var dialogs = new Dialogs())
+            {
+                Ui.StartAsAddIn();
+                bool shown = false;
+                dialogs.On<MetamodelManagementForm>(f => { shown = true; f.Close(); });
+                Assert.True(MetamodelManagementForm.ShowIfNotOpen(), string.Join("|", dialogs.Texts));
+                Assert.Contains(dialogs.Texts, t => t.Contains("Shall we create it?"));
+                Assert.True(shown);
+                Assert.Single(Ui.Column(model, "select Object_ID from t_object where Name = '(((ModelingLanguageConfiguration)))' and Object_Type = 'Class'"));
             }
         }
 
@@ -159,12 +176,11 @@ namespace Norvimex.Tests
 
         /// <summary>
         /// The Norvimex configuration element, the metamodel packages the add-in makes for it, and in the standard
-        /// metamodel's elements package App «LABN_Application» --«LABN_Flow»--> Proc «LABN_Process»; returns that package.
+        /// metamodel's elements package App «LABN_Application» --«LABN_Aggregation»--> Node «LABN_Node»; returns that package.
         /// </summary>
         private static EA.Package Configure(TestModel model)
         {
             Ui.StartAsAddIn();
-            Ui.LoadMdg();
             // %APPDATA% in the configured paths, as on the host's system.
             if (System.Environment.GetEnvironmentVariable("APPDATA") == null)
                 System.Environment.SetEnvironmentVariable("APPDATA", System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData));
@@ -177,7 +193,7 @@ namespace Norvimex.Tests
             }
             Assert.True(Norvimex.Utilities.PackageLocator.StartupService.TryLoadSettings(out bool _, out bool _));
             EA.Package elements = ConnectorCatalog.LanguageConfiguration.Instance.MetamodelElementsPackage;
-            model.Connect(model.AddElement("App", "Class", "LABN_Application", elements), model.AddElement("Proc", "Activity", "LABN_Process", elements), "Dependency", "LABN_Flow");
+            model.Connect(model.AddElement("App", "Class", "LABN_Application", elements), model.AddElement("Node", "Node", "LABN_Node", elements), "Aggregation", "LABN_Aggregation");
             return elements;
         }
 

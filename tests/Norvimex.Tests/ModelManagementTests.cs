@@ -109,7 +109,7 @@ namespace Norvimex.Tests
         private static string PackageOf(TestModel model, params EA.Element[] elements) =>
             string.Join(",", elements.Select(e => Ui.Column(model, "select Package_ID from t_object where Object_ID = " + e.ElementID).Single()));
 
-        // Capabilities in a package, in a child package and nested under an element; an application beside them.
+        // Functional areas in a package, in a child package and nested under an element; an application beside them.
         private sealed class RelocationModel : IDisposable
         {
             internal readonly TestModel Model = new TestModel();
@@ -118,16 +118,15 @@ namespace Norvimex.Tests
 
             internal RelocationModel()
             {
-                Model.UseProfile("LABN_Capability", "LABN_Application");
                 Child = Model.Package.Packages.AddNew("Child", "");
                 Child.Update();
                 Target = Model.Root.Packages.AddNew("Target", "");
                 Target.Update();
-                Top = Model.AddElement("Top", "Class", "LABN_Capability");
+                Top = Model.AddElement("Top", "Class", "LABN_FunctionalArea");
                 Nested = Top.Elements.AddNew("Nested", "Class");
-                Nested.Stereotype = "LABN_Capability";
+                Nested.Stereotype = "LABN_FunctionalArea";
                 Nested.Update();
-                InChild = Model.AddElement("InChild", "Class", "LABN_Capability", Child);
+                InChild = Model.AddElement("InChild", "Class", "LABN_FunctionalArea", Child);
                 Other = Model.AddElement("Other", "Class", "LABN_Application");
             }
 
@@ -151,7 +150,7 @@ namespace Norvimex.Tests
                 Form form = m.Open(m.Top, null);
                 try
                 {
-                    Assert.Equal("Capability", Ui.Get<ComboBox>(form, "cmbElementStereotype").Text);
+                    Assert.Equal("Functional Area", Ui.Get<ComboBox>(form, "cmbElementStereotype").Text);
                     Ui.Get<Button>(form, "btRelocate").PerformClick();
                     int target = m.Target.PackageID;
                     Assert.Equal(target + "," + target + "," + target + "," + m.Model.Package.PackageID, PackageOf(m.Model, m.Top, m.Nested, m.InChild, m.Other));
@@ -170,7 +169,7 @@ namespace Norvimex.Tests
                 {
                     Button relocate = Ui.Get<Button>(form, "btRelocate");
                     Assert.False(relocate.Enabled);
-                    Ui.Get<ComboBox>(form, "cmbElementStereotype").SelectedItem = "Capability";
+                    Ui.Get<ComboBox>(form, "cmbElementStereotype").SelectedItem = "Functional Area";
                     Assert.True(relocate.Enabled);
                     Ui.Get<CheckBox>(form, "ckbIncludeChildPackages").Checked = false;
                     Ui.Get<CheckBox>(form, "ckbIncludeChildElements").Checked = false;
@@ -221,9 +220,8 @@ namespace Norvimex.Tests
         {
             using (var model = new TestModel())
             {
-                model.UseProfile("LABN_Capability");
-                EA.Element source = model.AddElement("Source", "Class", "LABN_Capability");
-                EA.Element target = model.AddElement("Target", "Class", "LABN_Capability");
+                EA.Element source = model.AddElement("Source", "Class", "LABN_FunctionalArea");
+                EA.Element target = model.AddElement("Target", "Class", "LABN_FunctionalArea");
                 model.SetTag(source, "Owner", "Finance");
                 model.SetTag(source, "Region", "North");
                 model.SetTag(source, "Cost", "12");
@@ -256,9 +254,9 @@ namespace Norvimex.Tests
             using (var model = new TestModel())
             {
                 LoadCertificate();
-                EA.Element keep = model.AddElement("Keep", "Class", "LABN_Capability");
-                EA.Element a = model.AddElement("A", "Class", "LABN_Capability");
-                EA.Element b = model.AddElement("B", "Class", "LABN_Capability");
+                EA.Element keep = model.AddElement("Keep", "Class", "LABN_FunctionalArea");
+                EA.Element a = model.AddElement("A", "Class", "LABN_FunctionalArea");
+                EA.Element b = model.AddElement("B", "Class", "LABN_FunctionalArea");
                 EA.Element other = model.AddElement("Other", "Class", "LABN_Application");
                 model.Connect(a, other, "Association", "LABN_Flow");
                 model.Connect(other, b, "Association", "LABN_Flow");
@@ -291,11 +289,11 @@ namespace Norvimex.Tests
             using (var model = new TestModel())
             using (var dialogs = new Dialogs())
             {
-                EA.Element a = model.AddElement("A", "Class", "LABN_Capability");
-                EA.Element b = model.AddElement("B", "Class", "LABN_Capability");
-                EA.Element twin = model.AddElement("A", "Class", "LABN_Capability");
+                EA.Element a = model.AddElement("A", "Class", "LABN_FunctionalArea");
+                EA.Element b = model.AddElement("B", "Class", "LABN_FunctionalArea");
+                EA.Element twin = model.AddElement("A", "Class", "LABN_FunctionalArea");
                 EA.Element app = model.AddElement("App", "Class", "LABN_Application");
-                EA.Element locked = model.AddElement("Locked", "Class", "LABN_Capability");
+                EA.Element locked = model.AddElement("Locked", "Class", "LABN_FunctionalArea");
                 locked.Locked = true;
                 locked.Update();
                 Assert.True(Norvimex.ModelManagement.MergeElementsForm.ShowMergeForm());
@@ -355,8 +353,7 @@ namespace Norvimex.Tests
             using (var model = new TestModel())
             using (var dialogs = new Dialogs())
             {
-                model.UseProfile("LABN_Capability");
-                EA.Element source = model.AddElement("Source", "Class", "LABN_Capability");
+                EA.Element source = model.AddElement("Source", "Class", "LABN_FunctionalArea");
                 EA.Element other = model.AddElement("Other", "Class", "LABN_Application");
                 model.SetTag(source, "Owner", "Finance");
                 Form form = OpenTransferForm(model, source, source);
@@ -389,7 +386,6 @@ namespace Norvimex.Tests
             using (var dialogs = new Dialogs())
             {
                 LoadCertificate();
-                model.UseProfile("LABN_Capability");
                 EA.Element custom1 = model.AddElement("C1", "Class", "Custom");
                 EA.Element custom2 = model.AddElement("C2", "Class", "Custom");
                 Form form = OpenTransferForm(model, custom1, custom2);
@@ -400,8 +396,8 @@ namespace Norvimex.Tests
                     Assert.Equal(2, Ui.Column(model, "select Object_ID from t_object where Stereotype = 'Custom'").Length);
                 }
                 finally { form.Close(); }
-                EA.Element source = model.AddElement("Source", "Class", "LABN_Capability");
-                EA.Element target = model.AddElement("Target", "Class", "LABN_Capability");
+                EA.Element source = model.AddElement("Source", "Class", "LABN_FunctionalArea");
+                EA.Element target = model.AddElement("Target", "Class", "LABN_FunctionalArea");
                 model.Connect(custom1, source, "Association", "");
                 form = OpenTransferForm(model, target, source);
                 try

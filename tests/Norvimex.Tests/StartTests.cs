@@ -130,6 +130,11 @@ namespace Norvimex.Tests
                 CloseAbout();
                 string root = GuidanceTopics.GuidanceTopicMap.GuidanceRootUrl;
                 Assert.Equal("URL: " + root + System.Environment.NewLine, Click(addin, model, "Open Norvimex Contextual Guidance"));
+                EA.Diagram map = model.Package.Diagrams.AddNew("PRM Sales", "Activity");
+                map.StyleEx = "MDGDgm=Norvimex::Process Map;";
+                map.Update();
+                model.Repository.CurrentDiagramID = map.DiagramID;
+                Assert.Equal("URL: " + root + "/?guid=3F6B2C1D-8E4A-4B7F-9D2E-5A1C7B9E0F43" + System.Environment.NewLine, Click(addin, model, "Open Norvimex Contextual Guidance"));
                 Assert.Equal("URL: " + root + "/?guid=6E197720-9632-4a76-BFDE-0D627DCD9C1D" + System.Environment.NewLine, Click(addin, model, "Norvimex features beyond the Lite edition"));
             }
         }

@@ -41,7 +41,6 @@ namespace Norvimex.Tests
             m.SetTag(app1, "Cost", "100");
             m.SetTag(app2, "Cost", "250");
             m.Connect(app1, server, "Association", "");
-            m.UseProfile("LABN_Application", "LABN_TabularReportTemplate", "LABN_TabularPropertiesTemplate");
             return m;
         }
 

@@ -59,19 +59,6 @@ namespace Norvimex.Tests
 
         internal string Query(string sql) => Repository.SQLQuery(sql);
 
-        /// <summary>
-        /// The metamodel profile (MDG) the add-in loads at start, here holding the given element
-        /// stereotypes (applied to Class); dropped on Dispose.
-        /// </summary>
-        internal void UseProfile(params string[] stereotypes)
-        {
-            string xml = "";
-            foreach (string s in stereotypes)
-                xml += "<Stereotype name=\"" + s + "\"><AppliesTo><Apply type=\"Class\"/></AppliesTo></Stereotype>";
-            Norvimex.Startup.MdgProfileDocument.Instance = new Norvimex.Startup.MdgProfileDocument(
-                "<MDG.Technology><UMLProfiles><UMLProfile profile=\"Norvimex\"><Content><Stereotypes>" + xml + "</Stereotypes></Content></UMLProfile></UMLProfiles></MDG.Technology>");
-        }
-
         public void Dispose()
         {
             App.DiagramMaintenance.RepositoryHolder.Invalidate();

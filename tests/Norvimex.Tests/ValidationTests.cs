@@ -10,11 +10,10 @@ namespace Norvimex.Tests
     public class ValidationTests
     {
         // The language configuration with the metamodel kept in the repository and connector validation on; its
-        // elements package holds App «LABN_Application» --«LABN_Flow»--> Proc «LABN_Process».
+        // elements package holds App «LABN_Application» --«LABN_Aggregation»--> Proc «LABN_Node».
         private static void UseMetamodel(TestModel model)
         {
             Ui.StartAsAddIn();
-            Ui.LoadMdg();
             EA.Element config = model.AddElement("(((ModelingLanguageConfiguration)))", "Class", "");
             foreach (string[] setting in new[] { new[] { "LoadMdgFrom", "AddIn" }, new[] { "LoadMetamodelFromRepository", "true" }, new[] { "LastGeneratedMetamodelCache_UTC", "" }, new[] { "ConnectorValidationEnabled", "true" } })
             {
@@ -24,7 +23,7 @@ namespace Norvimex.Tests
             }
             Assert.True(Norvimex.Utilities.PackageLocator.StartupService.TryLoadSettings(out bool _, out bool _));
             EA.Package elements = ConnectorCatalog.LanguageConfiguration.Instance.MetamodelElementsPackage;
-            model.Connect(model.AddElement("App", "Class", "LABN_Application", elements), model.AddElement("Proc", "Activity", "LABN_Process", elements), "Dependency", "LABN_Flow");
+            model.Connect(model.AddElement("App", "Class", "LABN_Application", elements), model.AddElement("Proc", "Node", "LABN_Node", elements), "Aggregation", "LABN_Aggregation");
         }
 
         private static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
@@ -65,9 +64,9 @@ namespace Norvimex.Tests
             {
                 UseMetamodel(model);
                 EA.Element app = model.AddElement("Billing", "Class", "LABN_Application");
-                EA.Element proc = model.AddElement("Invoicing", "Activity", "LABN_Process");
-                model.Connect(app, proc, "Dependency", "LABN_Flow");
-                EA.Connector wrong = model.Connect(proc, app, "Dependency", "LABN_Flow");
+                EA.Element proc = model.AddElement("Invoicing", "Node", "LABN_Node");
+                model.Connect(app, proc, "Aggregation", "LABN_Aggregation");
+                EA.Connector wrong = model.Connect(proc, app, "Aggregation", "LABN_Aggregation");
                 model.Repository.SelectedItem = model.Package;
                 Form form = OpenForm(() => Validation.ValidationForm.TryOpen(null, model.Package));
                 try
@@ -88,8 +87,8 @@ namespace Norvimex.Tests
             {
                 UseMetamodel(model);
                 EA.Element app = model.AddElement("Billing", "Class", "LABN_Application");
-                EA.Element proc = model.AddElement("Invoicing", "Activity", "LABN_Process");
-                EA.Connector wrong = model.Connect(proc, app, "Dependency", "LABN_Flow");
+                EA.Element proc = model.AddElement("Invoicing", "Node", "LABN_Node");
+                EA.Connector wrong = model.Connect(proc, app, "Aggregation", "LABN_Aggregation");
                 EA.Diagram diagram = model.Package.Diagrams.AddNew("View", "Logical");
                 diagram.Update();
                 foreach (EA.Element e in new[] { app, proc })
@@ -119,15 +118,15 @@ namespace Norvimex.Tests
             {
                 UseMetamodel(model);
                 EA.Element app = model.AddElement("Billing", "Class", "LABN_Application");
-                EA.Element proc = model.AddElement("Invoicing", "Activity", "LABN_Process");
-                EA.Connector generated = model.Connect(proc, app, "Dependency", "LABN_Flow");
+                EA.Element proc = model.AddElement("Invoicing", "Node", "LABN_Node");
+                EA.Connector generated = model.Connect(proc, app, "Aggregation", "LABN_Aggregation");
                 generated.Alias = "°";
                 generated.Update();
                 EA.Connector trace = model.Connect(app, proc, "Association", "LABN_TemporaryTrace");
                 EA.Package sub = model.Package.Packages.AddNew("Sub", "");
                 sub.Update();
-                EA.Element subApp = model.AddElement("Ledger", "Class", "LABN_Application", sub), subProc = model.AddElement("Posting", "Activity", "LABN_Process", sub);
-                EA.Connector subWrong = model.Connect(subProc, subApp, "Dependency", "LABN_Flow");
+                EA.Element subApp = model.AddElement("Ledger", "Class", "LABN_Application", sub), subProc = model.AddElement("Posting", "Node", "LABN_Node", sub);
+                EA.Connector subWrong = model.Connect(subProc, subApp, "Aggregation", "LABN_Aggregation");
                 model.Repository.SelectedItem = model.Package;
                 Form form = OpenForm(() => Validation.ValidationForm.TryOpen(null, model.Package));
                 try
