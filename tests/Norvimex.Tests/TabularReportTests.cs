@@ -101,6 +101,18 @@ namespace Norvimex.Tests
         }
 
         [Fact]
+        public void FormOpensWithGenerateDisabledWhenNothingIsSelected()
+        {
+            using (new MessageBoxes())
+            using (var m = ReportModel(out _, out _))
+            {
+                Assert.True(Norvimex.TabularReports.Export.TabularReportService.GenerateReportForSelectedElement());
+                Form form = Application.OpenForms["TabularReportGenerationForm"];
+                try { Assert.False(Field<Button>(form, "btGenerate").Enabled); } finally { form.Close(); }
+            }
+        }
+
+        [Fact]
         public void CustomReportWritesCsvAndKeepsItsImportPending()
         {
             using (new MessageBoxes())

@@ -246,8 +246,8 @@ namespace Norvimex.TabularReports
 
             if (rbPredefinedReports.Checked)
             {
-                string predefinedReport_SelectedStereotype = lbxElementPrototypes.GetItemText(lbxElementPrototypes.SelectedItem);
-                string predefinedReport_SelectedTemplate = lbxElementPrototypes.GetItemText(lbxTabularReportTemplates.SelectedItem);
+                string predefinedReport_SelectedStereotype = lbxElementPrototypes.Text;
+                string predefinedReport_SelectedTemplate = lbxTabularReportTemplates.Text;
 
                 btGenerate.Enabled = (!string.IsNullOrEmpty(predefinedReport_SelectedStereotype) && !string.IsNullOrEmpty(predefinedReport_SelectedTemplate));
 
@@ -595,8 +595,8 @@ namespace Norvimex.TabularReports
 
         private void btLocateTemplate_Click(object sender, EventArgs e)
         {
-            string sSelectedStereotype_Equivalent = lbxElementPrototypes.GetItemText(lbxElementPrototypes.SelectedItem);
-            string sSelectedValueTemplateName_Equivalent = lbxElementPrototypes.GetItemText(lbxTabularReportTemplates.SelectedItem);
+            string sSelectedStereotype_Equivalent = lbxElementPrototypes.Text;
+            string sSelectedValueTemplateName_Equivalent = lbxTabularReportTemplates.Text;
 
             if (!string.IsNullOrEmpty(sSelectedStereotype_Equivalent) && !string.IsNullOrEmpty(sSelectedValueTemplateName_Equivalent))
             {
