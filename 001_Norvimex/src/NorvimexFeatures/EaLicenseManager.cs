@@ -63,24 +63,29 @@ namespace NorvimexFeatures
                 {
                     return false;
                 }
-                switch (ea.Repository.EAEdition)
-                {
-                    case EAEditionTypes.piLite:
-                        return false;
-                    case EAEditionTypes.piDesktop:
-                    case EAEditionTypes.piProfessional:
-                    case EAEditionTypes.piCorporate:
-                    case EAEditionTypes.piBusiness:
-                    case EAEditionTypes.piSystemEng:
-                        return true;
-                    // Editions not listed, including future ones, are treated as unlicensed.
-                    default:
-                        return false;
-                }
+                return IsLicensedEdition(ea.Repository.EAEdition);
             }
             catch (Exception)
             {
                 return false;
+            }
+        }
+
+        internal static bool IsLicensedEdition(EAEditionTypes edition)
+        {
+            switch (edition)
+            {
+                case EAEditionTypes.piLite:
+                    return false;
+                case EAEditionTypes.piDesktop:
+                case EAEditionTypes.piProfessional:
+                case EAEditionTypes.piCorporate:
+                case EAEditionTypes.piBusiness:
+                case EAEditionTypes.piSystemEng:
+                    return true;
+                // Editions not listed, including future ones, are treated as unlicensed.
+                default:
+                    return false;
             }
         }
 

@@ -90,22 +90,11 @@ namespace App.DiagramMaintenance
         }
 
         /// <summary>
-        /// The host's licence: a paid edition of the host. Lite and editions not listed count as
-        /// unlicensed, as in EaLicenseManager.IsLicensedEaInstance.
+        /// The host's licence: a paid edition of the host.
         /// </summary>
         internal bool IsCoreLicenseActive()
         {
-            switch (Repository.EAEdition)
-            {
-                case EAEditionTypes.piDesktop:
-                case EAEditionTypes.piProfessional:
-                case EAEditionTypes.piCorporate:
-                case EAEditionTypes.piBusiness:
-                case EAEditionTypes.piSystemEng:
-                    return true;
-                default:
-                    return false;
-            }
+            return NorvimexFeatures.EaLicenseManager.IsLicensedEdition(Repository.EAEdition);
         }
 
         /// <summary>
