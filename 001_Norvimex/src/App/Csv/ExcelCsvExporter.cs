@@ -201,8 +201,8 @@ namespace App.Csv
                     string text = cell.GetValue<string>();
                     // Replacement of " with "".
                     text = text.Contains("\"") ? text.Replace("\"", "\"\"") : text;
-                    // Replacement of "," and "\n" with quotation marks around each of them.
-                    text = (text.Contains(",") || text.Contains("\n")) ? ("\"" + text + "\"") : text;
+                    // Fields containing ",", the column delimiter, "\"" or "\n" are wrapped in quotation marks.
+                    text = (text.Contains(",") || text.Contains("\n") || text.Contains("\"") || (!string.IsNullOrEmpty(sColumnDelimiter) && text.Contains(sColumnDelimiter))) ? ("\"" + text + "\"") : text;
                     return text;
                 })));
             }
