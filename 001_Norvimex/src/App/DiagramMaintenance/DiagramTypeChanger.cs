@@ -71,6 +71,7 @@ namespace App.DiagramMaintenance
                 }
 
                 MessageHelper.ShowInfo("     Completed", true, false);
+                returnValue = true;
             }
             catch (Exception e)
             {
