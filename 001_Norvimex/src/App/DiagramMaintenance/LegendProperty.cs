@@ -55,11 +55,12 @@ namespace App.DiagramMaintenance
         private int GetIntAspect(string aspectName)
         {
             int retValue;
-            if (int.TryParse(GetAspect(aspectName), out retValue))
+            string aspectValue;
+            if (aspects.TryGetValue(aspectName, out aspectValue) && int.TryParse(aspectValue, out retValue))
             {
                 return retValue;
             }
-            // A value that is not an integer gives 0.
+            // A value that is absent or not an integer gives 0.
             return 0;
         }
 
