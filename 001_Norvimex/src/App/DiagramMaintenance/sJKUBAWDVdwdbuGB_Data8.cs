@@ -203,6 +203,7 @@ namespace App.DiagramMaintenance
 			}
 			catch (Exception)
 			{
+				TemplateRegistry.Instance = null;
 			}
 			return TemplateRegistry.Instance;
 		}
@@ -364,7 +365,7 @@ namespace App.DiagramMaintenance
 				this.TemplatesByStereotype = new Dictionary<string, TemplateElement>();
 				foreach (EA.Element element in this.TemplateElements)
 				{
-					if (!string.IsNullOrEmpty(element.Stereotype))
+					if (!string.IsNullOrEmpty(element.Stereotype) && !this.TemplatesByStereotype.ContainsKey(element.Stereotype))
 					{
 						this.TemplatesByStereotype.Add(element.Stereotype, new TemplateElement(element, false));
 					}
@@ -426,7 +427,7 @@ namespace App.DiagramMaintenance
 
 		internal EA.Diagram GetDiagramForStereotype(string elementStereotype)
 		{
-			return this.GetTemplateElement(elementStereotype).FindDiagram();
+			return this.GetTemplateElement(elementStereotype)?.FindDiagram();
 		}
 
 		internal TemplateElement GetOrCreateTemplateElement(string stereotype, bool bAddDiagramContainingNewElement = true)
@@ -525,7 +526,7 @@ namespace App.DiagramMaintenance
 			}
 			else
 			{
-				result = templateRegistry.ValidateStereotype(stereotype, null);
+				result = templateRegistry.ValidateStereotype(stereotype, element);
 			}
 			return result;
 		}
