@@ -75,13 +75,13 @@ namespace App.Scopes
 						    Int32 iKey = 0;
 						    try 
 						    {
-							    // A non-numeric key leaves iKey at 0 and the row is still added
-							    // under 0.
+							    // A non-numeric key is reported and the row is skipped.
 							    iKey = Int32.Parse(sa[0]);
 						    }
 						    catch 
 						    {
 							    Utilities.MessageHelper.ShowError("Duplicate key: " + iKey.ToString(), false);
+							    continue;
 						    }
 						    try
 						    {
