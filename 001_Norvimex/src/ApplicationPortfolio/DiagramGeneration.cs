@@ -169,10 +169,9 @@ namespace ApplicationPortfolio
                 if (level == 2 || (level == 1 && NorvimexElement.Children == null))
                 {
                     int elRet = ConnectorQueries.CountConnectedElements(NorvimexElement.Element, false, ConnectorStereotypeSpec.Qualify("Realization"), ConnectorStereotypeSpec.Qualify("Application"), null);
-                    // The total adds the preloaded connected elements to a fresh count, so an
-                    // application held in both sources is counted twice; for example 1 loaded plus
-                    // 1 counted gives 2 and selects the "2 or more" style.
-                    int currentTotApps = (NorvimexElement.ConnectedElements != null ? NorvimexElement.ConnectedElements.Count : 0) + elRet;
+                    // The total takes the larger of the preloaded connected elements and a fresh
+                    // count, so an application held in both sources is counted once.
+                    int currentTotApps = Math.Max(NorvimexElement.ConnectedElements != null ? NorvimexElement.ConnectedElements.Count : 0, elRet);
 
                     FunctionalDomainTemplate domainTemplate = (FunctionalDomainTemplate)template;
                     if (domainTemplate.DecorationWrapper != null && domainTemplate.DecorationWrapper.Decorations != null)
