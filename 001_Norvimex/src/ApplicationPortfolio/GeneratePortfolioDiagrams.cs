@@ -509,10 +509,19 @@ namespace ApplicationPortfolio
                     if (yz.EmbeddingLevel >= levels.Count) 
                     {
                         // Within a level, objects are ordered by descending top, so position 0 is
-                        // the topmost. SortedSet drops objects that have equal tops.
+                        // the topmost. Objects with equal tops are ordered from left to right.
                         levelSet = new SortedSet<DiagramObjectNode>(Comparer<DiagramObjectNode>.Create(delegate(DiagramObjectNode x, DiagramObjectNode y)
                             {
-                                return y.DiagramObject.top.CompareTo(x.DiagramObject.top);
+                                int c = y.DiagramObject.top.CompareTo(x.DiagramObject.top);
+                                if (c == 0)
+                                {
+                                    c = x.DiagramObject.left.CompareTo(y.DiagramObject.left);
+                                }
+                                if (c == 0)
+                                {
+                                    c = x.Element.ElementID.CompareTo(y.Element.ElementID);
+                                }
+                                return c;
                             }));
                         levels.Add(levelSet); 
                     }
