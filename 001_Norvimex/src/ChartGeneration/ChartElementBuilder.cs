@@ -42,7 +42,7 @@ namespace ChartGeneration
                 this.ParentElement.Diagrams.Delete(this.DiagramIndex);
                 this.ParentElement.Update();
                 this.Diagram = null;
-                ElementIndex = -1;
+                DiagramIndex = -1;
                 // Deletes every generated chart element no longer placed on any diagram,
                 // repository-wide, not only this parent's.
                 App.DiagramMaintenance.ElementQueries.DeleteElementsBySql("select * from t_object where version = 'GENERATED_TSC' and object_id not in (select distinct object_id from t_diagramobjects)", null);
