@@ -110,8 +110,12 @@ namespace ChartGeneration
                 ElementChartGroup oChartGenerItemsForElementPrototype = new ElementChartGroup(element);
                 oChartGenerItemsForElementPrototype.LoadGenerators();
                 string sElementKey = Norvimex.Utilities.ModelingItemType2.GetTypeAndStereotypeKey(element);
-                // Two prototypes with the same type and stereotype key make Add throw, leaving the
-                // registry half-filled and IsLoaded false.
+                // A later prototype with an already present type and stereotype key is skipped,
+                // so the first one wins.
+                if (this.ContainsKey(sElementKey))
+                {
+                    continue;
+                }
                 this.Add(sElementKey, oChartGenerItemsForElementPrototype);
                 this.Groups.Add(oChartGenerItemsForElementPrototype);
             }
