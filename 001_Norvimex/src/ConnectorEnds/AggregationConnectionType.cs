@@ -110,8 +110,8 @@ namespace ConnectorEnds
 
                 string ret = @"";
                 int count = stereotypePairs.Count;
-                // With no pairs configured, the result is just ")". The opening "AND(" is added
-                // only when count > 0.
+                // With no pairs configured, the result is empty. The opening "AND(" and the
+                // closing ")" are added only when count > 0.
                 if (count > 0)
                     ret += @"AND(";
                 int i = 0;
@@ -124,7 +124,8 @@ namespace ConnectorEnds
                     if (i < count)
                         ret += @"OR ";
                 }
-                ret += @")";
+                if (count > 0)
+                    ret += @")";
 
                 return ret;
             }
