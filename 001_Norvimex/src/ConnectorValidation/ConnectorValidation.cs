@@ -309,8 +309,12 @@ namespace ConnectorValidation
 				{
 					if ("LABN_Assignment".Equals(conn.Stereotype))
 					{
-						// FindByElementId may return null, which is then added as it is.
-						recipients.Add(IndividualCatalog.FindByElementId(conn.SupplierID));
+						// FindByElementId may return null, which is skipped.
+						Individual assigned = IndividualCatalog.FindByElementId(conn.SupplierID);
+						if (assigned != null)
+						{
+							recipients.Add(assigned);
+						}
 					}
 				}
 				if (recipients.Count > 0)
@@ -356,9 +360,7 @@ namespace ConnectorValidation
 				}
 				element = repository.GetElementByID(element.ParentID);
 			}
-			// Only the last mapping's individuals are returned, replacing those gathered in the
-			// loop.
-			recipients = realizedEF.AssignedIndividuals;
+			// The individuals gathered from all mappings in the loop are returned.
 			return recipients;
 		}
 	}
