@@ -113,8 +113,8 @@ namespace EaIntegration
         }
 
         /// <summary>
-        /// Sets the busy state on entry and clears it only at the end; the early return after a
-        /// failed update leaves it set.
+        /// Sets the busy state on entry and clears it at the end, and also before the early
+        /// return after a failed update.
         /// </summary>
         internal void Synchronize(EA.Repository repo)
         {
@@ -128,6 +128,7 @@ namespace EaIntegration
             {
                 if (!PackageLocator.StartupService.RunUpdate(true))
                 {
+                    MessageHelper.SetBusy(false);
                     return;
                 }
             }
