@@ -436,7 +436,7 @@ namespace ElementHierarchy
                 this.Add(enterpriseFunction.ElementId, enterpriseFunction);
 
                 // recurse to add all the children
-                foreach (EnterpriseFunction child in enterpriseFunction.Children)
+                foreach (EnterpriseFunction child in enterpriseFunction.Children.OfType<EnterpriseFunction>())
                 {
                     AddRecursive(child);
                 }
