@@ -98,10 +98,15 @@ namespace EnterpriseFunctionCatalog
             IndividualCollection individuals = new IndividualCollection();
             if (!string.IsNullOrEmpty(sRole))
             {
-                // Looks up the role by name only and uses the first result, so an unknown role
-                // name leaves GetAt(0) without a match.
+                // Looks up the role by name only and uses the first result; an unknown role
+                // name yields an empty collection.
                 string sqlStatement = "select * from t_object role where role.name = '" + sRole.Replace("'", "''") + "'";
-                foreach (EA.Element unrelatedClient in EaProcesses.wptpLGyxuvFq.MZlcpGfSYnop(EaProcesses.ChhelyUWAfkC.GvWubANOxsry.IjppmwezdOhj.GetElementSet(sqlStatement, 2).GetAt(0), false, "LABN_Realization", "LABN_Individual"))
+                EA.Collection roleSet = EaProcesses.ChhelyUWAfkC.GvWubANOxsry.IjppmwezdOhj.GetElementSet(sqlStatement, 2);
+                if (roleSet.Count == 0)
+                {
+                    return individuals;
+                }
+                foreach (EA.Element unrelatedClient in EaProcesses.wptpLGyxuvFq.MZlcpGfSYnop(roleSet.GetAt(0), false, "LABN_Realization", "LABN_Individual"))
                 {
                     individuals.Add(new Individual(unrelatedClient));
                 }
