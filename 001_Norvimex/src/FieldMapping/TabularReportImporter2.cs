@@ -134,6 +134,7 @@ namespace FieldMapping {
                     LogMessageLine_And_IfCommandLine_Show("Unknown element type: " + sTypeOfElementsInScope, MessageSeverity.Error);
                     return false;
                 }
+                sTypeOfElementsInScope = ElementChangeService.ElementTypeNames.First(s => s.Equals(asTypeAndOrStereotype[0], StringComparison.OrdinalIgnoreCase));
             } else {
                 sStereotypeOfElementsInScope = asTypeAndOrStereotype[0];
                 // A single segment is tried first as a stereotype. If it does not resolve to a
@@ -464,7 +465,8 @@ namespace FieldMapping {
                         return true;
                     }
                 }
-            } catch {
+            } catch (Exception ex) {
+                LogMessageLine_And_IfCommandLine_Show(ex.Message, MessageSeverity.Error);
                 return false;
             } finally {
                 parser.Close();
