@@ -105,8 +105,14 @@ namespace MetamodelSupport
             if (eaMdgController.Export(extensionElement))
             {
                // The MDG XML is stored only when the export reports success. Otherwise the method
-               // still returns true.
+               // returns false.
                App.MdgLoading.RepositoryMdgStore.Save("NORVIMEX", eaMdgController.MdgXml);
+            }
+            else
+            {
+               UserMessaging.UserMessages.SetWaitCursor(false);
+               UserMessaging.UserMessages.ShowWarning("Could not save the metamodel into the MDG stored in the repository.");
+               return false;
             }
             UserMessaging.UserMessages.SetWaitCursor(false);
          }
@@ -380,7 +386,7 @@ namespace MetamodelSupport
             {
                return false;
             }
-            var linkedDocumentText = MetamodelManager.GetInstance().GetMetamodelDefinition(sXMLorCSV);
+            var linkedDocumentText = MetamodelManager.GetInstance().GetMetamodelDefinition(sXMLorCSV, true);
             if (linkedDocumentText != null)
             {
                System.IO.File.WriteAllText(sXmlOrCsvOutputFile, linkedDocumentText);
@@ -473,7 +479,10 @@ namespace MetamodelSupport
 
             if (stereotypesToDelete.Count > 0)
             {
-               foreach (short index in stereotypesToDelete)
+               List<short> orderedIndexes = new List<short>(stereotypesToDelete);
+               orderedIndexes.Sort();
+               orderedIndexes.Reverse();
+               foreach (short index in orderedIndexes)
                {
                   repo.Stereotypes.Delete(index);
                }
