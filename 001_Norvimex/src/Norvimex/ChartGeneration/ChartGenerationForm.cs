@@ -186,7 +186,7 @@ namespace Norvimex.ChartGeneration
         private async void btnGenerate_Click(object sender, EventArgs e)
         {
             // While a generation is in progress, a second click on Generate does nothing. The
-            // delete handler does not make this check.
+            // delete handler makes the same check.
             if (actionsEnabled == true)
             {
                 EnableCancel(false);
@@ -227,9 +227,9 @@ namespace Norvimex.ChartGeneration
                     localPositionProgress)
                         );
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    ShowInformation(ex.Message);
                 }
                 finally
                 {
@@ -252,15 +252,24 @@ namespace Norvimex.ChartGeneration
         /// <param name="e">Event information.</param>
         private async void btnDeleteAll_Click(object sender, EventArgs e)
         {
+            if (actionsEnabled == false)
+                return;
             EnableCancel(false);
             ClearProgressDisplay();
 
             // Configure the callback to report execution information
             ConfigureInformationCallback();
 
-            // The delete result is discarded. Unlike generation, a failure here is not caught and
-            // the hidden workspace is not touched.
-            await Task.Run(() => DeleteAllGeneratedCharts());
+            // The delete result is discarded. Unlike generation, the hidden workspace is not
+            // touched.
+            try
+            {
+                await Task.Run(() => DeleteAllGeneratedCharts());
+            }
+            catch (Exception ex)
+            {
+                ShowInformation(ex.Message);
+            }
 
             EnableCancel(true);
         }
