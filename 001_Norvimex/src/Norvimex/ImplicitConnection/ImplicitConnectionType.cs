@@ -317,13 +317,14 @@ namespace Norvimex.ImplicitConnection
 			short shortPosition = 0;
 			try
 			{
-				foreach (EA.Connector conn in connectorsCollection)
+				for (int i = connectorsCollection.Count - 1; i >= 0; i--)
 				{
+					shortPosition = (short)i;
+					EA.Connector conn = connectorsCollection.GetAt(shortPosition);
 					if (IsGeneratedConnectorOfSomeType(conn))
 					{
 						connectorsCollection.Delete(shortPosition);
 					}
-					shortPosition++;
 				}
 				bSuccessAccessingCollection = true;
 			}
