@@ -155,9 +155,9 @@ namespace Norvimex.ImplicitData
 
         private void mf_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Closing is refused whenever m_formIsEnabled is false. That covers a running
-            // generation or deletion, and also a form the constructor disabled.
-            e.Cancel = !m_formIsEnabled;
+            // Closing is refused while a generation or deletion is running. A form the
+            // constructor disabled can still be closed.
+            e.Cancel = !m_formIsEnabled && !(m_ImplicitConnectorGeneratorConfigurationElement.ConfigurationElement == null && m_AnalysisGeneratorConfigurationElement.ConfigurationElement == null);
         }
 
         private void mf_ButtonSaveConfigurationClick(object sender, EventArgs e)
