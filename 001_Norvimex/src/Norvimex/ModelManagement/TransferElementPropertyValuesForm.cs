@@ -119,10 +119,10 @@ namespace Norvimex.ModelManagement {
         }
 
         /// <summary>
-        /// Commit also depends on CanAddSelectedProperties, so it stays disabled when nothing is
-        /// highlighted on the source side, even if the transfer list already holds entries.
+        /// Commit requires two distinct elements and at least one entry in the transfer list; it
+        /// does not depend on what is highlighted on the source side.
         /// </summary>
-        internal bool CanCommitTransfer => CanAddSelectedProperties && (lbxPropertiesForValueTransfer.Items.Count > 0);
+        internal bool CanCommitTransfer => (SourceElement != null) && (targetElement != null) && (SourceElement.ElementID != targetElement.ElementID) && (lbxPropertiesForValueTransfer.Items.Count > 0);
 
         /// <summary>
         /// The ID check runs before CanMerge, so merging an element into itself is never offered.
