@@ -367,8 +367,12 @@ namespace Norvimex.ModelingLanguage.ChangeType
             // old value.
             ShowDetailedTypeName(currentType, tbCurrentDetailedTypeName, false);
             ShowDetailedTypeName(newType, tbNewDetailedTypeName);
+            updatingCurrentCombo = true;
+            updatingNewCombo = true;
             currentType.SetStereotypeComboBoxIndex(cmbCurrentFriendlyDiagramType, -1);
             newType.SetStereotypeComboBoxIndex(cmbNewFriendlyDiagramType, -1);
+            updatingCurrentCombo = false;
+            updatingNewCombo = false;
         }
 
         private void btUseSelectedAsParentElementType_Click(object sender, EventArgs e)
