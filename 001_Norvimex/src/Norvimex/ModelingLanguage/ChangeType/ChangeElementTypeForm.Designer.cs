@@ -363,6 +363,11 @@ namespace Norvimex.ModelingLanguage.ChangeType
 		/// </summary>
 		private void OnAttemptingToSelectFullHierarchy(object sender, EventArgs e)
 		{
+			if (!cbFullHierarchy.Checked)
+			{
+				return;
+			}
+
 			rbScope_SelectedElements.Checked = true;
 			OnSelectionUpdated();
 		}
