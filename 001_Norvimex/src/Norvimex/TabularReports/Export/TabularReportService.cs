@@ -309,11 +309,12 @@ namespace Norvimex.TabularReports.Export
                             System.Windows.Forms.Cursor.Current = Cursors.Default;
                             if (flag)
                             {
-                                // The return value of SaveReport is ignored, so the file is opened
-                                // and true is returned even if saving failed.
-                                report.SaveReport(sFileName);
-                                FileOpener.OpenFile(sFileName);
-                                flag = true;
+                                // The file is opened, and true returned, only when saving succeeds.
+                                flag = report.SaveReport(sFileName);
+                                if (flag)
+                                {
+                                    FileOpener.OpenFile(sFileName);
+                                }
                             }
                         }
                     }
