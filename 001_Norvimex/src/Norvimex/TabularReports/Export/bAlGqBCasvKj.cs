@@ -120,9 +120,9 @@ namespace Norvimex.TabularReports.Export
                                 double num;
                                 double num2;
                                 // Tries invariant culture first, so "1,234.5" reads as 1234.5,
-                                // then falls back to the current culture for values such as
-                                // "1234,5" on a comma-decimal system.
-                                if (double.TryParse(value, System.Globalization.NumberStyles.AllowLeadingWhite | System.Globalization.NumberStyles.AllowTrailingWhite | System.Globalization.NumberStyles.AllowLeadingSign | System.Globalization.NumberStyles.AllowDecimalPoint | System.Globalization.NumberStyles.AllowThousands | System.Globalization.NumberStyles.AllowExponent, (IFormatProvider) System.Globalization.CultureInfo.InvariantCulture, out num2))
+                                // then uses the current culture for values such as "1234,5"
+                                // without a point on a comma-decimal system.
+                                if ((System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator != "," || value.Contains(".")) && double.TryParse(value, System.Globalization.NumberStyles.AllowLeadingWhite | System.Globalization.NumberStyles.AllowTrailingWhite | System.Globalization.NumberStyles.AllowLeadingSign | System.Globalization.NumberStyles.AllowDecimalPoint | System.Globalization.NumberStyles.AllowThousands | System.Globalization.NumberStyles.AllowExponent, (IFormatProvider) System.Globalization.CultureInfo.InvariantCulture, out num2))
                                 {
                                     cell.Value = num2;
                                 }
