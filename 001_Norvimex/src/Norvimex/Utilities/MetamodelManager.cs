@@ -34,8 +34,7 @@ namespace Norvimex.Utilities
         internal List<string> CustomConnections = new List<string>();
         internal Dictionary<string, int> ConnectionIds = null;
         /// <summary>
-        /// These sets are never cleared by LoadConnections, so IDs accumulate across repeated loads
-        /// on the same instance.
+        /// LoadConnections clears the connector, element and object sets once the metamodel has been read.
         /// </summary>
         internal HashSet<int> ConnectorIds = new HashSet<int>();
         internal HashSet<int> ElementIds = new HashSet<int>();
@@ -93,6 +92,9 @@ namespace Norvimex.Utilities
             this.StandardConnections = new StandardConnectionList(Norvimex.Properties.Resources.StandardMetamodelConnections);
             this.ConnectionLookup = new Dictionary<string, string>();
             CustomConnections = new List<string>();
+            ConnectorIds.Clear();
+            ElementIds.Clear();
+            ObjectIds.Clear();
 
             this.HasImportErrors = false;
 
@@ -433,10 +435,9 @@ namespace Norvimex.Utilities
         {
             PackageLocator.StartupService.EnsureActive();
 
-            EA.Package StandardMetamodelPackage; bool bRefreshActiveView;
-            // Reads the flag from the package found by stereotype, which can differ from the
-            // elements package written by SetImportOngoing.
-            StandardMetamodelPackage = App.DiagramMaintenance.PackageLocator.FindPackageByStereotype("LNCONT_Metamodels", out bRefreshActiveView, false, false);
+            EA.Package StandardMetamodelPackage;
+            // Reads the flag from the same elements package written by SetImportOngoing.
+            StandardMetamodelPackage = PackageLocator.StartupService.CurrentElementsPackage;
             if (StandardMetamodelPackage == null) return false;
 
             EA.Element pkgMMItems = StandardMetamodelPackage.Element;
