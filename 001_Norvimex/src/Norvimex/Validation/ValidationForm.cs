@@ -173,7 +173,7 @@ namespace Norvimex.Validation
 
         /// <summary>
         /// A null name clears the filter. Otherwise the friendly name is looked up exactly in the
-        /// list; when it is not listed the index becomes -1 and the selection is cleared.
+        /// list; when it is not listed the index becomes -1 and the selection and filter are cleared.
         /// </summary>
         private void SelectedElementStereotypeChanged(string sElmStereotypeName)
         {
@@ -187,6 +187,11 @@ namespace Norvimex.Validation
             }
             string stereotypeName = StereotypeNames.GetFriendlyStereotype(sElmStereotypeName);
             this.cmbElementType.SelectedIndex = this.cmbElementType.FindStringExact(stereotypeName);
+            if (this.cmbElementType.SelectedIndex == -1)
+            {
+                this.friendlySelectedElementStereotype = null;
+                this.lb_ElementStereotype_Name.Text = "Undefined";
+            }
             UpdateControlStates();
         }
 
@@ -254,7 +259,8 @@ namespace Norvimex.Validation
 
         /// <summary>
         /// Stores the stripped stereotype as the filter so it can be compared with raw element
-        /// stereotypes. A cleared selection leaves the previous filter in place.
+        /// stereotypes. A cleared selection leaves the filter as it is; SelectedElementStereotypeChanged
+        /// clears it when the selected element's type is not listed.
         /// </summary>
         private void cmbElementType_SelectedIndexChanged(object sender, System.EventArgs e)
         {
