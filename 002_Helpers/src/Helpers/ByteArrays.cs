@@ -40,7 +40,10 @@ namespace Helpers
         internal static byte[] SubarrayAfterDelimiter(byte[] abSource, byte[] abDelimiter, int iByteCount)
         {
             byte[] resultBytes = null;
-            int iIndexFrom = IndexOfBytes(abSource, abDelimiter, 0) + abDelimiter.Length;
+            int iIndexFrom = IndexOfBytes(abSource, abDelimiter, 0);
+            if (iIndexFrom < 0)
+                return resultBytes;
+            iIndexFrom += abDelimiter.Length;
             int iIndexTo = iIndexFrom + iByteCount - 1;
             if (iIndexFrom >= 0 && iIndexTo >= 0 && iIndexTo >= iIndexFrom)
             {
@@ -52,7 +55,10 @@ namespace Helpers
         internal static byte[] BytesBetweenDelimiters(byte[] abSource, byte[] abStartDelimiter, byte[] abdEndDelimiter)
         {
             byte[] resultBytes = null;
-            int iIndexFrom = IndexOfBytes(abSource, abStartDelimiter, 0) + abStartDelimiter.Length;
+            int iIndexFrom = IndexOfBytes(abSource, abStartDelimiter, 0);
+            if (iIndexFrom < 0)
+                return resultBytes;
+            iIndexFrom += abStartDelimiter.Length;
             int iIndexTo = IndexOfBytes(abSource, abdEndDelimiter ?? abStartDelimiter, iIndexFrom) - 1;
             int iBytesToCopyCount = iIndexTo - iIndexFrom + 1;
             if (iIndexFrom >= 0 && iIndexTo >= 0 && iIndexTo >= iIndexFrom)
