@@ -118,7 +118,7 @@ namespace Helpers
                 return "";
 
             int DelimeterStartIndex = sText.IndexOf(StartDelimiter);
-            int DelimeterEndIndex = sText.IndexOf(EndDelimiter);
+            int DelimeterEndIndex = DelimeterStartIndex < 0 ? -1 : sText.IndexOf(EndDelimiter, DelimeterStartIndex + StartDelimiter.Length);
 
             if (DelimeterStartIndex < 0 || DelimeterEndIndex < 0)
                 return "";
@@ -137,7 +137,10 @@ namespace Helpers
         internal static string RemoveBetween(string sText, string StartDelimiter, string EndDelimiter)
         {
             int DelimeterStartIndex = sText.IndexOf(StartDelimiter);
-            int DelimeterEndIndex = sText.IndexOf(EndDelimiter) + EndDelimiter.Length;
+            int DelimeterEndIndex = sText.IndexOf(EndDelimiter);
+            if (DelimeterStartIndex < 0 || DelimeterEndIndex < 0)
+                return sText;
+            DelimeterEndIndex += EndDelimiter.Length;
 
             return sText.Remove(DelimeterStartIndex, DelimeterEndIndex - DelimeterStartIndex);
         }
@@ -247,10 +250,10 @@ namespace Helpers
             {
                 return s;
             }
-            s = s.Replace("&amp;", "&");
             s = s.Replace("&#xA;", "\r\n");
             s = s.Replace("&lt;", "<");
             s = s.Replace("&gt;", ">");
+            s = s.Replace("&amp;", "&");
             return s;
         }
 
