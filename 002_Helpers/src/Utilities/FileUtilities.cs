@@ -67,10 +67,10 @@ namespace Utilities
             IEnumerable<string> lFilePaths = null;
             try
             {
-                // Enumeration is deferred, so access errors in subfolders surface at ToList below,
-                // outside this try.
+                // Enumeration is deferred, so it is materialised here and access errors in
+                // subfolders surface inside this try.
                 lFilePaths = Directory.EnumerateFiles(sFolderPath, "*.*", SearchOption.AllDirectories)
-                .Where(s => lsExtensionFilter.Contains(Path.GetExtension(s).TrimStart('.').ToLowerInvariant()));
+                .Where(s => lsExtensionFilter.Contains(Path.GetExtension(s).TrimStart('.').ToLowerInvariant())).ToList();
             }
             catch (Exception e)
             {
@@ -161,7 +161,7 @@ namespace Utilities
 
                     // The search looks for the text anywhere in the first bytes, not only at the
                     // start.
-                    if (bCaseSensitiveCompare)
+                    if (!bCaseSensitiveCompare)
                         return encodedText.ToUpper().Contains(sStartStringInFile.ToUpper());
                     else
                         return encodedText.Contains(sStartStringInFile);
