@@ -249,7 +249,7 @@ namespace Utilities
             {
                 try
                 {
-                    Process.Start(sProgramPath, sFilePath);
+                    Process.Start(sProgramPath, "\"" + sFilePath + "\"");
                 }
                 catch (Exception)
                 {
