@@ -100,6 +100,7 @@ namespace CalculatedTaggedValues
             }
             catch (Exception)
             {
+                this.Clear();
             }
 
             // success is never set to true here, so reaching this point always returns false and
