@@ -3,6 +3,7 @@ using EA;
 using MathEvaluation;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace CalculatedTaggedValues
 {
@@ -51,16 +52,16 @@ namespace CalculatedTaggedValues
                             {
                                 aVarValueToUseForMathCalc = "(" + aVarValueToUseForMathCalc + ")";
                             }
-                            // Replaces every occurrence, including inside longer names; names are
+                            // Replaces every whole-name occurrence; names are
                             // sorted longest first so e.g. COSTTOTAL is substituted before COST.
-                            mathExpression = mathExpression.Replace(aVarName, aVarValueToUseForMathCalc);
+                            mathExpression = ReplaceWholeName(mathExpression, aVarName, aVarValueToUseForMathCalc);
                             break;
                         }
                     }
                     // A name with no tagged value becomes 0.
                     if (!bVarFound)
                     {
-                        mathExpression = mathExpression.Replace(vname, "0");
+                        mathExpression = ReplaceWholeName(mathExpression, vname, "0");
                     }
                 }
 
@@ -106,6 +107,12 @@ namespace CalculatedTaggedValues
 
             return names.ToArray();
         }
+        private static string ReplaceWholeName(string text, string name, string value)
+        {
+            string pattern = @"(?<!\w)" + Regex.Escape(name) + @"(?!\w)";
+            return Regex.Replace(text, pattern, m => value);
+        }
+
         List<KeyValuePair<string, string>> GetTaggedValuesForGivenElement(EA.Element element, bool bSetUpperCaseTvNames = false)
         {
             List<KeyValuePair<string, string>> resultList = new List<KeyValuePair<string, string>>();
