@@ -245,13 +245,14 @@ namespace ConnectorCatalog
         {
             try
             {
-                // Writes the text last loaded from the tag; after LoadDefaultVerbs alone verbsText
-                // is still unset. Failures are only logged and true is still returned.
-                System.IO.File.WriteAllText(sFilePath, this.verbsText);
+                // Writes the text last loaded from the tag, or the built-in verbs when only those
+                // were loaded. Failures are logged and false is returned.
+                System.IO.File.WriteAllText(sFilePath, this.verbsText ?? Norvimex.Properties.Resources.ConnectorVerbs);
             }
             catch (Exception ex)
             {
                 Norvimex.Logging.Logger.LogError(ex.Message, false);
+                return false;
             }
             return true;
         }
