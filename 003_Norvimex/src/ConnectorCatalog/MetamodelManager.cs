@@ -148,6 +148,12 @@ namespace ConnectorCatalog
                     // stereotype.
                     Norvimex.Startup.MdgImporter.ImportMdgDocument("NORVIMEX", Pkg2Ccnxmlcvtr.Document);   //package stereotype = mdg name
                 }
+                else
+                {
+                    Norvimex.Logging.Logger.SetVerbose(false);
+                    Norvimex.Logging.Logger.LogError("Could not save the metamodel into the MDG stored in the repository.", false);
+                    return false;
+                }
 
                 Norvimex.Logging.Logger.SetVerbose(false);
             }
@@ -198,7 +204,8 @@ namespace ConnectorCatalog
                 // Builds a separate manager and leaves the cached languageMetamodel and
                 // metamodelSource untouched.
                 var mm = new MetamodelManager2();
-                mm.LoadFromText(sQuickLinks);
+                if (mm.LoadFromText(sQuickLinks) == false)
+                    return null;
                 return mm;
             }
             catch (System.Exception ex)
@@ -449,7 +456,10 @@ namespace ConnectorCatalog
 
                 if (stereotypesToRemove.Count > 0)
                 {
-                    foreach (short index in stereotypesToRemove)
+                    List<short> orderedIndexes = new List<short>(stereotypesToRemove);
+                    orderedIndexes.Sort();
+                    orderedIndexes.Reverse();
+                    foreach (short index in orderedIndexes)
                     {
                         repo.Stereotypes.Delete(index);
                     }
