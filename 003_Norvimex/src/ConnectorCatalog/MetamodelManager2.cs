@@ -206,14 +206,14 @@ namespace ConnectorCatalog
             Norvimex.Reporting.TextLines defaultJsonAncestorAbstractionHierarchyAsIDs = new Norvimex.Reporting.TextLines(Norvimex.Properties.Resources.ElementAbstractionHierarchiesAsIDs);            
             Norvimex.Reporting.TextLines defaultJsonAncestorAbstractionHierarchyAsNames = new Norvimex.Reporting.TextLines(Norvimex.Properties.Resources.ElementAbstractionHierarchiesAsNames);
 
-            return jsonAbstractionHeirarchyByIDs.ToText().Equals(defaultJsonAncestorAbstractionHierarchyAsIDs.ToText(), StringComparison.OrdinalIgnoreCase)
-                || jsonAbstractionHeirarchyByNames.ToText().Equals(defaultJsonAncestorAbstractionHierarchyAsNames.ToText(), StringComparison.OrdinalIgnoreCase);
+            return (jsonAbstractionHeirarchyByIDs != null && jsonAbstractionHeirarchyByIDs.ToText().Equals(defaultJsonAncestorAbstractionHierarchyAsIDs.ToText(), StringComparison.OrdinalIgnoreCase))
+                || (jsonAbstractionHeirarchyByNames != null && jsonAbstractionHeirarchyByNames.ToText().Equals(defaultJsonAncestorAbstractionHierarchyAsNames.ToText(), StringComparison.OrdinalIgnoreCase));
         }
 
         internal bool HasCustomHierarchy()
         {
             Norvimex.Reporting.TextLines jsonAbstractionHeirarchyByIDs = GetIdHierarchy(false);
-            return string.IsNullOrEmpty(jsonAbstractionHeirarchyByIDs.ToText())==false;
+            return jsonAbstractionHeirarchyByIDs != null && string.IsNullOrEmpty(jsonAbstractionHeirarchyByIDs.ToText())==false;
         }
 
         internal static bool IsConnectorAllowed(string sConnectorStereotype, string sConnectorType, string sFromElementStereotype, string sFromElementType, string sToElementStereotype, string sToElementType)
