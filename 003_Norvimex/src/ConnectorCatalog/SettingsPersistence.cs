@@ -29,8 +29,12 @@ namespace ConnectorCatalog
                 {
                     Norvimex.Settings.RegistrySettings.Instance.RepositoryCacheSetting = sRepoPath;
                 }
-                // Reaches the success message and returns true even when opening or applying
-                // failed; only an exception gives false.
+                else
+                {
+                    return false;
+                }
+                // Reaches the success message and returns true only when opening and applying
+                // succeeded.
                 Norvimex.Logging.Logger.LogInfo("Settings successfully saved in shared production repository.", true, false);
                 return true;
             }
