@@ -327,6 +327,7 @@ namespace ConnectorCatalog
             if (templateElementsPackage == null)
             {
                 Norvimex.Logging.Logger.LogError("Undefined package GUID.", false);
+                repositoryManager.CloseFileAndShutdown();
                 return false;
             }
 
