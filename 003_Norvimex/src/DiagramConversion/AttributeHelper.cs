@@ -8,7 +8,7 @@ namespace DiagramConversion
 	internal class AttributeHelper
 	{
 		/// <summary>
-		/// Deletes the named attributes from elements with the given names. With no stereotypes,
+		/// Deletes the named attributes from elements with the given stereotypes. With no stereotypes,
 		/// the query has no filter and covers every object.
 		/// </summary>
 		internal static bool DeleteAttributesByStereotypes(IEnumerable<string> stereotypes, List<string> lsAttributeNames)
@@ -26,7 +26,7 @@ namespace DiagramConversion
 				if (flag3)
 				{
 					// Single quotes are doubled so that names can be embedded in the SQL literal.
-					stringBuilder.Append(" where Stereotype = 'stereotype' AND Name in ('");
+					stringBuilder.Append(" where Stereotype in ('");
 					stringBuilder.Append((stereotypes.First<string>() ?? string.Empty).Replace("'", "''"));
 					stringBuilder.Append("'");
 					foreach (string format in stereotypes.Skip(1))
