@@ -241,7 +241,7 @@ internal class ConnectorQueries {
     internal static List<int> GetConveyedConnectorIds(EA.Element conveyedElement) {
         // A connector conveys the element when a 'conveyed' xref of that connector has a
         // description containing the element's GUID.
-        return SqlHelper.SelectIntColumn(SqlHelper.ReplaceWildcards("select Connector_ID from t_connector, t_xref, t_object where t_xref.Client = t_connector.ea_guid and t_xref.Behavior='conveyed' and t_xref.description LIKE '#WC#' + t_object.ea_guid + '#WC#' and t_object.Object_ID=" + conveyedElement.ElementID.ToString()), "Connector_ID", true);
+        return SqlHelper.SelectIntColumn(SqlHelper.ReplacePlusTokens(SqlHelper.ReplaceWildcards("select Connector_ID from t_connector, t_xref, t_object where t_xref.Client = t_connector.ea_guid and t_xref.Behavior='conveyed' and t_xref.description LIKE '#WC#' #+# t_object.ea_guid #+# '#WC#' and t_object.Object_ID=" + conveyedElement.ElementID.ToString())), "Connector_ID", true);
     }
     internal static List<string> GetConnectorStereotypes(EA.Element theSourceElement, EA.Element theTargetElement, bool bDistinct = true) {
         string query = "select ";
