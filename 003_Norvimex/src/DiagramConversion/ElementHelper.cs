@@ -89,9 +89,8 @@ namespace DiagramConversion
             if (_propertyDic == null)
             {
                 // Keys compare case-insensitively, so "name" and "Name" find the same entry.
-                // Because Add is used, a tagged value whose name matches a built-in key such as
-                // "Status" or "Notes" (in any case), or two tags with the same name, throws
-                // ArgumentException.
+                // A tagged value whose name matches a built-in key such as "Status" or "Notes" (in
+                // any case), or an earlier tag's name, is skipped, so the first value is kept.
                 _propertyDic = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
                 _propertyDic.Add("Guid", Element.ElementGUID);
                 _propertyDic.Add("Name", Element.Name);
@@ -129,7 +128,10 @@ namespace DiagramConversion
                     }
                 
 
-                    _propertyDic.Add(loopVariable.Name, tagValueNormalized);
+                    if (!_propertyDic.ContainsKey(loopVariable.Name))
+                    {
+                        _propertyDic.Add(loopVariable.Name, tagValueNormalized);
+                    }
                 }
 
                 if (bIncludeExtraProperties)
