@@ -244,7 +244,7 @@ namespace DiagramConversion
         internal static string GetParentStereotype(EA.Package package)
         {
             EA.Package parentPack = GetParentPackage(package);
-            if(parentPack == null) return null;
+            if(parentPack == null || parentPack.Element == null) return null;
             return parentPack.Element.Stereotype;
         }
 
