@@ -249,8 +249,13 @@ namespace DiagramConversion
 							{
 								text = text.Replace(text4, "select ");
 								string text5 = "where ";
-								// The Oracle rewrite assumes the query has a where clause.
+								// A query without a where clause is wrapped, so that rownum can limit it.
 								int num4 = text.ToLower().IndexOf(text5);
+								if (num4 < 0)
+								{
+									text = "select * from (" + text + ") where rownum <= " + text3;
+									break;
+								}
 								string text6 = "rownum <= " + text3 + " and ";
 								text = text.Insert(num4 + text5.Length, text6);
 								break;
@@ -259,7 +264,7 @@ namespace DiagramConversion
 						}
 						else
 						{
-							text = text.Replace(text4, text4.Replace("top", "first"));
+							text = text.Replace(text4, "select first " + text3);
 						}
 					}
 				}
@@ -353,6 +358,12 @@ namespace DiagramConversion
 				break;
 			case DatabaseProvider.ORACLE:
 				result = string.Format("TO_BLOB(HEXTORAW('{0}'))", stringBuilder);
+				break;
+			case DatabaseProvider.POSTGRES:
+				result = string.Format("decode('{0}', 'hex')", stringBuilder);
+				break;
+			case DatabaseProvider.FIREBIRD:
+				result = string.Format("X'{0}'", stringBuilder);
 				break;
 			default:
 				result = string.Format("0x{0}", stringBuilder);
