@@ -353,7 +353,7 @@ namespace DiagramConversion
             TemplatePackageManager templ = Load(false);
             if (templ == null) return false;
 
-            return templ.ApplyTemplate(stereotype);
+            return templ.ApplyTemplate(stereotype, element);
         }
 
         /// <summary>
