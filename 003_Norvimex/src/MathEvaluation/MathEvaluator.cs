@@ -296,9 +296,10 @@ namespace MathEvaluation
             }
             else if (ExpressionTokens.IsUnaryFunction(currentToken))
             {
-                // A leading "-" becomes unary "_". With precedence 8 it sits below "^" and "*", so
-                // "-2^2" gives -4.
-                PushOperator(ExpressionTokens.NormalizeOperator(currentToken));
+                // A leading "-" becomes unary "_", pushed without applying the operator before it,
+                // which still waits for this operand. With precedence 36 it sits below "^" and above
+                // "*" and "%", so "-2^2" gives -4 and "8/-2*2" gives -8.
+                operatorStack.Push(ExpressionTokens.NormalizeOperator(currentToken));
                 NextToken();
                 if (!ParseOperand())
                 {
@@ -634,8 +635,8 @@ namespace MathEvaluation
             internal const string AtanName = "atan";
 
             /// <summary>
-            /// Higher values bind tighter. "^" (16) is below "*" (24), so "2*3^2" evaluates as
-            /// (2*3)^2 = 36. "%" (32) is above "*", so "2*7%4" is 6.
+            /// Higher values bind tighter. "^" (40) is above "*" (24), so "2*3^2" evaluates as
+            /// 2*(3^2) = 18. "%" (32) is above "*", so "2*7%4" is 6.
             /// </summary>
             private static int GetPrecedence(string op)
             {
@@ -659,7 +660,7 @@ namespace MathEvaluation
                                 case "\\":
                                     return 50;
                                 case "^":
-                                    return 16;
+                                    return 40;
                                 case "*":
                                 case "/":
                                     return 24;
@@ -669,7 +670,7 @@ namespace MathEvaluation
                                 case "-":
                                     return 4;
                                 case "_":
-                                    return 8;
+                                    return 36;
                             }
                         }
                         // "#", ";" and unknown tokens get 0, so nothing ever pops them.
