@@ -165,9 +165,9 @@ namespace Norvimex.Logging
             System.Collections.Generic.IEnumerable<string> files = null;
             try
             {
-                // The subdirectory enumeration is lazy, so errors raised while walking the tree
-                // surface in ToList below, outside this try.
-                files = Directory.EnumerateFiles(sFolderPath, "*.*", SearchOption.AllDirectories).Where(s => lsExtensionFilter.Contains(Path.GetExtension(s).TrimStart('.').ToLowerInvariant()));
+                // The subdirectory enumeration is lazy, so it is materialised here so that errors
+                // raised while walking the tree surface inside this try.
+                files = Directory.EnumerateFiles(sFolderPath, "*.*", SearchOption.AllDirectories).Where(s => lsExtensionFilter.Contains(Path.GetExtension(s).TrimStart('.').ToLowerInvariant())).ToList();
             }
             catch (Exception e)
             {
@@ -198,8 +198,13 @@ namespace Norvimex.Logging
         */
         internal static string ValidateOutputPath(string sFileName, bool bShowError = true)
         {
-            // GetFullPath throws on a null or illegal path instead of returning empty.
-            string sFullFilePath = System.IO.Path.GetFullPath(sFileName);
+            // GetFullPath throws on a null or illegal path; that case is treated as empty.
+            string sFullFilePath = null;
+            try
+            {
+                sFullFilePath = System.IO.Path.GetFullPath(sFileName);
+            }
+            catch (Exception) { }
             if (string.IsNullOrEmpty(sFullFilePath))
             {
                 if (bShowError)
