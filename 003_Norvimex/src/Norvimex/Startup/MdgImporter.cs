@@ -64,7 +64,9 @@ namespace Norvimex.Startup
 			// The strict version of the detected encoding makes a malformed file throw here
 			// instead of quietly producing U+FFFD. ImportMdgFile turns that exception into false.
 			var strict = Encoding.GetEncoding(enc.WebName, new EncoderExceptionFallback(), new DecoderExceptionFallback());
-			string psXml = strict.GetString(bytes);
+			var preamble = enc.GetPreamble();
+			int skip = StartsWith(bytes, preamble) ? preamble.Length : 0;
+			string psXml = strict.GetString(bytes, skip, bytes.Length - skip);
 			return InsertMdgRecord(mdgName, psXml);
 		}
 
