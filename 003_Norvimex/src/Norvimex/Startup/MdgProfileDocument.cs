@@ -343,7 +343,7 @@ namespace Norvimex.Startup
                 }
             }
 
-            return false;
+            return true;
         }
         /// <summary>
         /// Clears the metamodel first; if that step reports failure, the quick-link is left as it
