@@ -158,9 +158,9 @@ namespace Norvimex.Startup
 
 			// 1) find start: skip BOM and leading whitespace
 			int i = 0;
-			// A decoded BOM shows up as U+FEFF in the string. Skipping it keeps the declaration
-			// after the BOM instead of before it.
-			if (i < xml.Length && xml[i] == '\uFEFF') i = 1;
+			// A decoded BOM shows up as U+FEFF in the string. Dropping it keeps it out of the
+			// text, so nothing stands before the declaration.
+			if (i < xml.Length && xml[i] == '\uFEFF') xml = xml.Substring(1);
 			while (i < xml.Length && char.IsWhiteSpace(xml[i])) i++;
 
 			// 2) detect an existing XML declaration AT THE VERY TOP ONLY
@@ -183,7 +183,7 @@ namespace Norvimex.Startup
 			{
 				// Cuts from the start of "<?xml" through the closing "?>" (the +2 covers those two
 				// characters) and puts the new declaration in the same place, so leading
-				// whitespace and any BOM stay in front of it.
+				// whitespace stays in front of it.
 				return xml.Remove(declStart, (declEnd - declStart) + 2).Insert(declStart, newDecl);
 			}
 			else
@@ -284,7 +284,7 @@ namespace Norvimex.Startup
 
 			Encoding enc = DetectEncoding(xmlBytes);
 			if (enc == null)
-				enc = Encoding.Unicode; // last resort
+				enc = (xmlBytes.Length >= 2 && xmlBytes[1] == 0) ? Encoding.Unicode : Encoding.UTF8; // last resort
 
 			Encoding strict = ToStrictEncoding(enc);
 
