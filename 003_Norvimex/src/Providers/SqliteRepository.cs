@@ -39,7 +39,7 @@ namespace Providers
 
         /// <summary>
         /// Stores the binary content as an active technology document with sequence 0. sBase64 is
-        /// not used here. It returns true even when the insert fails; the failure is only logged.
+        /// not used here. It returns false when the insert fails; the failure is also logged.
         /// </summary>
         internal override bool SqlImportMdgAsBase64EncodedZip(RepoConnection sqlRepoCon, string sBase64, string sMdgName, string sDocID, byte[] binContent)
         {
@@ -64,6 +64,7 @@ namespace Providers
             {
                 // log
                 Norvimex.Logging.Logger.LogError("SQLite error (" + connection.ConnectionString + ")", false);
+                return false;
             }
             finally
             {
