@@ -62,10 +62,10 @@ namespace Utilities
 
             IEnumerable<string> files = null;
             try {
-                    // EnumerateFiles is lazy, so an access error in a subfolder can be thrown
-                    // later by ToList below, outside this try block.
+                    // EnumerateFiles is lazy, so the results are materialized here to keep an
+                    // access error in a subfolder inside this try block.
                     files = Directory.EnumerateFiles(sFolderPath, "*.*", SearchOption.AllDirectories)
-                        .Where(s => lsExtensionFilter.Contains(Path.GetExtension(s).TrimStart('.').ToLowerInvariant()));
+                        .Where(s => lsExtensionFilter.Contains(Path.GetExtension(s).TrimStart('.').ToLowerInvariant())).ToList();
             } catch (Exception exc)
             {
                 Logger.LogError(exc.Message, false);
@@ -129,9 +129,9 @@ namespace Utilities
                 sFileStart = bTrimStartStringBeforeCompare ? sFileStart.Trim() : sFileStart;
                 // Any read or open error returns false.
                 if (bCaseSensitiveCompare)
-                    return sFileStart.ToUpper().Contains(sStartStringInFile.ToUpper());
-                else
                     return sFileStart.Contains(sStartStringInFile);
+                else
+                    return sFileStart.ToUpper().Contains(sStartStringInFile.ToUpper());
             }
             catch { }
             return false;
