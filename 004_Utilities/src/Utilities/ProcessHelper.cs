@@ -244,9 +244,9 @@ namespace Utilities
             {
                 try
                 {
-                    // sFilePath is passed unquoted, so a path containing spaces reaches the
-                    // program as several arguments.
-                    Process.Start(sProgramPath, sFilePath);
+                    // sFilePath is passed quoted, so a path containing spaces reaches the
+                    // program as a single argument.
+                    Process.Start(sProgramPath, "\"" + sFilePath + "\"");
                 }
                 catch (Exception)
                 {
