@@ -83,11 +83,11 @@ namespace PortfolioDiagrams
 
                 // The innermost elements are coloured after the legend entry "0", "1" or
                 // "2 or more" that matches the number of applications realizing them (the
-                // preloaded matches plus a fresh count).
+                // larger of the preloaded matches and a fresh count, which both hold them).
                 if (level == 2 || (level == 1 && NorvimexElement.ChildNodes == null))
                 {
                     EA.Collection realizing = App.DiagramMaintenance.ConnectorQueries.UUvLrLIDOkvy(NorvimexElement.SourceElement, false, Norvimex.Utilities.StereotypeNames.AssocSFBquPu + "Realization", Norvimex.Utilities.StereotypeNames.AssocSFBquPu + "Application", null);
-                    int applicationCount = (NorvimexElement.MatchingElements != null ? NorvimexElement.MatchingElements.Count : 0) + (realizing != null ? realizing.Count : 0);
+                    int applicationCount = System.Math.Max(NorvimexElement.MatchingElements != null ? NorvimexElement.MatchingElements.Count : 0, realizing != null ? realizing.Count : 0);
 
                     App.DiagramMaintenance.LegendBuilder legend = ((DefaultPortfolioTemplate)template).titleDecoration;
                     if (legend != null && legend.PropertyStyles != null)
