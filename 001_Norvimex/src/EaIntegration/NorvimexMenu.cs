@@ -375,7 +375,7 @@ namespace EaIntegration
                                     {
                                         if (fmpw.qsuAyBYUyYyv.HwLTAOyHoTwR())
                                         {
-                                            if (menuObjectStereotype == "LABN_PeriodicalValueCalculationRule")
+                                            if (menuObjectStereotype == "PeriodicalValueCalculationRule")
                                             {
                                                 IsEnabled = true;
                                             }
