@@ -20,7 +20,7 @@ namespace ConnectorCatalog
                     return false;
                 }
 
-                string sExportText = GetExportText(XMLorCSV, false);
+                string sExportText = GetExportText(XMLorCSV, true);
 
                 if (sExportText != null)
                 {
