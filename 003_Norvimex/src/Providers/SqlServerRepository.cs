@@ -55,6 +55,7 @@ namespace Providers
             catch (Exception)
             {
                 Norvimex.Logging.Logger.LogError("SQL Server error (" + connection.DataSource + ")", false);
+                return false;
             }
             finally
             {
