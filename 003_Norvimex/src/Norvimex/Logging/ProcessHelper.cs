@@ -374,7 +374,7 @@ namespace Norvimex.Logging
             {
                 try
                 {
-                    System.Diagnostics.Process.Start(sProgramPath, sFilePath);
+                    System.Diagnostics.Process.Start(sProgramPath, "\"" + sFilePath + "\"");
                 }
                 catch (System.Exception)
                 {
