@@ -78,8 +78,13 @@ namespace Utilities
         internal static string GetValidatedOutputPath(string sFileName, bool bShowError = true)
         {
             // Relative names resolve against the current working directory. Path.GetFullPath
-            // throws on an empty or invalid name instead of returning empty.
-            string sFullFileName = Path.GetFullPath(sFileName);
+            // throws on an empty or invalid name; that case is treated as empty.
+            string sFullFileName = null;
+            try
+            {
+                sFullFileName = Path.GetFullPath(sFileName);
+            }
+            catch (Exception) { }
             if (String.IsNullOrEmpty(sFullFileName))
             {
                 if (bShowError) Logger.LogError("Could not create document. Invalid output file specification: " + sFileName, false);
