@@ -94,8 +94,13 @@ namespace Utilities
 
         internal static string ValidateOutputPath(string sFileName, bool bShowError = true)
         {
-            // GetFullPath throws on an invalid or empty name rather than returning empty.
-            string sFullPathFileName = Path.GetFullPath(sFileName);
+            // GetFullPath throws on an invalid or empty name; that case is treated as empty.
+            string sFullPathFileName = null;
+            try
+            {
+                sFullPathFileName = Path.GetFullPath(sFileName);
+            }
+            catch (Exception) { }
             if (string.IsNullOrEmpty(sFullPathFileName))
             {
                 if (bShowError)
