@@ -114,8 +114,8 @@ namespace App.Calculations
                             ctvdd.LoadCalculationDefinitions();
 
                             // Keyed by stereotype through Add, so two prototype elements sharing a
-                            // stereotype throw; the catch below then leaves isLoaded false with
-                            // the earlier entries still present.
+                            // stereotype throw; the catch below then clears the earlier entries
+                            // and leaves isLoaded false.
                             this.Add(element.Stereotype, ctvdd);
                         }
                     }
@@ -126,7 +126,7 @@ namespace App.Calculations
                 this.isLoaded = true;
                 return true;
             }
-            catch (Exception) { }
+            catch (Exception) { this.Clear(); }
 
             // loaded is never set to true, so every path reaching here after an exception returns
             // false, showing the message only when the caller requires the package.
