@@ -52,8 +52,8 @@ namespace DiagramConversion
         }
 
         /// <summary>
-        /// Any failure is swallowed and yields whatever Instance holds, which is null when no
-        /// package was found, or the earlier instance if one existed.
+        /// Any failure is swallowed and leaves Instance null; when no package is found,
+        /// whatever Instance held is returned.
         /// </summary>
         internal static TemplatePackageManager Load(bool bCreateTemplatePackageIfItDoesNotExist = false)
         {
@@ -69,6 +69,7 @@ namespace DiagramConversion
             catch (System.Exception theException)
             {
                 // Do not print error
+                Instance = null;
             }
 
             return Instance;
@@ -195,9 +196,8 @@ namespace DiagramConversion
         }
 
         /// <summary>
-        /// Only top-level elements with a stereotype are indexed. A second element with the same
-        /// stereotype makes Dictionary.Add throw, and LoadElements exits with the map only partly
-        /// filled.
+        /// Only top-level elements with a stereotype are indexed; of several elements with the
+        /// same stereotype the first one wins.
         /// </summary>
         private bool LoadElements()
         {
@@ -211,7 +211,7 @@ namespace DiagramConversion
 
 			foreach (EA.Element element in Elements)
 			{
-				if (!string.IsNullOrEmpty(element.Stereotype))
+				if (!string.IsNullOrEmpty(element.Stereotype) && !ElementsByStereotype.ContainsKey(element.Stereotype))
                 {
 					ElementsByStereotype.Add(element.Stereotype, new TemplateElement(element));
                 }
