@@ -90,13 +90,13 @@ namespace CsvMapping
                     int iKey=0;
                     try
                     {
-                        // A key that fails to parse stays 0, and the row is still added under key
-                        // 0.
+                        // A key that fails to parse is reported and the row is skipped.
                         iKey = int.Parse(fields[0]);
                     }
                     catch
                     {
                         Norvimex.Logging.Logger.LogError("Duplicate key: " + iKey.ToString(), false);
+                        continue;
                     }
                     try
                     {
