@@ -88,10 +88,19 @@ namespace PortfolioDiagrams
                     if (entry.Level >= levels.Count)
                     {
                         // Within a level, objects are ordered by descending top, so position 0 is
-                        // the topmost. SortedSet drops objects that have equal tops.
+                        // the topmost. Objects with equal tops are ordered from left to right.
                         levelSet = new SortedSet<TemplateDiagramEntry>(Comparer<TemplateDiagramEntry>.Create(delegate (TemplateDiagramEntry x, TemplateDiagramEntry y)
                         {
-                            return y.TemplateObject.top.CompareTo(x.TemplateObject.top);
+                            int c = y.TemplateObject.top.CompareTo(x.TemplateObject.top);
+                            if (c == 0)
+                            {
+                                c = x.TemplateObject.left.CompareTo(y.TemplateObject.left);
+                            }
+                            if (c == 0)
+                            {
+                                c = x.Element.ElementID.CompareTo(y.Element.ElementID);
+                            }
+                            return c;
                         }));
                         levels.Add(levelSet);
                     }
