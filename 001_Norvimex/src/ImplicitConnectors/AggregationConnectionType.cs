@@ -93,8 +93,7 @@ namespace ImplicitConnectors
 
         /// <summary>
         /// Builds "AND((child/parent pair) OR (pair) )". For example two pairs give "AND((oFrom…
-        /// AND oTo…) OR (oFrom… AND oTo…) )". With an empty registry the result is a bare ")",
-        /// which leaves the SQL unbalanced.
+        /// AND oTo…) OR (oFrom… AND oTo…) )". With an empty registry the result is empty.
         /// </summary>
         internal string HierarchyPairsFilter
         {
@@ -115,7 +114,8 @@ namespace ImplicitConnectors
                         filter += "OR ";
                 }
 
-                filter += ")";
+                if (count > 0)
+                    filter += ")";
                 return filter;
             }
         }
