@@ -255,13 +255,16 @@ namespace Norvimex.Reporting
 
 
         /// <summary>
-        /// Expects both delimiters to be present, with the end delimiter after the start. Otherwise
-        /// Remove gets a negative index or length and throws.
+        /// Returns the text unchanged when a delimiter is missing; the end delimiter must follow the
+        /// start.
         /// </summary>
         internal static string RemoveBetween(string sText, string StartDelimiter, string EndDelimiter)
         {
             int iSubstringStart = sText.IndexOf(StartDelimiter);
-            int iSubstringEnd = sText.IndexOf(EndDelimiter) + EndDelimiter.Length;
+            int iSubstringEnd = sText.IndexOf(EndDelimiter);
+            if (iSubstringStart < 0 || iSubstringEnd < 0)
+                return sText;
+            iSubstringEnd += EndDelimiter.Length;
 
             return sText.Remove(iSubstringStart, iSubstringEnd - iSubstringStart);
         }
@@ -444,12 +447,10 @@ namespace Norvimex.Reporting
                 return s;
             }
 
-            // Unescaping "&amp;" first turns "&amp;lt;" into "<", which does not reverse
-            // EscapeXmlText.
-            s = s.Replace("&amp;", "&");
             s = s.Replace("&#xA;", "\r\n");
             s = s.Replace("&lt;", "<");
             s = s.Replace("&gt;", ">");
+            s = s.Replace("&amp;", "&");
 
             return s;
         }
