@@ -287,7 +287,7 @@ namespace Norvimex.ModelingLanguage
       // Self-join of the property table on the same object and property name. The propertyID
       // comparison counts each duplicate pair once, so a tag present three times on one element
       // yields three lines. Each line is stereotype, name and property, joined by commas.
-      List<string> list = NoteQueryParser.GetFieldlistOfDataViaSql(NoteQueryParser.ReplaceWildcards("select o.Stereotype +',' + o.Name + ',' + prop1.Property as RRRESULTTT from t_object o, t_objectproperties prop1, t_objectproperties prop2 where prop1.object_id=prop2.object_id and prop1.property=prop2.property and prop1.propertyID > prop2.propertyID and o.Object_ID = prop1.Object_ID and o.stereotype like 'LABN_#WC#' ORDER by o.Stereotype, o.Name, o.object_ID, prop1.Property, prop1.PropertyID"));
+      List<string> list = NoteQueryParser.GetFieldlistOfDataViaSql(NoteQueryParser.ReplacePlusTokens(NoteQueryParser.ReplaceWildcards("select o.Stereotype #+#',' #+# o.Name #+# ',' #+# prop1.Property as RRRESULTTT from t_object o, t_objectproperties prop1, t_objectproperties prop2 where prop1.object_id=prop2.object_id and prop1.property=prop2.property and prop1.propertyID > prop2.propertyID and o.Object_ID = prop1.Object_ID and o.stereotype like 'LABN_#WC#' ORDER by o.Stereotype, o.Name, o.object_ID, prop1.Property, prop1.PropertyID")));
       string allDuplicateTagsFound = "";
       foreach (string myString in list)
       {
