@@ -102,7 +102,8 @@ namespace Norvimex.TabularReports.Template
                     // The file name is the template name, joined to the folder with a backslash.
                     string sOutReportPathNameAndExtension = sTargetFolderPath + @"\" + tabularReportTemplate.sName;
 
-                    currReport.SaveReport(sOutReportPathNameAndExtension);
+                    bSucceeded = currReport.SaveReport(sOutReportPathNameAndExtension);
+                    if (!bSucceeded) break;
                 }
             }
             return bSucceeded;
