@@ -76,15 +76,17 @@ namespace Norvimex.Tests
             using (var model = new TestModel())
             {
                 // Budget*2 then Total+1: the second step sees the value the first one wrote; an
-                // unknown name counts as 0.
-                EA.Element rule = AddRule(model, "Math", "Total", "=Budget*2+Unknown", "Next", "=Total+1");
+                // unknown name counts as 0; a name is replaced only where it stands whole.
+                EA.Element rule = AddRule(model, "Math", "Total", "=Budget*2+Unknown", "Next", "=Total+1", "Root", "=sqrt(S)");
                 EA.Element a = AddApplication(model, "A", null, null);
                 model.SetTag(a, "Budget", "10");
+                model.SetTag(a, "S", "16");
 
                 App.Calculations.CalculationRunner.RunCalculations(rule);
 
                 Assert.Equal("20", Tag(model, a, "Total"));
                 Assert.Equal("21", Tag(model, a, "Next"));
+                Assert.Equal("4", Tag(model, a, "Root"));
             }
         }
 

@@ -35,6 +35,13 @@ namespace Norvimex.Tests
                 Ui.Get<CheckBox>(form, "cbAskConfirmation").Checked = false;
                 Ui.Call(form, "OnChangeType", null, EventArgs.Empty);
                 Assert.Equal(new[] { "A:Node:LABN_Node", "B:Class:LABN_Application" }, Ui.Column(model, "select Name || ':' || Object_Type || ':' || Stereotype from t_object where Name in ('A', 'B') order by Name"));
+
+                // Another scope clears the full hierarchy and stays chosen.
+                Ui.Get<CheckBox>(form, "cbFullHierarchy").Checked = true;
+                Ui.Get<RadioButton>(form, "rbScope_ActiveDiagram").Checked = true;
+                Ui.Call(form, "OnScopeClicked", null, null);
+                Assert.False(Ui.Get<CheckBox>(form, "cbFullHierarchy").Checked);
+                Assert.True(Ui.Get<RadioButton>(form, "rbScope_ActiveDiagram").Checked);
             }
         }
 

@@ -38,6 +38,10 @@ namespace Norvimex.Tests
             evaluator.SetVariable("x", 4);
             Assert.True(evaluator.Evaluate("(x+1)/2", out result, false));
             Assert.Equal(2.5, result);
+            Assert.True(evaluator.Evaluate("2*3^2", out result, false));
+            Assert.Equal(18, result);
+            Assert.True(evaluator.Evaluate("8/-2*2", out result, false));
+            Assert.Equal(-8, result);
             Assert.False(evaluator.Evaluate("2*(3", out result, false));
         }
 

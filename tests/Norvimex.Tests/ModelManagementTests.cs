@@ -234,6 +234,8 @@ namespace Norvimex.Tests
                     available.SelectedItems.Add("Owner");
                     available.SelectedItems.Add("Region");
                     Ui.Get<Button>(form, "btAdd").PerformClick();
+                    available.ClearSelected(); // Commit needs entries to transfer, not a highlight
+                    Assert.True(Ui.Get<Button>(form, "btCommitTransfer").Enabled);
                     Ui.Get<Button>(form, "btCommitTransfer").PerformClick();
                     Assert.Equal("Owner=Finance,Region=North", Tags(model, target));
                 }
@@ -258,7 +260,7 @@ namespace Norvimex.Tests
                 EA.Element a = model.AddElement("A", "Class", "LABN_FunctionalArea");
                 EA.Element b = model.AddElement("B", "Class", "LABN_FunctionalArea");
                 EA.Element other = model.AddElement("Other", "Class", "LABN_Application");
-                model.Connect(a, other, "Association", "LABN_Flow");
+                model.Connect(a, other, "Association", "LABN_Flow").ConveyedItems.AddNew(b.ElementGUID, ""); // then conveys Keep
                 model.Connect(other, b, "Association", "LABN_Flow");
                 model.Connect(keep, other, "Aggregation", "");
                 model.Connect(b, other, "Aggregation", ""); // the same as Keep's once merged: dropped
@@ -278,6 +280,7 @@ namespace Norvimex.Tests
                     Assert.Equal(keep.ElementID + "," + other.ElementID + ";" + other.ElementID + "," + keep.ElementID + ";" + keep.ElementID + "," + other.ElementID,
                         string.Join(";", Ui.Column(model, "select Start_Object_ID || ',' || End_Object_ID from t_connector order by Connector_ID")));
                     Assert.Equal(keep.ElementID.ToString(), Ids(model, "select ParentID from t_object where Name = 'Child'"));
+                    Assert.Equal(new[] { keep.ElementGUID }, Ui.Column(model, "select Description from t_xref where Behavior = 'conveyed'"));
                 }
                 finally { form.Close(); }
             }

@@ -213,13 +213,13 @@ namespace Norvimex.Tests
                 {
                     var ws = wb.Worksheet(1);
                     ws.Cell(2, 4).Value = 175;
-                    ws.Cell(4, 3).Value = "App3";
+                    ws.Cell(4, 3).Value = "App3 \"new\"";
                     ws.Cell(4, 4).Value = 80;
                     wb.Save();
                 }
                 string log = Import(m, file, true, false);
-                Assert.Equal("App1=175|App2=250|App3=80", Costs(m));
-                Assert.Contains("Updated element 'App1' " + app1.ElementGUID + "\r\nUpdated element 'App2' " + app2.ElementGUID + "\r\nAdded element 'App3' {", log);
+                Assert.Equal("App1=175|App2=250|App3 \"new\"=80", Costs(m));
+                Assert.Contains("Updated element 'App1' " + app1.ElementGUID + "\r\nUpdated element 'App2' " + app2.ElementGUID + "\r\nAdded element 'App3 \"new\"' {", log);
             }
         }
 
