@@ -362,11 +362,11 @@ namespace EaIntegration
 
                         if (this.mstElement != null)
                         {
-                            menuObjectHasStereotype = Norvimex.Utilities.StereotypeNames.YcsUEMhsJZsu(mstElement.Stereotype); // See if the currently selected element has a stereotype of its own.
+                            menuObjectHasStereotype = Norvimex.Utilities.StereotypeNames.IsNorvimexStereotype(mstElement.Stereotype); // See if the currently selected element has a stereotype of its own.
                             if (menuObjectHasStereotype)
                             {
                                 // Name the object.
-                                menuObjectStereotype = Norvimex.Utilities.StereotypeNames.xCryAQGGxNrP(mstElement.Stereotype);
+                                menuObjectStereotype = Norvimex.Utilities.StereotypeNames.RemovePrefix(mstElement.Stereotype);
                             }
                             Norvimex.Utilities.PackageLocator fmpw = Norvimex.Utilities.PackageLocator.StartupService;
                             switch (fi)
@@ -625,8 +625,8 @@ namespace EaIntegration
                                 lGenDgmSpec = new PortfolioDiagrams.ElementNode(
                                     element, 
                                     lTDia.diagramObjects.GetStereotypes(),
-                                    Norvimex.Utilities.StereotypeNames.AssocSFBquPu + "Realization",
-                                    Norvimex.Utilities.StereotypeNames.AssocSFBquPu + "Application",
+                                    Norvimex.Utilities.StereotypeNames.LanguagePrefix + "Realization",
+                                    Norvimex.Utilities.StereotypeNames.LanguagePrefix + "Application",
                                     false
                                 );
                             }
@@ -644,8 +644,8 @@ namespace EaIntegration
                                 lGenDgmSpec = new PortfolioDiagrams.ElementNode(
                                     element, 
                                     lTDia.diagramObjects.GetStereotypes(),
-                                    Norvimex.Utilities.StereotypeNames.AssocSFBquPu + "Realization",
-                                    Norvimex.Utilities.StereotypeNames.AssocSFBquPu + "Application",
+                                    Norvimex.Utilities.StereotypeNames.LanguagePrefix + "Realization",
+                                    Norvimex.Utilities.StereotypeNames.LanguagePrefix + "Application",
                                     false
                                 );
                             }
@@ -662,8 +662,8 @@ namespace EaIntegration
                                 lGenDgmSpec = new PortfolioDiagrams.ElementNode(
                                     element, 
                                     lTDia.diagramObjects.GetStereotypes(),
-                                    Norvimex.Utilities.StereotypeNames.AssocSFBquPu + "Ownership",
-                                    Norvimex.Utilities.StereotypeNames.AssocSFBquPu + "Application",
+                                    Norvimex.Utilities.StereotypeNames.LanguagePrefix + "Ownership",
+                                    Norvimex.Utilities.StereotypeNames.LanguagePrefix + "Application",
                                     false
                                 );
                                 break;

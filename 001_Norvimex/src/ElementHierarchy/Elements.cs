@@ -32,7 +32,7 @@ namespace ElementHierarchy
                     return new Individual(element);
 
                 default:
-                    if (Norvimex.Utilities.StereotypeNames.YcsUEMhsJZsu(element.Stereotype))
+                    if (Norvimex.Utilities.StereotypeNames.IsNorvimexStereotype(element.Stereotype))
                     {
                         return new HierarchyElement(element);
                     }

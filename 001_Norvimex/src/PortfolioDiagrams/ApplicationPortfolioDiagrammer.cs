@@ -78,9 +78,9 @@ namespace PortfolioDiagrams
             // Matching elements are loaded only when both stereotypes are non-empty and pass the
             // StereotypeNames check. Otherwise MatchingElements stays null.
             if (connectorStereotype != null && connectorStereotype.Length > 0 
-                && Norvimex.Utilities.StereotypeNames.YcsUEMhsJZsu(connectorStereotype)
+                && Norvimex.Utilities.StereotypeNames.IsNorvimexStereotype(connectorStereotype)
                 && connectedElementStereotype != null && connectedElementStereotype.Length > 0
-                && Norvimex.Utilities.StereotypeNames.YcsUEMhsJZsu(connectedElementStereotype))
+                && Norvimex.Utilities.StereotypeNames.IsNorvimexStereotype(connectedElementStereotype))
                 this.LoadMatchingElements(connectorStereotype, connectedElementStereotype, startRefElement);
         }
 

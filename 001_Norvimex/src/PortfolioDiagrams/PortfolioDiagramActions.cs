@@ -31,15 +31,15 @@ namespace PortfolioDiagrams
                 {
                     // The stereotype is compared with its prefixed form, so the element must carry
                     // the prefix exactly.
-                    if (NorvimexElement.Stereotype == Norvimex.Utilities.StereotypeNames.AssocSFBquPu + "FunctionalArea")
+                    if (NorvimexElement.Stereotype == Norvimex.Utilities.StereotypeNames.LanguagePrefix + "FunctionalArea")
                         new PortfolioDiagram(NorvimexElement, pTemplate, false);
-                    else if (NorvimexElement.Stereotype == Norvimex.Utilities.StereotypeNames.AssocSFBquPu + "FunctionalBlock")
+                    else if (NorvimexElement.Stereotype == Norvimex.Utilities.StereotypeNames.LanguagePrefix + "FunctionalBlock")
                     {
                         // A functional block's diagram also needs its parent area's realized
                         // applications, so that parent node is built and loaded here before the
                         // diagram is constructed.
                         ElementNode parentFA = new ElementNode(App.DiagramMaintenance.RepositoryHolder.Connection.ElementRepository.GetElementByID(NorvimexElement.SourceElement.ParentID));
-                        parentFA.LoadMatchingElements(Norvimex.Utilities.StereotypeNames.AssocSFBquPu + "Realization", Norvimex.Utilities.StereotypeNames.AssocSFBquPu + "Application", false);
+                        parentFA.LoadMatchingElements(Norvimex.Utilities.StereotypeNames.LanguagePrefix + "Realization", Norvimex.Utilities.StereotypeNames.LanguagePrefix + "Application", false);
                         new ComponentBlockDiagram(parentFA, NorvimexElement, pTemplate);
                     }
                 }

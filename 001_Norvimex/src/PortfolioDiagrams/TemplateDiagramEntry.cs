@@ -25,7 +25,7 @@ namespace PortfolioDiagrams
             // TemplateDiagramEntryList assigns their level.
             if (Element.ParentID == 0)
             {
-                Level = Norvimex.Utilities.StereotypeNames.YcsUEMhsJZsu(Element.Stereotype) ? (short)0 : Int16.MaxValue;
+                Level = Norvimex.Utilities.StereotypeNames.IsNorvimexStereotype(Element.Stereotype) ? (short)0 : Int16.MaxValue;
             }
             // Positive height, because bottom is below top and therefore numerically smaller.
             Height = templateObject.top - templateObject.bottom;

@@ -176,7 +176,7 @@ namespace Norvimex.TabularReports
             switch (SelectedCategory)
             {
                 case Norvimex.TabularReports.Export.PrototypeKind.ElementPrototype:
-                    sInitialSel_Key = Norvimex.Utilities.StereotypeNames.NgaOpTqVcNZj(anElementSelectedByUser.Stereotype);
+                    sInitialSel_Key = Norvimex.Utilities.StereotypeNames.GetDisplayName(anElementSelectedByUser.Stereotype);
 
                     hlpDisplay.OnLevel1Selected(sInitialSel_Key);
                     hlpDisplay.RefreshLevel2(sInitialSel_Key, null);
@@ -197,7 +197,7 @@ namespace Norvimex.TabularReports
 
                     if (parentElement != null)
                     {
-                        sInitialSel_Key = Norvimex.Utilities.StereotypeNames.NgaOpTqVcNZj(parentElement.Stereotype);
+                        sInitialSel_Key = Norvimex.Utilities.StereotypeNames.GetDisplayName(parentElement.Stereotype);
                         sInitialSel_Value = anElementSelectedByUser.Name;
 
                         hlpDisplay.OnLevel1Selected(sInitialSel_Key);
@@ -358,7 +358,7 @@ namespace Norvimex.TabularReports
 
             foreach (var aValidKey in validKeys)
             {
-                string stereotype = Norvimex.Utilities.StereotypeNames.NgaOpTqVcNZj(aValidKey);
+                string stereotype = Norvimex.Utilities.StereotypeNames.GetDisplayName(aValidKey);
                 lbxElementTypes.Items.Add(stereotype);
             }
         }
@@ -373,7 +373,7 @@ namespace Norvimex.TabularReports
             {
                 sSelectedKeyTemplateStereotype_Equivalent = lbxElementTypes.Text;
 
-                sSelectedValueTemplateName_Equivalent = Norvimex.Utilities.StereotypeNames.EsXanYueppso(sSelectedKeyTemplateStereotype_Equivalent);
+                sSelectedValueTemplateName_Equivalent = Norvimex.Utilities.StereotypeNames.GetStereotypeName(sSelectedKeyTemplateStereotype_Equivalent);
 
                 lblElementStereotype_Name.Text = sSelectedValueTemplateName_Equivalent;
 

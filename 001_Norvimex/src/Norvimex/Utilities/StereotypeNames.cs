@@ -15,8 +15,6 @@ namespace Norvimex.Utilities
         internal string _fqStereotype => QualifiedName;
         internal string Names => BareName;
 
-        internal static string AssocSFBquPu => NorvimexPrefix;
-
         internal static string LanguagePrefix => NorvimexPrefix;
         internal static string AssociationElement => NorvimexPrefix;
 
@@ -25,8 +23,6 @@ namespace Norvimex.Utilities
         internal static bool IsLanguageStereotype(string stereotype) => HasNorvimexPrefix(stereotype);
         internal static bool IsInternalStereotype(string stereotype) => HasNorvimexPrefix(stereotype);
         internal static bool IsFreeStereotype(string stereotype) => HasNorvimexPrefix(stereotype);
-        internal static bool YcsUEMhsJZsu(string stereotype) => HasNorvimexPrefix(stereotype);
-        internal static string xCryAQGGxNrP(string stereotype) => RemovePrefix(stereotype);
 
         // "LABN_BusinessProcess" gives "Business Process".
         internal static new string ToDisplayName(string stereotype) => GetDisplayNameFromStereotype(stereotype);
@@ -38,7 +34,6 @@ namespace Norvimex.Utilities
         internal static string GetFriendlyName(string stereotype) => GetDisplayNameFromStereotype(stereotype);
         internal static string GetElementTypeName(string stereotype) => GetDisplayNameFromStereotype(stereotype);
         internal static string EvertythingAfterDot(string stereotype) => GetDisplayNameFromStereotype(stereotype);
-        internal static string NgaOpTqVcNZj(string stereotype) => GetDisplayNameFromStereotype(stereotype);
 
         // "Business Process" gives "LABN_BusinessProcess".
         internal static string FullyQualifiedUnFriendlyStereotype(string sFriendlyName) => ToStereotypeName(sFriendlyName);
@@ -46,7 +41,6 @@ namespace Norvimex.Utilities
         internal static string GetStripedStereotype(string sFriendlyName) => ToStereotypeName(sFriendlyName);
         internal static string GetStereotypeName(string sFriendlyName) => ToStereotypeName(sFriendlyName);
         internal static string ConnectTheLastWordWithTheRest(string sFriendlyName) => ToStereotypeName(sFriendlyName);
-        internal static string EsXanYueppso(string sFriendlyName) => ToStereotypeName(sFriendlyName);
 
         internal static string PrependStandardNorvimexStereotypeNameWithNORVIMEX(string stereotype) => Qualify(stereotype);
         internal static string GetFullyQualifiedStereotype(string stereotype) => Qualify(stereotype);
