@@ -33,7 +33,7 @@ namespace EaIntegration
         {
             get
             {
-                return Norvimex.Utilities.IAddinServices.gFhHcFPDJmeD();
+                return Norvimex.Utilities.IAddinServices.GetInstance();
             }
         }
 

@@ -85,7 +85,7 @@ namespace ElementHierarchy
             {
                 // A null filter accepts every child stereotype, which loads the full descendant
                 // tree.
-                if((ItemsStereotypesAsFilter == null) || Hierarchy.StereotypeMatcher.BzZKxZUtYgpH(child.Stereotype, ItemsStereotypesAsFilter))
+                if((ItemsStereotypesAsFilter == null) || Hierarchy.StereotypeMatcher.IsStereotypeInList(child.Stereotype, ItemsStereotypesAsFilter))
                 {
                     // put the child element in the right object and add it to the children of the parent
                     HierarchyElement item = HierarchyElement.Wrap(child);

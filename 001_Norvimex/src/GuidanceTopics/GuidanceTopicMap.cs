@@ -110,7 +110,6 @@ namespace GuidanceTopics
             return bFoundTopic && IsGuidAvailable(topicGuid);
         }
         internal bool ShowTopic(string sTopic) { return IsTopicAvailable(sTopic); }
-        internal bool vjHvmVsSVYfT(string sTopic) { return IsTopicAvailable(sTopic); }
         internal static bool IsGuidAvailable(string sEaGuid)
         {
             return IsGuidAvailableAt(GuidanceRootUrl, sEaGuid);

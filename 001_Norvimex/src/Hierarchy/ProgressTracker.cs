@@ -16,12 +16,9 @@ namespace Hierarchy
         internal static bool CancellationRequested => CancelRequested;
         internal static bool IsCancellationRequested => CancelRequested;
         internal static bool IsCancelled => CancelRequested;
-        internal static bool VnHktFvKSmBc => CancelRequested;
         internal static bool IsInterrupted { get { return CancelRequested; } set { CancelRequested = value; } }
-        internal static bool UqwFqAToAqqO { get { return CancelRequested; } set { CancelRequested = value; } }
 
         internal static void RequestCancel() { CancelRequested = true; }
         internal static void RequestInterruption() { CancelRequested = true; }
-        internal static void WzUMkMUjWvUq() { CancelRequested = true; }
     }
 }

@@ -31,7 +31,6 @@ namespace Hierarchy
         internal static bool IsInList(string s, string[] array) => TextHelper.ContainsIgnoreCase(s, array);
         internal static bool IsStereotypeInList(string s, string[] array) => TextHelper.ContainsIgnoreCase(s, array);
         internal static bool IsThisElementStereotypeHidden(string s, string[] array) => TextHelper.ContainsIgnoreCase(s, array);
-        internal static bool BzZKxZUtYgpH(string s, string[] array) => TextHelper.ContainsIgnoreCase(s, array);
 
         internal static bool EndsWithIgnoreCase(string s, string[] array)
         {

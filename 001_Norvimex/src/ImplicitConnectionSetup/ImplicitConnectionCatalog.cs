@@ -113,7 +113,7 @@ namespace ImplicitConnectionSetup
                 {
                     // A cancel flag is checked before each generator; returning false leaves
                     // completed work in place.
-                    if (ProgressReporting.ProgressTracker.VnHktFvKSmBc)
+                    if (ProgressReporting.ProgressTracker.CancelRequested)
                         return false;
 
                     progressTracker.ReportProgressDescription(connectionType.Name);
@@ -129,7 +129,7 @@ namespace ImplicitConnectionSetup
             if (bGenerateRiskInformation)
                 foreach (gHwIhPlQ.MrGwZmAEfUSE riskRequirement in RiskRequirements)
                 {
-                    if (ProgressReporting.ProgressTracker.VnHktFvKSmBc)
+                    if (ProgressReporting.ProgressTracker.CancelRequested)
                         return false;
 
                     progressTracker.ReportProgressDescription(riskRequirement.OeOlNnBlXwbg);

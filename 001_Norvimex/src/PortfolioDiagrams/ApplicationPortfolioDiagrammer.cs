@@ -55,7 +55,7 @@ namespace PortfolioDiagrams
             }
         }
 
-        internal Norvimex.Utilities.IAddinServices Services = Norvimex.Utilities.IAddinServices.gFhHcFPDJmeD();
+        internal Norvimex.Utilities.IAddinServices Services = Norvimex.Utilities.IAddinServices.GetInstance();
 
         /// <summary>
         /// Build from any element

@@ -8,7 +8,7 @@ namespace PortfolioDiagrams
     internal class PortfolioDiagramActions
     {
         internal static Norvimex.Utilities.IAddinServices CurrentServices
-        { get { return Norvimex.Utilities.IAddinServices.gFhHcFPDJmeD(); } }
+        { get { return Norvimex.Utilities.IAddinServices.GetInstance(); } }
 
         /// <summary>
         /// Generates the OBO diagrams
@@ -54,7 +54,7 @@ namespace PortfolioDiagrams
         {
             // With confirmation on, declining the dialog returns false and deletes nothing.
             if (bAskConfirmation)
-                if (!Utilities.ConfirmationDialog.QnAAkVQIpawH("Are you sure?", "Delete all generated application portfolio diagrams"))
+                if (!Utilities.ConfirmationDialog.AskYesNo("Are you sure?", "Delete all generated application portfolio diagrams"))
                     return false;
             return PortfolioDiagramBuilder.DeleteGeneratedDiagrams();
         }

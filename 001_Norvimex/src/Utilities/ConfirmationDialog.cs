@@ -12,7 +12,6 @@ namespace Utilities
         internal static bool Ask(string sQuestion, string sTitle) => DialogHelper.AskYesNo(sQuestion, sTitle);
         internal static bool AskYesNo(string sQuestion, string sTitle) => DialogHelper.AskYesNo(sQuestion, sTitle);
         internal static bool AskToContinue(string sQuestion, string sTitle) => DialogHelper.AskYesNo(sQuestion, sTitle);
-        internal static bool QnAAkVQIpawH(string sQuestion, string sTitle) => DialogHelper.AskYesNo(sQuestion, sTitle);
 
         internal static bool ConfirmRequestOKCancel(string sQuestion, string sTitle)
         {

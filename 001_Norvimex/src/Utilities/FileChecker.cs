@@ -14,9 +14,6 @@ namespace Utilities
         internal static bool TestTargetDirectory(string sFolderPath) => ValidateDirectoryExists(sFolderPath);
         internal static bool WriteTextFile(string sOutputPathName, string sText, bool bFileShouldNotExist = false) => WriteFileText(sOutputPathName, sText, bFileShouldNotExist);
 
-        // Latest file of the folder with one of the extensions (lower case, no dot).
-        internal static FileInfo VFHNTebYPgQB(string sFolderPath, List<string> lsExtensionFilter) => FindLatestFileWithExtension(sFolderPath, lsExtensionFilter);
-
         // Copy of the source file to the target path.
         internal static bool wbQeumCTRUIF(string sSourceFilePath, string sTargetFilePath) => CopyFileSafe(sSourceFilePath, sTargetFilePath);
     }

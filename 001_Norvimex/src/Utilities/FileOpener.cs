@@ -19,8 +19,6 @@ namespace Utilities
 
         internal static bool Open(string sFilePath) => ProcessHelper.OpenFile(sFilePath);
         internal static bool OpenFile(string sFilePath) => ProcessHelper.OpenFile(sFilePath);
-        internal static bool uZogIIxjLfSb(string sFilePath) => ProcessHelper.OpenFile(sFilePath);
         internal static bool OpenFolder(string sFolderPath) => ProcessHelper.OpenFolder(sFolderPath);
-        internal static bool NdRqwxowySxH(string sFolderPath) => ProcessHelper.OpenFolder(sFolderPath);
     }
 }

@@ -45,7 +45,7 @@ namespace Norvimex.TabularReports
 
         void BackgroundWorker_RunWorkerCompleted_LogInterruption()
         {
-            if (Hierarchy.ProgressTracker.UqwFqAToAqqO)
+            if (Hierarchy.ProgressTracker.CancelRequested)
             {
                 AppendActionDescriptionToTextBox("*** INTERRUPTED ***");
             }
@@ -145,7 +145,7 @@ namespace Norvimex.TabularReports
         void SetBackgroundWorkerRunning(bool bEnabled)
         {
             btDone = bEnabled;
-            Hierarchy.ProgressTracker.UqwFqAToAqqO = false;
+            Hierarchy.ProgressTracker.CancelRequested = false;
 
             btGenerate.Enabled = bEnabled;
 
@@ -351,7 +351,7 @@ namespace Norvimex.TabularReports
             //Clear it first
             lbxElementTypes.Items.Clear();
 
-            List<string> validKeys = Norvimex.Utilities.FilterApplier.tuFcGUfqsGFO(Norvimex.Utilities.FilterApplier.StereotypeSet.NorvimexLanguageStereotypes, false);
+            List<string> validKeys = Norvimex.Utilities.FilterApplier.GetStereotypes(Norvimex.Utilities.FilterApplier.StereotypeSet.NorvimexLanguageStereotypes, false);
 
             // "Any" is always the first entry, ahead of the filtered stereotypes.
             lbxElementTypes.Items.Add("Any");
@@ -426,7 +426,7 @@ namespace Norvimex.TabularReports
                 return;
             }
 
-            List<string> lColStr = Norvimex.Utilities.PropertyCatalog.KABhMOKmszAM(sSelectedValueTemplateName_Equivalent, cbxNorvimexLanguageProperties.Checked, cbxCustomProperties.Checked, cbxOtherProperties.Checked, null);
+            List<string> lColStr = Norvimex.Utilities.PropertyCatalog.GetPropertyNames(sSelectedValueTemplateName_Equivalent, cbxNorvimexLanguageProperties.Checked, cbxCustomProperties.Checked, cbxOtherProperties.Checked, null);
 
             // Items are added in three groups, in this order: element properties, the filtered
             // catalog, then the names from the rules object. Duplicates across groups are not
@@ -648,7 +648,7 @@ namespace Norvimex.TabularReports
             // Returns false when the folder does not exist, and nothing is opened.
             if (System.IO.Directory.Exists(tbOutputFolder.Text))
             {
-                global::Utilities.FileOpener.NdRqwxowySxH(tbOutputFolder.Text);
+                global::Utilities.FileOpener.OpenFolder(tbOutputFolder.Text);
 
                 return true;
             }
@@ -803,9 +803,9 @@ namespace Norvimex.TabularReports
 
             // The file is opened before the confirmation so the user can review the edited values
             // first.
-            global::Utilities.FileOpener.uZogIIxjLfSb(importFilePath);
+            global::Utilities.FileOpener.OpenFile(importFilePath);
 
-            bool bConfirmed = global::Utilities.ConfirmationDialog.QnAAkVQIpawH("Are you sure you want to import from file \r\n'" + importFilePath + "'\r\nthe propery '" + logicalPropertyName + "' for elements of type '" + cyStereotypeEquivalentToStoreByContext.FriendlyName + "'?", "Import Property: " + logicalPropertyName);
+            bool bConfirmed = global::Utilities.ConfirmationDialog.AskYesNo("Are you sure you want to import from file \r\n'" + importFilePath + "'\r\nthe propery '" + logicalPropertyName + "' for elements of type '" + cyStereotypeEquivalentToStoreByContext.FriendlyName + "'?", "Import Property: " + logicalPropertyName);
 
             if (bConfirmed)
             {
@@ -817,22 +817,22 @@ namespace Norvimex.TabularReports
 
         private void btCancel_Click(object sender, EventArgs e)
         {
-            Hierarchy.ProgressTracker.WzUMkMUjWvUq();
+            Hierarchy.ProgressTracker.RequestCancel();
         }
 
         private void btViewLastReport_Click(object sender, EventArgs e)
         {
             // Only xlsx and csv files in the output folder are considered.
-            System.IO.FileInfo fileInfo = global::Utilities.FileChecker.VFHNTebYPgQB(tbOutputFolder.Text, new System.Collections.Generic.List<string>(){"xlsx", "csv"});
+            System.IO.FileInfo fileInfo = global::Utilities.FileChecker.FindLatestFileWithExtension(tbOutputFolder.Text, new System.Collections.Generic.List<string>(){"xlsx", "csv"});
             if (fileInfo != null && fileInfo.Exists)
             {
-                global::Utilities.FileOpener.uZogIIxjLfSb(fileInfo.FullName);
+                global::Utilities.FileOpener.OpenFile(fileInfo.FullName);
             }
         }
 
         private void btHelp_Click(object sender, EventArgs e)
         {
-            GuidanceTopics.GuidanceTopicMap.HelpLauncher.vjHvmVsSVYfT(GuidanceTopics.GuidanceTopicMap.GenerateTabularReportsTopic);
+            GuidanceTopics.GuidanceTopicMap.HelpLauncher.ShowTopic(GuidanceTopics.GuidanceTopicMap.GenerateTabularReportsTopic);
         }
 
         private void btClose_Click(object sender, EventArgs e)

@@ -24,7 +24,6 @@ namespace Norvimex.Utilities
 
         internal static List<string> GetStereotypes(StereotypeSet set, bool bIncludeConfigurationStereotypes) => GetStereotypesForSource((StereotypeSource)set, bIncludeConfigurationStereotypes);
         internal static List<string> GetStereotypesFromModel(StereotypeSet set, bool bIncludeConfigurationStereotypes) => GetStereotypesForSource((StereotypeSource)set, bIncludeConfigurationStereotypes);
-        internal static List<string> tuFcGUfqsGFO(StereotypeSet set, bool bIncludeConfigurationStereotypes) => GetStereotypesForSource((StereotypeSource)set, bIncludeConfigurationStereotypes);
 
         // Report sheets are named after the stereotype they list.
         internal static string[] GetReportSheetNames(bool bIncludeConfigurationStereotypes) => GetNorvimexStereotypes(bIncludeConfigurationStereotypes).ToArray();

@@ -13,7 +13,6 @@ namespace Norvimex.Utilities
         internal static IAddinServices GetInstance() => current ?? (current = new AddinServices());
         internal static IAddinServices GetCurrent() => GetInstance();
         internal static IAddinServices Instance() => GetInstance();
-        internal static IAddinServices gFhHcFPDJmeD() => GetInstance();
         internal static IAddinServices GetSettings() => GetInstance();
 
         internal static ConnectorCatalog.MetamodelManager2 LoadLanguageMetamodel(ExpansionState expansionState)

@@ -14,8 +14,6 @@ namespace Norvimex.Utilities
             => GetFilteredPropertyNames(stereotype, bNorvimexLanguageProperties, bTemplateElementProperties, bOtherProperties, sUserInput);
         internal static List<string> LookupTaggedValuesForStereotype(string stereotype, bool bNorvimexLanguageProperties, bool bTemplateElementProperties, bool bOtherProperties, string sUserInput)
             => GetFilteredPropertyNames(stereotype, bNorvimexLanguageProperties, bTemplateElementProperties, bOtherProperties, sUserInput);
-        internal static List<string> KABhMOKmszAM(string stereotype, bool bNorvimexLanguageProperties, bool bTemplateElementProperties, bool bOtherProperties, string sUserInput)
-            => GetFilteredPropertyNames(stereotype, bNorvimexLanguageProperties, bTemplateElementProperties, bOtherProperties, sUserInput);
 
         internal static List<string> GetTaggedValuesIncludedInNorvimexMdg(string stereotype, FilterApplier.StereotypeSet set)
             => GetStereotypeProperties(stereotype, (ConnectorCatalog.StereotypeCatalog.StereotypeSource)set);
