@@ -256,7 +256,7 @@ namespace ElementHierarchy
         {
             EA.Collection elements = null;
 
-            string sFormattedQuery = App.DiagramMaintenance.NoteQueryParser.KrhibwUOqece(sqlStatement, true);
+            string sFormattedQuery = App.DiagramMaintenance.NoteQueryParser.PrepareQuery(sqlStatement, true);
             if (!string.IsNullOrEmpty(sFormattedQuery))
             {
                 try
@@ -282,7 +282,7 @@ namespace ElementHierarchy
                 return false;
 
             App.DiagramMaintenance.CategoryDefinition category = new App.DiagramMaintenance.CategoryDefinition(sElmStereotype, null);
-            EA.Collection elements = category.JpBQMJLdJBix;
+            EA.Collection elements = category.ScopedElements;
             
             if (!AddFromCollection(elements, bIncludeChildElements))
                 return false;
@@ -463,7 +463,7 @@ namespace ElementHierarchy
             try
             {
                 // A failure to read the Email property leaves Email null.
-                Email = App.DiagramMaintenance.ElementPropertyWriter.qPGeGeEnGBma(element, "Email", false);
+                Email = App.DiagramMaintenance.ElementPropertyWriter.GetElementTag(element, "Email", false);
             }
             catch
             {

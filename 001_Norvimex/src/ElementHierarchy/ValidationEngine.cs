@@ -48,7 +48,7 @@ namespace ElementHierarchy
         internal static ValidationEngine LoadCategory(App.DiagramMaintenance.CategoryDefinition category, bool bIncludeChildElements)
         {
             ValidationEngine functions = new ValidationEngine();
-            if (!functions.AddFromCollection(category.JpBQMJLdJBix, bIncludeChildElements) || functions.Count == 0)
+            if (!functions.AddFromCollection(category.ScopedElements, bIncludeChildElements) || functions.Count == 0)
             {
                 return null;
             }

@@ -100,7 +100,7 @@ namespace ElementMerge
         /// </summary>
         internal static bool TryMerge(Element sourceElement, Element targetElement)
         {
-            if (!App.DiagramMaintenance.ElementQueries.BScpzAzynpMA(sourceElement, targetElement, true)
+            if (!App.DiagramMaintenance.ElementQueries.CanMerge(sourceElement, targetElement, true)
                 || RejectLocked(sourceElement) || RejectLocked(targetElement)) return false;
             
             // TargetElement is set before ExecuteMerge runs, which it needs for the package
@@ -152,11 +152,11 @@ namespace ElementMerge
             // already redirected.
             foreach (var element in SourceElements)
             {
-                foreach (int connectorId in App.DiagramMaintenance.ConnectorQueries.PArSEseESINM(element))
+                foreach (int connectorId in App.DiagramMaintenance.ConnectorQueries.GetConveyedConnectorIds(element))
                 {
                     var connector = App.DiagramMaintenance.RepositoryHolder.Connection.ElementRepository.GetConnectorByID(connectorId);
                     if (connector == null) return false;
-                    App.DiagramMaintenance.ConnectorCreator.FUFAxorovZoW(connector, element, TargetElement);
+                    App.DiagramMaintenance.ConnectorCreator.ReplaceConveyedItem(connector, element, TargetElement);
                 }
             }
             return true;
@@ -171,7 +171,7 @@ namespace ElementMerge
             try
             {
                 foreach (var mergedElement in SourceElements)
-                    App.DiagramMaintenance.ConnectorQueries.XXFBgidifygf(mergedElement, TargetElement);
+                    App.DiagramMaintenance.ConnectorQueries.ReassignConnectors(mergedElement, TargetElement);
             }
             catch (Exception)
             {
@@ -183,14 +183,14 @@ namespace ElementMerge
 
         internal bool RefreshTarget()
         {
-            return App.DiagramMaintenance.ElementChangeService.qaDhJIqbYPHJ(TargetElement);
+            return App.DiagramMaintenance.ElementChangeService.RemoveDuplicateConnectors(TargetElement);
         }
 
         internal bool RedirectReferences()
         {
             foreach (var mergedElement in SourceElements)
             {
-                if (!App.DiagramMaintenance.ElementChangeService.dlGGNnsSIUYD(mergedElement, TargetElement)) return false;
+                if (!App.DiagramMaintenance.ElementChangeService.MoveDiagramObjects(mergedElement, TargetElement)) return false;
             }
             return true;
         }
@@ -199,7 +199,7 @@ namespace ElementMerge
         {
             foreach (var mergedElement in SourceElements)
             {
-                if (!App.DiagramMaintenance.ElementChangeService.HTPUqRqhATDY(mergedElement, TargetElement)) return false;
+                if (!App.DiagramMaintenance.ElementChangeService.MoveChildrenAndDiagrams(mergedElement, TargetElement)) return false;
             }
             return true;
         }
@@ -214,7 +214,7 @@ namespace ElementMerge
             for (int i = SourceElements.Count - 1; i >= 0; i--)
             {
                 var element = SourceElements[i];
-                if (element == null || !App.DiagramMaintenance.ElementChangeService.iqkZnXtutawd(element)) return false;
+                if (element == null || !App.DiagramMaintenance.ElementChangeService.DeleteElement(element)) return false;
             }
 
             return true;

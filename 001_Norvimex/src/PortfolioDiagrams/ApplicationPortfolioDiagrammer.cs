@@ -125,7 +125,7 @@ namespace PortfolioDiagrams
 
         internal int LoadMatchingElements(string connectorStereotype, string connectedElementStereotype, bool startRefElement)
         {
-            EA.Collection elements = App.DiagramMaintenance.ConnectorQueries.UUvLrLIDOkvy(this.SourceElement, startRefElement, connectorStereotype, connectedElementStereotype, null);
+            EA.Collection elements = App.DiagramMaintenance.ConnectorQueries.GetConnectedElements(this.SourceElement, startRefElement, connectorStereotype, connectedElementStereotype, null);
             // A null or empty result leaves MatchingElements as it was, and it is not reset. A
             // node loaded a second time keeps its earlier list.
             if (elements != null && elements.Count > 0)

@@ -86,7 +86,7 @@ namespace PortfolioDiagrams
                 // larger of the preloaded matches and a fresh count, which both hold them).
                 if (level == 2 || (level == 1 && NorvimexElement.ChildNodes == null))
                 {
-                    EA.Collection realizing = App.DiagramMaintenance.ConnectorQueries.UUvLrLIDOkvy(NorvimexElement.SourceElement, false, Norvimex.Utilities.StereotypeNames.LanguagePrefix + "Realization", Norvimex.Utilities.StereotypeNames.LanguagePrefix + "Application", null);
+                    EA.Collection realizing = App.DiagramMaintenance.ConnectorQueries.GetConnectedElements(NorvimexElement.SourceElement, false, Norvimex.Utilities.StereotypeNames.LanguagePrefix + "Realization", Norvimex.Utilities.StereotypeNames.LanguagePrefix + "Application", null);
                     int applicationCount = System.Math.Max(NorvimexElement.MatchingElements != null ? NorvimexElement.MatchingElements.Count : 0, realizing != null ? realizing.Count : 0);
 
                     App.DiagramMaintenance.LegendBuilder legend = ((DefaultPortfolioTemplate)template).titleDecoration;

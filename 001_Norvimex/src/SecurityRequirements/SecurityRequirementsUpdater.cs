@@ -54,8 +54,8 @@ namespace SecurityRequirements
             {
                 progressTrackerL2.Report_ClearingInformationSecurityRequirementsThatShouldNoLongerExist();
 
-                string sql = App.DiagramMaintenance.NoteQueryParser.IitRRreHslRd(ClearSql);
-                bool bIsSuccess = App.DiagramMaintenance.NoteQueryParser.JupguUTMzDsO(sql);
+                string sql = App.DiagramMaintenance.NoteQueryParser.PrepareStoredQuery(ClearSql);
+                bool bIsSuccess = App.DiagramMaintenance.NoteQueryParser.ExecuteSql(sql);
 
                 return bIsSuccess;
             }
@@ -67,7 +67,7 @@ namespace SecurityRequirements
         internal virtual bool SetMissingRequirements(LNProgressTracker progressTrackerL2, bool bRefreshOpenDiagrams = false)
         {
             //get list of missing isr
-            string sql = App.DiagramMaintenance.NoteQueryParser.IitRRreHslRd(SelectSql);
+            string sql = App.DiagramMaintenance.NoteQueryParser.PrepareStoredQuery(SelectSql);
 
             bool bIsSuccess = true;
             Element elm = null;
@@ -106,7 +106,7 @@ namespace SecurityRequirements
                     if (elm != null)
                     {
                         //set isr
-                        App.DiagramMaintenance.ElementPropertyWriter.miFOhxjkUixB(elm, newISRname, newISRValue, App.DiagramMaintenance.ElementPropertyWriter.PropertyTargetKind.Undefined);
+                        App.DiagramMaintenance.ElementPropertyWriter.SetTaggedValue(elm, newISRname, newISRValue, App.DiagramMaintenance.ElementPropertyWriter.PropertyTargetKind.Undefined);
                     }
 
                     progressTracker.IncrementLocalPositionAndReportProgress();
@@ -144,7 +144,7 @@ namespace SecurityRequirements
 
         internal static TaggedValue SetTaggedValue (Element element, string sPropName, string sPropValue)
         {
-            TaggedValue retval = App.DiagramMaintenance.ElementPropertyWriter.miFOhxjkUixB(element, sPropName, sPropValue, App.DiagramMaintenance.ElementPropertyWriter.PropertyTargetKind.Undefined);
+            TaggedValue retval = App.DiagramMaintenance.ElementPropertyWriter.SetTaggedValue(element, sPropName, sPropValue, App.DiagramMaintenance.ElementPropertyWriter.PropertyTargetKind.Undefined);
 
             return retval;
         }

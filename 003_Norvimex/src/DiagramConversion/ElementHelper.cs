@@ -775,7 +775,7 @@ namespace DiagramConversion
         /// connector, so the recursion ends when no duplicates remain; its depth grows with the
         /// number of duplicates.
         /// </summary>
-        internal static bool RemoveAllConnectors(EA.Element element)
+        internal static bool RemoveDuplicateConnectors(EA.Element element)
         {
             bool bDone = false;
             ConnectorEqualityComparer connectorCompareFilter = new ConnectorEqualityComparer();
@@ -808,7 +808,7 @@ namespace DiagramConversion
                 // Re-fetched by ID so that the next pass sees the connector list without the
                 // deleted item.
                 element = RepositoryManager.Instance.Repository.GetElementByID(iRetainedElementID);
-                return RemoveAllConnectors(element);
+                return RemoveDuplicateConnectors(element);
             }
             else
             {

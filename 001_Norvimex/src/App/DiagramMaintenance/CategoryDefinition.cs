@@ -21,7 +21,5 @@ namespace App.DiagramMaintenance
         internal string PackageStereotype { get { return CategoryStereotype; } }
 
         internal List<EA.Element> Elements { get { return ScopedElementList; } }
-
-        internal EA.Collection JpBQMJLdJBix { get { return ScopedElements; } }
     }
 }

@@ -43,13 +43,5 @@ namespace App.DiagramMaintenance
         {
             return SelectConnectorInDiagram(diagramId, connectorId, unhideIfHidden, centerOnOneEnd);
         }
-
-        /// <summary>
-        /// Merge: the connector conveys the target in place of the merged element.
-        /// </summary>
-        internal static bool FUFAxorovZoW(EA.Connector connector, EA.Element mergedElement, EA.Element targetElement)
-        {
-            return ReplaceConveyedItem(connector, mergedElement, targetElement);
-        }
     }
 }

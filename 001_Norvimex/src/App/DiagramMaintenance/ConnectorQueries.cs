@@ -22,26 +22,5 @@ namespace App.DiagramMaintenance
         {
             return BuildConnectorReport(lIdsOfConnectors);
         }
-
-        internal static EA.Collection UUvLrLIDOkvy(EA.Element referenceElement, bool bRefElementIsStart, string connectorStereotype, string connectedElementStereotype, string extraCondition)
-        {
-            return GetConnectedElements(referenceElement, bRefElementIsStart, connectorStereotype, connectedElementStereotype, extraCondition);
-        }
-
-        /// <summary>
-        /// Merge: the connectors conveying the merged element.
-        /// </summary>
-        internal static List<int> PArSEseESINM(EA.Element conveyedElement)
-        {
-            return GetConveyedConnectorIds(conveyedElement);
-        }
-
-        /// <summary>
-        /// Merge: the connectors of the merged element are moved to the target.
-        /// </summary>
-        internal static bool XXFBgidifygf(EA.Element mergedElement, EA.Element targetElement)
-        {
-            return ReassignConnectors(mergedElement, targetElement);
-        }
     }
 }

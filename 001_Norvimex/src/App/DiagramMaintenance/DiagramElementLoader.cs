@@ -84,11 +84,6 @@ namespace App.DiagramMaintenance
             DiagramHelper.OpenDiagramInProject(diagram);
         }
 
-        internal static void qhfYEeqHlHPI(EA.Diagram diagram)
-        {
-            DiagramHelper.OpenDiagramInProject(diagram);
-        }
-
         internal static void Reload()
         {
             DiagramHelper.ReloadCurrentDiagram();
@@ -100,11 +95,6 @@ namespace App.DiagramMaintenance
         }
 
         internal static void RefreshPluginMenus()
-        {
-            DiagramHelper.ReloadCurrentDiagram();
-        }
-
-        internal static void PGOrXjkuvoOL()
         {
             DiagramHelper.ReloadCurrentDiagram();
         }

@@ -59,34 +59,5 @@ namespace App.DiagramMaintenance
         {
             return CopyProperties(eDonor, eRecipient, lPropertyNames);
         }
-
-        /// <summary>
-        /// Merge: removes the connectors that the merge made duplicates of others.
-        /// </summary>
-        internal static bool qaDhJIqbYPHJ(EA.Element element)
-        {
-            return RemoveAllConnectors(element);
-        }
-
-        /// <summary>
-        /// Merge: the diagrams showing the merged element show the target instead.
-        /// </summary>
-        internal static bool dlGGNnsSIUYD(EA.Element mergedElement, EA.Element targetElement)
-        {
-            return MoveDiagramObjects(mergedElement, targetElement);
-        }
-
-        /// <summary>
-        /// Merge: the children and diagrams of the merged element move under the target.
-        /// </summary>
-        internal static bool HTPUqRqhATDY(EA.Element mergedElement, EA.Element targetElement)
-        {
-            return MoveChildrenAndDiagrams(mergedElement, targetElement);
-        }
-
-        internal static bool iqkZnXtutawd(EA.Element element)
-        {
-            return DeleteElement(element);
-        }
     }
 }

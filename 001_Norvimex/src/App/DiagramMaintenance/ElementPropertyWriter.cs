@@ -35,11 +35,6 @@ namespace App.DiagramMaintenance
             return TagProperty.GetTagString(element, sTagName, bDecodeHtmlMemo);
         }
 
-        internal static string qPGeGeEnGBma(EA.Element element, string sTagName, bool bDecodeHtmlMemo = false)
-        {
-            return TagProperty.GetTagString(element, sTagName, bDecodeHtmlMemo);
-        }
-
         internal static string GetPackageTag(EA.Package package, string sTagName)
         {
             return TagProperty.GetPackageTagText(package, sTagName);
@@ -61,11 +56,6 @@ namespace App.DiagramMaintenance
         internal static bool SetTaggedValue(EA.Element element, string sTagName, bool bIsMemo)
         {
             return TagProperty.InsertTagIfMissing(element, sTagName, bIsMemo);
-        }
-
-        internal static EA.TaggedValue miFOhxjkUixB(EA.Element element, string sTagName, string sValue, PropertyTargetKind kind)
-        {
-            return TagProperty.SetTagValue(element, sTagName, sValue, (TagProperty.TagStorage)kind);
         }
 
         internal static EA.TaggedValue SetElementProperty(EA.Element element, string sTagName, string sValue, PropertyTargetKind kind)

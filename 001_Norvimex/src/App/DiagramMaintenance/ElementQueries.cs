@@ -8,11 +8,6 @@ namespace App.DiagramMaintenance
     /// </summary>
     internal class ElementQueries : DiagramConversion.ElementQueries
     {
-        internal static bool BScpzAzynpMA(EA.Element element1, EA.Element element2, bool bShowErrorIfDifferent = false)
-        {
-            return AreSameTypeAndStereotype(element1, element2, bShowErrorIfDifferent);
-        }
-
         internal static bool CanMerge(EA.Element element1, EA.Element element2, bool bShowErrorIfDifferent = false)
         {
             return AreSameTypeAndStereotype(element1, element2, bShowErrorIfDifferent);

@@ -38,11 +38,6 @@ namespace App.DiagramMaintenance
             return ResolveSelectionQuery(sQuery, modelingItemType, elementContainingSQLStatement, bShowErrorMessage);
         }
 
-        internal static string KrhibwUOqece(string sQuery, bool bShowErrorMessage = true)
-        {
-            return PrepareQuery(sQuery, bShowErrorMessage);
-        }
-
         internal static string DecryptSql(string sPotentiallyEncryptedSqlStatement)
         {
             return EnsureDecryptedQuery(sPotentiallyEncryptedSqlStatement);
@@ -51,15 +46,10 @@ namespace App.DiagramMaintenance
         /// <summary>
         /// A stored statement made ready to run: decrypted, with its wildcards replaced.
         /// </summary>
-        internal static string IitRRreHslRd(string sPotentiallyEncryptedSqlStatement)
+        internal static string PrepareStoredQuery(string sPotentiallyEncryptedSqlStatement)
         {
             string sql = EnsureDecryptedQuery(sPotentiallyEncryptedSqlStatement);
             return sql == null ? null : PrepareQuery(sql, true);
-        }
-
-        internal static bool JupguUTMzDsO(string sql)
-        {
-            return ExecuteNonQuery(sql);
         }
 
         internal static bool ExecuteSql(string sql)

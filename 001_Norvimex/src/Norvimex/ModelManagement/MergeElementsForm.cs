@@ -142,7 +142,7 @@ namespace Norvimex.ModelManagement
                         // changes.
                         App.DiagramMaintenance.RepositoryHolder.Connection.ElementRepository.RefreshOpenDiagrams(true);
 
-                        App.DiagramMaintenance.DiagramElementLoader.PGOrXjkuvoOL();
+                        App.DiagramMaintenance.DiagramElementLoader.Reload();
 
                         Cursor.Current = Cursors.Default;
                     }

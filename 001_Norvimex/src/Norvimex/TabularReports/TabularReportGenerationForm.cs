@@ -678,7 +678,7 @@ namespace Norvimex.TabularReports
                         {
                             if (photographDiagram != null)
                             {
-                                App.DiagramMaintenance.DiagramElementLoader.qhfYEeqHlHPI(photographDiagram);
+                                App.DiagramMaintenance.DiagramElementLoader.OpenDiagram(photographDiagram);
                             }
 
                             txtActionDescriptionsLog.Text = "Created Tabular Report Template Name: '" + templateElementCreated + "'" + System.Environment.NewLine + System.Environment.NewLine + "Remove the '--' prefix if you don't want the Norvimex PowerShell to ignore this template.";
