@@ -7,7 +7,7 @@ using Xunit;
 namespace Norvimex.Tests
 {
     /// <summary>
-    /// Change Type, from behind the licence check: TypeChanging.fvlFsCHDgPxT.obLTfGsmMdOo() opens the screen of the
+    /// Change Type, from behind the licence check: TypeChanging.ChangeTypeCommand.OpenDialogForSelection() opens the screen of the
     /// item in context, whose own change methods then retype the items.
     /// </summary>
     public class ChangeTypeTests : IDisposable
@@ -27,7 +27,7 @@ namespace Norvimex.Tests
                 EA.Element a = model.AddElement("A", "Class", "LABN_Application");
                 model.AddElement("B", "Class", "LABN_Application");
                 model.Repository.SelectedItem = a;
-                Assert.True(TypeChanging.fvlFsCHDgPxT.obLTfGsmMdOo());
+                Assert.True(TypeChanging.ChangeTypeCommand.OpenDialogForSelection());
                 var form = (ChangeElementTypeForm)Application.OpenForms["ChangeElementTypeForm"];
                 Assert.Equal("Application", Ui.Get<ComboBox>(form, "cmbCurrentFriendlyItemType").Text);
                 Ui.Get<ComboBox>(form, "cmbNewFriendlyItemType").Text = "Node";
@@ -54,7 +54,7 @@ namespace Norvimex.Tests
                 Ui.StartAsAddIn();
                 EA.Element x = model.AddElement("X", "Class", "Custom"), y = model.AddElement("Y", "Class", "Other"), a = model.AddElement("A", "Class", "LABN_Application");
                 model.Repository.SelectedItem = x;
-                Assert.True(TypeChanging.fvlFsCHDgPxT.obLTfGsmMdOo());
+                Assert.True(TypeChanging.ChangeTypeCommand.OpenDialogForSelection());
                 var form = (ChangeElementTypeForm)Application.OpenForms["ChangeElementTypeForm"];
                 Func<string> state = () => Ui.Get<Label>(form, "lbNeedLicenceToChangeToThisType").Visible + " " + Ui.Get<Button>(form, "btChangeType").Enabled;
                 model.Repository.SelectedItem = y;
@@ -83,7 +83,7 @@ namespace Norvimex.Tests
                 EA.Connector flow = model.Connect(a, p, "Aggregation", "LABN_Aggregation");
                 model.Connect(p, a, "Aggregation", "LABN_Aggregation");
                 model.Repository.SelectedItem = model.Repository.GetConnectorByID(flow.ConnectorID);
-                Assert.True(TypeChanging.fvlFsCHDgPxT.obLTfGsmMdOo());
+                Assert.True(TypeChanging.ChangeTypeCommand.OpenDialogForSelection());
                 var form = (ChangeConnectorTypeForm)Application.OpenForms["ChangeConnectorTypeForm"];
                 Assert.Equal("Aggregation", Ui.Get<ComboBox>(form, "cmbCurrentFriendlyConnectorType").Text);
                 Ui.Get<ComboBox>(form, "cmbNewFriendlyConnectorType").Text = "Realization";
@@ -107,7 +107,7 @@ namespace Norvimex.Tests
                 map.MetaType = "Norvimex::ProcessMap";
                 map.Update();
                 model.Repository.SelectedItem = model.Repository.GetDiagramByID(landscape.DiagramID);
-                Assert.True(TypeChanging.fvlFsCHDgPxT.obLTfGsmMdOo());
+                Assert.True(TypeChanging.ChangeTypeCommand.OpenDialogForSelection());
                 var form = (ChangeDiagramTypeForm)Application.OpenForms["ChangeDiagramTypeForm"];
                 model.Repository.SelectedItem = model.Repository.GetDiagramByID(map.DiagramID);
                 Ui.Call(form, "btUseSelectedAsNewDiagramType_Click", null, EventArgs.Empty);

@@ -9,7 +9,7 @@ namespace Norvimex.Tests
 {
     /// <summary>
     /// Instant Metamodel Manager (MetamodelManagementForm.ShowIfNotOpen) and the Configure Metamodel commands
-    /// (QuickLinksExport.pPnLTXGnCXDt.zaEXRDVmmtCD.qvadlfNWymen), from behind the licence check.
+    /// (QuickLinksExport.MetamodelConfiguration.MenuItems.Execute), from behind the licence check.
     /// </summary>
     public class MetamodelTests : IDisposable
     {
@@ -47,7 +47,7 @@ namespace Norvimex.Tests
                 EA.Package mine = model.Package.Packages.AddNew("Mine", "");
                 mine.Update();
                 model.AddElement("X", "Class", "LABN_Application", mine);
-                Assert.True(QuickLinksExport.pPnLTXGnCXDt.zaEXRDVmmtCD.qvadlfNWymen(NorvimexFeatures.NorvimexCommand.Configure_Metamodel_SetCustomMetamodelElementsPackage, model.Repository.GetPackageByID(mine.PackageID)), string.Join("|", dialogs.Texts));
+                Assert.True(QuickLinksExport.MetamodelConfiguration.MenuItems.Execute(NorvimexFeatures.NorvimexCommand.Configure_Metamodel_SetCustomMetamodelElementsPackage, model.Repository.GetPackageByID(mine.PackageID)), string.Join("|", dialogs.Texts));
                 Assert.Equal(new[] { "LNCONT_DisabledMetamodelElements", "LNCONT_MetamodelElements" }, new[] { Stereotype(model, old), Stereotype(model, mine) });
             }
         }
@@ -143,7 +143,7 @@ namespace Norvimex.Tests
             using (var dialogs = new Dialogs())
             {
                 EA.Package elements = Configure(model);
-                Func<NorvimexFeatures.NorvimexCommand, EA.Package, bool> run = QuickLinksExport.pPnLTXGnCXDt.zaEXRDVmmtCD.qvadlfNWymen;
+                Func<NorvimexFeatures.NorvimexCommand, EA.Package, bool> run = QuickLinksExport.MetamodelConfiguration.MenuItems.Execute;
                 Assert.False(run(NorvimexFeatures.NorvimexCommand.Configure_Metamodel_ActivateStandard, null));
                 Assert.False(run(NorvimexFeatures.NorvimexCommand.Configure_Metamodel_SetCustomMetamodelElementsPackage, elements));
                 Assert.Equal("This package is already a metamodel elements package", Norvimex.Logging.Logger.LastError);

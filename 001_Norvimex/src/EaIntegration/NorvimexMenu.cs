@@ -373,13 +373,13 @@ namespace EaIntegration
                             {
                                 case NorvimexFeatures.NorvimexCommand.Calculate_Values:
                                     {
-                                        if (fmpw.qsuAyBYUyYyv.HwLTAOyHoTwR())
+                                        if (fmpw.ControlledValues.PackageExists())
                                         {
                                             if (menuObjectStereotype == "PeriodicalValueCalculationRule")
                                             {
                                                 IsEnabled = true;
                                             }
-                                            else if (mstElement.PackageID == fmpw.qsuAyBYUyYyv.eHRRkxdAuOQu)
+                                            else if (mstElement.PackageID == fmpw.ControlledValues.PackageId)
                                             {
                                                 IsEnabled = true;
                                             }
@@ -545,18 +545,18 @@ namespace EaIntegration
                                 }
                             case NorvimexFeatures.NorvimexCommand.ChangeModelingItemType:
                                 {
-                                    TypeChanging.fvlFsCHDgPxT.obLTfGsmMdOo();
+                                    TypeChanging.ChangeTypeCommand.OpenDialogForSelection();
                                     break;
                                 }
                             case NorvimexFeatures.NorvimexCommand.Configure_Metamodel_ActivateStandard:
                             case NorvimexFeatures.NorvimexCommand.Configure_Metamodel_ActivateLastCustomizations:
                                 {
-                                    QuickLinksExport.pPnLTXGnCXDt.zaEXRDVmmtCD.qvadlfNWymen(fi, null);
+                                    QuickLinksExport.MetamodelConfiguration.MenuItems.Execute(fi, null);
                                     break;
                                 }
                             case NorvimexFeatures.NorvimexCommand.Configure_Metamodel_SetCustomMetamodelElementsPackage:
                                 {
-                                    QuickLinksExport.pPnLTXGnCXDt.zaEXRDVmmtCD.qvadlfNWymen(fi, this.mstPackage);
+                                    QuickLinksExport.MetamodelConfiguration.MenuItems.Execute(fi, this.mstPackage);
                                     break;
                                 }
                             case NorvimexFeatures.NorvimexCommand.TestAdditionalOptions:
@@ -680,8 +680,8 @@ namespace EaIntegration
 
         private PortfolioDiagrams.TemplateCatalog GetTemplateCatalog()
         {
-            PortfolioDiagrams.TemplateCatalog lrepoManager = PortfolioDiagrams.TemplateCatalog.lmeLEKDJDMKl;
-            if (!lrepoManager.FwDUxOenMJZP())
+            PortfolioDiagrams.TemplateCatalog lrepoManager = PortfolioDiagrams.TemplateCatalog.Instance;
+            if (!lrepoManager.LoadTemplates())
             {
                 MessageBox.Show("Check Norvimex is properly configured for loading diagram templates from the repository", "Invalid Norvimex Configuration", MessageBoxButtons.OK);
                 return null;

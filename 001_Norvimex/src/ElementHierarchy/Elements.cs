@@ -152,7 +152,7 @@ namespace ElementHierarchy
             // A fresh list is built here, so elements assigned by an earlier call keep their old
             // list.
             IndividualList ListOfIndividuals = new IndividualList();
-            ListOfIndividuals.VEadnabHYQMy(individuals);
+            ListOfIndividuals.AddFromCatalog(individuals);
             SetAssignedIndividuals(ListOfIndividuals, bIncludeChildren);
         }
 
@@ -346,7 +346,7 @@ namespace ElementHierarchy
         internal void AssignIndividuals(IndividualCatalog individuals, bool bIncludeChildElements)
         {
             IndividualList ListOfIndividuals = new IndividualList();
-            ListOfIndividuals.VEadnabHYQMy(individuals);
+            ListOfIndividuals.AddFromCatalog(individuals);
             SetAssignedIndividuals(ListOfIndividuals, bIncludeChildElements);
         }
 

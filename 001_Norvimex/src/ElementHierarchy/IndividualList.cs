@@ -15,7 +15,7 @@ namespace ElementHierarchy
         /// <summary>
         /// Adds every individual of the catalog.
         /// </summary>
-        internal void VEadnabHYQMy(IndividualCatalog individuals)
+        internal void AddFromCatalog(IndividualCatalog individuals)
         {
             foreach (Individual individual in individuals)
             {

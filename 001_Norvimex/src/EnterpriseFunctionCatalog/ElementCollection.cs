@@ -75,7 +75,7 @@ namespace EnterpriseFunctionCatalog
                 {
                     // Any exception from the repository query is reported to the user and ends the
                     // call with false.
-                    UserMessaging.eOBzlaRuWrie.aTrhjutPJvuF("Invalid Query:\r\nsQuerySelectingElementsInScope");
+                    UserMessaging.EnterpriseFunctionMessages.ShowError("Invalid Query:\r\nsQuerySelectingElementsInScope");
                     return false;
                 }
                 if (AddFromElements(elements, bIncludeChildElements))
@@ -189,7 +189,7 @@ namespace EnterpriseFunctionCatalog
             {
                 i += item.AmmTVMmdSCly(sParentElementStereotype, sConnectorStereotype, bConnectorDirectionIsParentToChild, bVerbose);
             }
-            UserMessaging.eOBzlaRuWrie.dEvUDJojxvsy("Number of elements moved: " + i.ToString());
+            UserMessaging.EnterpriseFunctionMessages.ShowInfo("Number of elements moved: " + i.ToString());
         }
 
         internal void MoveToPackage(EA.Package package)

@@ -24,7 +24,7 @@ namespace PortfolioDiagrams
             instance = null;
         }
 
-        internal static TemplateCatalog lmeLEKDJDMKl
+        internal static TemplateCatalog Instance
         {
             get { return instance ?? (instance = new TemplateCatalog()); }
         }
@@ -33,7 +33,7 @@ namespace PortfolioDiagrams
         /// Loads the templates once; marked as loaded even after a failure, so later calls return
         /// true without retrying.
         /// </summary>
-        internal bool FwDUxOenMJZP()
+        internal bool LoadTemplates()
         {
             if (templatesLoaded)
             {

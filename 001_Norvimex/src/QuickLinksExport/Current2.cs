@@ -23,16 +23,5 @@ namespace QuickLinksExport
         {
             get { return Norvimex.Startup.MdgProfileDocument.Instance; }
         }
-
-        internal static Norvimex.Startup.MdgProfileDocument AlrAcWMtFrVM
-        {
-            get { return NorvimexModel; }
-            set { NorvimexModel = value; }
-        }
-
-        internal static Norvimex.Startup.MdgProfileDocument RcglmQjkfLwI()
-        {
-            return Getcosep_NorvimexModel();
-        }
     }
 }

@@ -39,14 +39,14 @@ namespace UserMessaging
     /// <summary>
     /// Error and information boxes of the enterprise function catalog.
     /// </summary>
-    class eOBzlaRuWrie
+    class EnterpriseFunctionMessages
     {
-        internal static void aTrhjutPJvuF(string sError)
+        internal static void ShowError(string sError)
         {
             Utilities.MessageHelper.ShowError(sError, false);
         }
 
-        internal static void dEvUDJojxvsy(string sInfo)
+        internal static void ShowInfo(string sInfo)
         {
             Utilities.MessageHelper.ShowInfo(sInfo, true, false);
         }

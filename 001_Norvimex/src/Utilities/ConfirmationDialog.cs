@@ -31,6 +31,6 @@ namespace Utilities
         internal static string ShowSaveFileDialog(string sTitle, string sDefaultFileName, string sFilter) => DialogHelper.BrowseForSaveFile(sTitle, sDefaultFileName, sFilter);
 
         // Folder choice; null when cancelled.
-        internal static string ELEMFzytJJDh(string sStartFolder) => DialogHelper.BrowseForFolder(sStartFolder);
+        internal static string SelectFolder(string sStartFolder) => DialogHelper.BrowseForFolder(sStartFolder);
     }
 }

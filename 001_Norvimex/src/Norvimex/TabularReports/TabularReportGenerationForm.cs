@@ -82,9 +82,9 @@ namespace Norvimex.TabularReports
         static internal bool OpenForSelection(Element anElementSelectedByUser, Norvimex.TabularReports.Export.PrototypeKind aCategoryOfSelectedElement)
         {
             // Lazily initialised once and shared across openings.
-            if (QuickLinksExport.Current2.AlrAcWMtFrVM == null)
+            if (QuickLinksExport.Current2.NorvimexModel == null)
             {
-                QuickLinksExport.Current2.AlrAcWMtFrVM = QuickLinksExport.Current2.RcglmQjkfLwI();
+                QuickLinksExport.Current2.NorvimexModel = QuickLinksExport.Current2.Getcosep_NorvimexModel();
             }
 
             SelectedElement = anElementSelectedByUser;
@@ -333,7 +333,7 @@ namespace Norvimex.TabularReports
                 foreach (string prop2Test in lbxCustomReportProperties.Items)
                 {
                     // The first qualifying property wins.
-                    if (!lsSupportedReportProperties.Contains(prop2Test) && !App.DiagramMaintenance.yhWsPdHQROhk.PropertyNameRules.jLSqPNSlDzIv(prop2Test))
+                    if (!lsSupportedReportProperties.Contains(prop2Test) && !App.DiagramMaintenance.ExtraProperties.PropertyNameRules.IsExtraProperty(prop2Test))
                     {
                         storagePropertyName = prop2Test;
 
@@ -441,7 +441,7 @@ namespace Norvimex.TabularReports
                 lbxAvailableProperties.Items.Add(colStr1);
             }
 
-            lbxAvailableProperties.Items.AddRange(App.DiagramMaintenance.yhWsPdHQROhk.PropertyNameRules.CjyFwwfpBcQb());
+            lbxAvailableProperties.Items.AddRange(App.DiagramMaintenance.ExtraProperties.PropertyNameRules.GetExtraPropertyNames());
         }
 
         //Fill: lbxCustomReportProperties
@@ -627,7 +627,7 @@ namespace Norvimex.TabularReports
 
         private void btSelectFolder_Click(object sender, EventArgs e)
         {
-            string selectedDirectory = global::Utilities.ConfirmationDialog.ELEMFzytJJDh(tbOutputFolder.Text);
+            string selectedDirectory = global::Utilities.ConfirmationDialog.SelectFolder(tbOutputFolder.Text);
 
             // A cancelled or empty choice keeps the current folder.
             if (!string.IsNullOrEmpty(selectedDirectory))

@@ -156,14 +156,13 @@ namespace Norvimex.Utilities
         internal EA.Package GetNorvimexTabularReportTemplatesPackage(bool bShowErrorIfPackageNotFound) => Config.GetTabularReportTemplatesPackage(bShowErrorIfPackageNotFound);
 
         // The package of the controlled element values (calculation rules).
-        internal ControlledValuesPackage qsuAyBYUyYyv => controlledValues ?? (controlledValues = new ControlledValuesPackage());
+        internal ControlledValuesPackage ControlledValues => controlledValues ?? (controlledValues = new ControlledValuesPackage());
 
         internal class ControlledValuesPackage : ConnectorCatalog.PackageLocator
         {
             internal ControlledValuesPackage() : base(LanguageConstants.ControlledElementValuesContainer) { }
 
-            internal bool HwLTAOyHoTwR() => PackageExists();
-            internal int eHRRkxdAuOQu => packageId;
+            internal int PackageId => packageId;
         }
 
         #endregion

@@ -164,7 +164,7 @@ namespace Norvimex.TabularReports.Export
                         }
                         // Right alignment applies to every written type, including plain text,
                         // unless the value source asked to skip it or the property is long text.
-                        if (!bSkipRightAlign && !yhWsPdHQROhk.PropertyNameRules.IsLongTextProperty(prefix))
+                        if (!bSkipRightAlign && !ExtraProperties.PropertyNameRules.IsLongTextProperty(prefix))
                         {
                             cell.Style.Alignment.SetHorizontal(ClosedXML.Excel.XLAlignmentHorizontalValues.Right);
                         }
@@ -240,7 +240,7 @@ namespace Norvimex.TabularReports.Export
                     return 2.0;
             }
             // Long text properties not named above get the same width as Name.
-            if (yhWsPdHQROhk.PropertyNameRules.IsLongTextProperty(sFriendlyPropName))
+            if (ExtraProperties.PropertyNameRules.IsLongTextProperty(sFriendlyPropName))
             {
                 return 55.14;
             }

@@ -6,9 +6,9 @@ namespace TypeChanging
     /// Entry of the Change Type menu command: opens the dialog that fits the item in context, a
     /// connector, a diagram, or otherwise the selected elements.
     /// </summary>
-    internal class fvlFsCHDgPxT
+    internal class ChangeTypeCommand
     {
-        internal static bool obLTfGsmMdOo()
+        internal static bool OpenDialogForSelection()
         {
             if (EaIntegration.SelectionHelper.SelectedConnector != null)
             {

@@ -1,18 +1,18 @@
 namespace App.DiagramMaintenance
 {
-    internal class yhWsPdHQROhk
+    internal class ExtraProperties
     {
         /// <summary>
         /// The extra (computed) properties of an element, such as its parent packages path.
         /// </summary>
         internal static class PropertyNameRules
         {
-            internal static bool jLSqPNSlDzIv(string sPropertyName)
+            internal static bool IsExtraProperty(string sPropertyName)
             {
                 return DiagramConversion.ExtraFieldNames.Instance.ContainsName(sPropertyName);
             }
 
-            internal static string[] CjyFwwfpBcQb()
+            internal static string[] GetExtraPropertyNames()
             {
                 return DiagramConversion.ExtraFieldNames.Instance.GetValueArray();
             }

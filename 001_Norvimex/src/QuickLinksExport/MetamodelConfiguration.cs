@@ -1,13 +1,13 @@
 namespace QuickLinksExport
 {
-    internal class pPnLTXGnCXDt
+    internal class MetamodelConfiguration
     {
-        internal class zaEXRDVmmtCD
+        internal class MenuItems
         {
             /// <summary>
             /// The Configure Metamodel menu items; see CommandRouter.Execute.
             /// </summary>
-            internal static bool qvadlfNWymen(NorvimexFeatures.NorvimexCommand command, EA.Package package)
+            internal static bool Execute(NorvimexFeatures.NorvimexCommand command, EA.Package package)
             {
                 return CommandRouter.Instance.Execute(command, package);
             }
