@@ -368,25 +368,25 @@ namespace EaIntegration
                                 // Name the object.
                                 menuObjectStereotype = Norvimex.Utilities.StereotypeNames.RemovePrefix(mstElement.Stereotype);
                             }
-                            Norvimex.Utilities.PackageLocator fmpw = Norvimex.Utilities.PackageLocator.StartupService;
+                            Norvimex.Utilities.PackageLocator packageLocator = Norvimex.Utilities.PackageLocator.StartupService;
                             switch (fi)
                             {
                                 case NorvimexFeatures.NorvimexCommand.Calculate_Values:
                                     {
-                                        if (fmpw.ControlledValues.PackageExists())
+                                        if (packageLocator.ControlledValues.PackageExists())
                                         {
                                             if (menuObjectStereotype == "PeriodicalValueCalculationRule")
                                             {
                                                 IsEnabled = true;
                                             }
-                                            else if (mstElement.PackageID == fmpw.ControlledValues.PackageId)
+                                            else if (mstElement.PackageID == packageLocator.ControlledValues.PackageId)
                                             {
                                                 IsEnabled = true;
                                             }
                                             else
                                             {
-                                                App.Calculations.ControlledElementRegistry lgvmFwC = App.Calculations.ControlledElementRegistry.Instance;
-                                                if (lgvmFwC != null && lgvmFwC.ContainsStereotype(mstElement.Stereotype))
+                                                App.Calculations.ControlledElementRegistry controlledElementRegistry = App.Calculations.ControlledElementRegistry.Instance;
+                                                if (controlledElementRegistry != null && controlledElementRegistry.ContainsStereotype(mstElement.Stereotype))
                                                 {
                                                     IsEnabled = true;
                                                 }
@@ -680,13 +680,13 @@ namespace EaIntegration
 
         private PortfolioDiagrams.TemplateCatalog GetTemplateCatalog()
         {
-            PortfolioDiagrams.TemplateCatalog lrepoManager = PortfolioDiagrams.TemplateCatalog.Instance;
-            if (!lrepoManager.LoadTemplates())
+            PortfolioDiagrams.TemplateCatalog templateCatalog = PortfolioDiagrams.TemplateCatalog.Instance;
+            if (!templateCatalog.LoadTemplates())
             {
                 MessageBox.Show("Check Norvimex is properly configured for loading diagram templates from the repository", "Invalid Norvimex Configuration", MessageBoxButtons.OK);
                 return null;
             }
-            return lrepoManager;
+            return templateCatalog;
         }
         #endregion
     }

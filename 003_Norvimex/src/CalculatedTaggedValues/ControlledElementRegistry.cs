@@ -61,10 +61,10 @@ namespace CalculatedTaggedValues
             if (isLoaded)
                 return true;
 
-            LanguageConfiguration uiTwXLfwBybAIns = LanguageConfiguration.Instance;
-            if (uiTwXLfwBybAIns.LoadConfiguration(false, false) == true)
+            LanguageConfiguration languageConfiguration = LanguageConfiguration.Instance;
+            if (languageConfiguration.LoadConfiguration(false, false) == true)
             {
-                package = uiTwXLfwBybAIns.GetControlledValuesPackage(false);
+                package = languageConfiguration.GetControlledValuesPackage(false);
             }
             else
             {

@@ -141,12 +141,12 @@ namespace ConnectorCatalog
 
                 // The profile document starts from the active MDG path and is filled from the
                 // repository's metamodel packages before import.
-                Norvimex.Startup.MdgProfileDocument Pkg2Ccnxmlcvtr = new Norvimex.Startup.MdgProfileDocument(Norvimex.Startup.MdgLoader.ActiveMdgPath);
-                if (Pkg2Ccnxmlcvtr.LoadFromSource(mmPackages))
+                Norvimex.Startup.MdgProfileDocument mdgDocument = new Norvimex.Startup.MdgProfileDocument(Norvimex.Startup.MdgLoader.ActiveMdgPath);
+                if (mdgDocument.LoadFromSource(mmPackages))
                 {
                     // The MDG is imported under the name NORVIMEX, which must match the package
                     // stereotype.
-                    Norvimex.Startup.MdgImporter.ImportMdgDocument("NORVIMEX", Pkg2Ccnxmlcvtr.Document);   //package stereotype = mdg name
+                    Norvimex.Startup.MdgImporter.ImportMdgDocument("NORVIMEX", mdgDocument.Document);   //package stereotype = mdg name
                 }
                 else
                 {

@@ -243,10 +243,10 @@ namespace DiagramConversion
             {
                 return "";
             }
-            PropertyValueList juggler2 = new PropertyValueList(sFirstAssociatedStereotype);
+            PropertyValueList stereotypeDescription = new PropertyValueList(sFirstAssociatedStereotype);
 
 
-            string _sFQName = juggler2.GetValue("FQName");
+            string _sFQName = stereotypeDescription.GetValue("FQName");
             return _sFQName;
         }
 
@@ -989,7 +989,7 @@ namespace DiagramConversion
         internal static bool MoveElementToAnotherKind( EA.Repository repo, EA.Element element, ModelingItemType toModelingItemType, bool bKeepCurrentElementProperties = true)
         {
 
-            StereotypeName juggler = new StereotypeName(toModelingItemType.ItemFQStereotype);
+            StereotypeName targetStereotype = new StereotypeName(toModelingItemType.ItemFQStereotype);
 
             try
             {
@@ -1018,8 +1018,8 @@ namespace DiagramConversion
 
 
                 element.Type = toModelingItemType.ItemType;
-                element.Stereotype = juggler.QualifiedName;
-                element.StereotypeEx = juggler.QualifiedName;
+                element.Stereotype = targetStereotype.QualifiedName;
+                element.StereotypeEx = targetStereotype.QualifiedName;
 
                 element.Update();
                 element.Refresh();
@@ -1076,15 +1076,15 @@ namespace DiagramConversion
                 // Removing duplicates first keeps repeated tags from going into the type change
                 // and the tag restore.
                 StereotypeProperties.DeleteDuplicateProperties(repo, element);
-                StereotypeName juggler = new StereotypeName(toModelingItemType.ItemFQStereotype);
-                bResult = StereotypeProperties.UpdateElementTypeAndStereotype(repo, element, elementType, juggler);
+                StereotypeName targetStereotype = new StereotypeName(toModelingItemType.ItemFQStereotype);
+                bResult = StereotypeProperties.UpdateElementTypeAndStereotype(repo, element, elementType, targetStereotype);
 
                 if (bResult)
                 {
-                    bResult = StereotypeProperties.SaveStereotypeXref(repo, element, juggler);
+                    bResult = StereotypeProperties.SaveStereotypeXref(repo, element, targetStereotype);
                     if (bResult)
                     {
-                        bResult = StereotypeProperties.SaveCustomPropertiesXref(repo, element, juggler, null);
+                        bResult = StereotypeProperties.SaveCustomPropertiesXref(repo, element, targetStereotype, null);
 
                         if (bResult)
                         {
@@ -1137,16 +1137,16 @@ namespace DiagramConversion
             bool bResult = false;
             try
             {
-                StereotypeName juggler = new StereotypeName(toModelingItemType.ItemFQStereotype);
+                StereotypeName targetStereotype = new StereotypeName(toModelingItemType.ItemFQStereotype);
 
 
-                bResult = StereotypeProperties.UpdateElementTypeAndStereotype(repo, element, elementType, juggler);
+                bResult = StereotypeProperties.UpdateElementTypeAndStereotype(repo, element, elementType, targetStereotype);
                 if (bResult)
                 {
-                    bResult = StereotypeProperties.SaveStereotypeXref(repo, element, juggler);
+                    bResult = StereotypeProperties.SaveStereotypeXref(repo, element, targetStereotype);
                     if (bResult)
                     {
-                        bResult = StereotypeProperties.SaveCustomPropertiesXref(repo, element, juggler, null);
+                        bResult = StereotypeProperties.SaveCustomPropertiesXref(repo, element, targetStereotype, null);
                     }
                     // Runs whenever the type change succeeded, even if saving the cross-references
                     // failed, and nothing restores the earlier tags.
@@ -1178,21 +1178,21 @@ namespace DiagramConversion
         /// </summary>
         internal static bool ChangeStereotypeAndTag(EA.Repository repo, EA.Element elmOriginal, string sToElmType, string sToElmStereotype, string sTagname, string sTagValue)
         {
-            StereotypeName juggler = new StereotypeName(sToElmStereotype);
+            StereotypeName targetStereotype = new StereotypeName(sToElmStereotype);
 
             #region change stereotype
             try
             {
                 elmOriginal.Stereotype = null;
                 elmOriginal.StereotypeEx = null;
-                elmOriginal.Stereotype = juggler.QualifiedName;
-                elmOriginal.StereotypeEx = juggler.QualifiedName;
+                elmOriginal.Stereotype = targetStereotype.QualifiedName;
+                elmOriginal.StereotypeEx = targetStereotype.QualifiedName;
                 elmOriginal.Update();
                 elmOriginal.Refresh();
 
                 // Single quotes are doubled so that a name containing ' stays inside the SQL
                 // string literal.
-                string sBareName = juggler.BareName == null ? null : juggler.BareName.Replace("'", "''");
+                string sBareName = targetStereotype.BareName == null ? null : targetStereotype.BareName.Replace("'", "''");
                 string sSQLcommand = "UPDATE t_object SET stereotype='" + sBareName + "' WHERE Object_ID=" + elmOriginal.ElementID;
                 repo.Execute(sSQLcommand);
                 elmOriginal.Refresh();

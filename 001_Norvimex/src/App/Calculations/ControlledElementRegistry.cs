@@ -229,9 +229,9 @@ namespace App.Calculations
         /// </summary>
         internal CalculationDefinition GetCalculationDefinition(string elementStereotype, Type typeOfCalculatedTaggedValueDefDictionary)
         {
-            App.DiagramMaintenance.RepositoryHolder ymvdeteo = App.DiagramMaintenance.RepositoryHolder.Connection;
+            App.DiagramMaintenance.RepositoryHolder repositoryHolder = App.DiagramMaintenance.RepositoryHolder.Connection;
             if (elementStereotype == null
-                || ymvdeteo == null )
+                || repositoryHolder == null )
             {
                 return null;
             }

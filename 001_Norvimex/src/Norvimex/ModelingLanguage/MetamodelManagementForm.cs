@@ -474,34 +474,34 @@ namespace Norvimex.ModelingLanguage
 
             if (output_folder_path != null)
             {
-                ConnectorCatalog.MetamodelManager2 rynamic_metamodel = new ConnectorCatalog.MetamodelManager2();
+                ConnectorCatalog.MetamodelManager2 dynamicMetamodel = new ConnectorCatalog.MetamodelManager2();
                 switch (metamodelType)
                 {
                     case MetamodelManagementForm.MetamodelType.Standard:
                         file_name = "Metamodel_Connections_Standard.csv";
-                        status = rynamic_metamodel.LoadFromText(Norvimex.Startup.ResourceQuickLinks.GetQuickLinks());
+                        status = dynamicMetamodel.LoadFromText(Norvimex.Startup.ResourceQuickLinks.GetQuickLinks());
                         break;
                     case MetamodelManagementForm.MetamodelType.Custom:
                         file_name = "Metamodel_Connections_Custom.csv";
                         EA.Package final_metamodel_package = PackageLocator.StartupService.FinalMetamodelPackage;
-                        status = rynamic_metamodel.PopulateFromPackage(final_metamodel_package, ConnectorCatalog.ExpansionState.Expanded);
+                        status = dynamicMetamodel.PopulateFromPackage(final_metamodel_package, ConnectorCatalog.ExpansionState.Expanded);
                         break;
                     case MetamodelManagementForm.MetamodelType.Active:
                     default:
                         file_name = "Metamodel_Connections_Active.csv";
                         // For the Active type, the new metamodel created above is replaced
                         // by the active metamodel from the services, which may be null.
-                        rynamic_metamodel = IAddinServices.GetCurrent().ActiveMetamodel;
-                        status = rynamic_metamodel != null;
+                        dynamicMetamodel = IAddinServices.GetCurrent().ActiveMetamodel;
+                        status = dynamicMetamodel != null;
                         break;
                 }
 
-                if (status && rynamic_metamodel != null)
+                if (status && dynamicMetamodel != null)
                 {
                     // For example, an output folder of C:\Out and the Standard type give
                     // C:\Out\Metamodel_Connections_Standard.csv.
                     full_path = output_folder_path + @"\" + file_name;
-                    status = rynamic_metamodel.ExportConnectors(full_path);
+                    status = dynamicMetamodel.ExportConnectors(full_path);
                 }
             }
 
