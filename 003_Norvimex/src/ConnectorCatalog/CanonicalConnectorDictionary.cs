@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
-using AnhcSTUG;
+using LogicalMetamodel;
 using MetamodelHierarchy;
 using DiagramConversion;
 

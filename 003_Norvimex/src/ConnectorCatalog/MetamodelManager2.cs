@@ -177,7 +177,7 @@ namespace ConnectorCatalog
         {
             // Returns null until the connector dictionary has built its graph, so callers must
             // check for null.
-            AnhcSTUG.ConnectorGraphBuilder graphBuilder = Connectors.connectionExpander;
+            LogicalMetamodel.ConnectorGraphBuilder graphBuilder = Connectors.connectionExpander;
             if (graphBuilder == null || graphBuilder.ElementHierarchy == null)
             {
                 return null;

@@ -172,7 +172,7 @@ namespace DiagramConversion
         /// </summary>
         internal static List<int> GetDescendantPackageIds(int parentPackageId)
         {
-            string sSql = hKXYKhat.Queries.SelectIdsOfPackagesInHierarchyIncludingSelf.Replace("#PackageID#", parentPackageId.ToString());
+            string sSql = Norvimex.EAWrappers.SQL.Queries.SelectIdsOfPackagesInHierarchyIncludingSelf.Replace("#PackageID#", parentPackageId.ToString());
             return SqlHelper.SelectIntColumn(sSql, null, true);
         }
 

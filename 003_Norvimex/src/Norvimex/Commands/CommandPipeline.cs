@@ -503,7 +503,7 @@ namespace Norvimex.Commands
                         }
 
                         // Send a message to the recipient
-                        nmJarTYQ.MailSender.SendMail(sExitScript_ErrorMessageSender,
+                        Norvimex.Mail.MailSender.SendMail(sExitScript_ErrorMessageSender,
                             sExitScript_ErrorMessageSendTo,
                             "Error from Norvimex Power Script",
                             sBodyText,

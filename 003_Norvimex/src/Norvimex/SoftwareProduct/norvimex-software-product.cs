@@ -596,7 +596,7 @@ namespace Norvimex.Menu
 
             // Recent login count against the allowed total, plus a fixed label. The message lines
             // are joined with CRLF.
-            nmJarTYQ.MailSender.SendMail(sSender, sRecipient, sSubject, sMessage, false, true);
+            Norvimex.Mail.MailSender.SendMail(sSender, sRecipient, sSubject, sMessage, false, true);
         }
     }
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.IO.Compression;
 using MetamodelHierarchy;
-namespace AnhcSTUG {
+namespace LogicalMetamodel {
 	class ConnectorIndex: Dictionary<string, ConnectorCatalog.ConnectorLink>
 	{
 		internal void AddConnection(int iSourceElementID

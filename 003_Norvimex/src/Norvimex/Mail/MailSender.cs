@@ -2,7 +2,7 @@ using System;
 using System.Net.Mail;
 using System.Net;
 
-namespace nmJarTYQ
+namespace Norvimex.Mail
 {
     class MailSender
     {

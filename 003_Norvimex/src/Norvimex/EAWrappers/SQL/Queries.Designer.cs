@@ -1,4 +1,4 @@
-namespace hKXYKhat {
+namespace Norvimex.EAWrappers.SQL {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     /// </summary>

@@ -5,7 +5,7 @@ using DiagramConversion;
 using Norvimex.Logging;
 
 using ConnectorCatalog;
-using AnhcSTUG;
+using LogicalMetamodel;
 
 namespace ConnectorCatalog
 {

@@ -730,7 +730,7 @@ namespace App.DiagramMaintenance
 
 
 }
-namespace yVpMhstr
+namespace App.DiagramMaintenance.SQL
 {
 	[GeneratedCode("System.Resources.Tools.StronglyTypedResourceBuilder", "16.0.0.0")]
 	[DebuggerNonUserCode]
