@@ -42,12 +42,12 @@ namespace ImplicitConnectionSetup
             // statements checked in order.
             if (connectorOptions.AggregateEntitiesByExchangers || connectorOptions.AggregateEntitiesByParents)
                 ConnectionTypes.Add(new ImplicitConnectors.SqlListConnectionType("Aggregation of exchanged entities", "LABN_Aggregation", "°.",
-                            new List<string>() { YNHIPlGw.Queries.ShouldHaveAggregationFromCarriedEntities,
-                                YNHIPlGw.Queries.ShouldHaveAggregationFromCarriedDataObjects,
-                                YNHIPlGw.Queries.wNLooocCIFce,
-                                YNHIPlGw.Queries.ShouldHaveAggregationFromAccessedEntities,
-                                YNHIPlGw.Queries.ShouldHaveAggregationFromAccessedDataObjects,
-                                YNHIPlGw.Queries.ShouldHaveAggregationFromAccessedRepresentations }, new List<string>() { YNHIPlGw.Queries.EntitiesWithAggregation }, new List<string>() { YNHIPlGw.Queries.EntitiesWithGeneratedAggregation }, true));
+                            new List<string>() { Norvimex.ImplicitConnection.SQL.Queries.ShouldHaveAggregationFromCarriedEntities,
+                                Norvimex.ImplicitConnection.SQL.Queries.ShouldHaveAggregationFromCarriedDataObjects,
+                                Norvimex.ImplicitConnection.SQL.Queries.ShouldHaveAggregationFromCarriedRepresentations,
+                                Norvimex.ImplicitConnection.SQL.Queries.ShouldHaveAggregationFromAccessedEntities,
+                                Norvimex.ImplicitConnection.SQL.Queries.ShouldHaveAggregationFromAccessedDataObjects,
+                                Norvimex.ImplicitConnection.SQL.Queries.ShouldHaveAggregationFromAccessedRepresentations }, new List<string>() { Norvimex.ImplicitConnection.SQL.Queries.EntitiesWithAggregation }, new List<string>() { Norvimex.ImplicitConnection.SQL.Queries.EntitiesWithGeneratedAggregation }, true));
 
                 // Each parent-propagation step directly follows the step that produces its
                 // aggregations, so order in the list matters.
@@ -56,29 +56,29 @@ namespace ImplicitConnectionSetup
 
                 if (connectorOptions.AggregateEntitiesByExchangers)
                     ConnectionTypes.Add(new ImplicitConnectors.SqlImplicitConnectionType("Aggregation of entities by roles realizing swimlanes", "LABN_Aggregation", "°rs",
-                                YNHIPlGw.Queries.RolesRealizingSlMissingAggregation,
-                                YNHIPlGw.Queries.RolesRealizingSlWithGeneratedAggregation));
+                                Norvimex.ImplicitConnection.SQL.Queries.RolesRealizingSlMissingAggregation,
+                                Norvimex.ImplicitConnection.SQL.Queries.RolesRealizingSlWithGeneratedAggregation));
 
                 if (connectorOptions.AggregateEntitiesByIndividuals)
                   ConnectionTypes.Add(new ImplicitConnectors.SqlImplicitConnectionType("Aggregation of entities by individuals playing roles", "LABN_Aggregation", "°i",
-                                YNHIPlGw.Queries.IndividualsMissingAggregation,
-                                YNHIPlGw.Queries.IndividualsWithUnexpectedGeneratedAggregation));
+                                Norvimex.ImplicitConnection.SQL.Queries.IndividualsMissingAggregation,
+                                Norvimex.ImplicitConnection.SQL.Queries.IndividualsWithUnexpectedGeneratedAggregation));
 
                 if (connectorOptions.gFkXhPAbbltE)
                   ConnectionTypes.Add(new ImplicitConnectors.SqlListConnectionType("Aggregation of entities by logical nodes with deployed applications", "LABN_Aggregation", "°nd",
-                                new List<string>() { YNHIPlGw.Queries.LogicalNodeApplicationsWithoutAdsMissing,
-                                    YNHIPlGw.Queries.LogicalNodeComponentsWithoutAdsMissing,
-                                    YNHIPlGw.Queries.LogicalNodeApplicationsWithAdsMissing,
-                                    YNHIPlGw.Queries.LogicalNodeComponentsWithAdsMissing }, new List<string>() { YNHIPlGw.Queries.LogicalNodesWithAggregation }, new List<string>() { YNHIPlGw.Queries.LogicalNodesWithGeneratedAggregation }, true));
+                                new List<string>() { Norvimex.ImplicitConnection.SQL.Queries.LogicalNodeApplicationsWithoutAdsMissing,
+                                    Norvimex.ImplicitConnection.SQL.Queries.LogicalNodeComponentsWithoutAdsMissing,
+                                    Norvimex.ImplicitConnection.SQL.Queries.LogicalNodeApplicationsWithAdsMissing,
+                                    Norvimex.ImplicitConnection.SQL.Queries.LogicalNodeComponentsWithAdsMissing }, new List<string>() { Norvimex.ImplicitConnection.SQL.Queries.LogicalNodesWithAggregation }, new List<string>() { Norvimex.ImplicitConnection.SQL.Queries.LogicalNodesWithGeneratedAggregation }, true));
 
                 if (connectorOptions.AggregateEntitiesByParents)
                     ConnectionTypes.Add(new ImplicitConnectors.ParentProcessingConnectionType("Aggregation of entities by logical nodes - Apply to parents", "LABN_Aggregation", "°nd.", null));
 
                 if (connectorOptions.AggregateEntitiesByCommunicationNetworks)
                   ConnectionTypes.Add(new ImplicitConnectors.SqlListConnectionType("Aggregation of entities by networks connecting logical nodes", "LABN_Aggregation", "°nw",
-                               new List<string>() { YNHIPlGw.Queries.CommunicationNetworksMissingAggregation },
-                               new List<string>() { YNHIPlGw.Queries.CommunicationNetworksWithAggregation },
-                               new List<string>() { YNHIPlGw.Queries.CommunicationNetworksWithGeneratedAggregation }, true));
+                               new List<string>() { Norvimex.ImplicitConnection.SQL.Queries.CommunicationNetworksMissingAggregation },
+                               new List<string>() { Norvimex.ImplicitConnection.SQL.Queries.CommunicationNetworksWithAggregation },
+                               new List<string>() { Norvimex.ImplicitConnection.SQL.Queries.CommunicationNetworksWithGeneratedAggregation }, true));
 
                 if (connectorOptions.AggregateEntitiesByParents)
                     ConnectionTypes.Add(new ImplicitConnectors.ParentProcessingConnectionType("Aggregation of entities by networks - Apply to parents", "LABN_Aggregation", "°nw.", null));

@@ -25,7 +25,7 @@ namespace ImplicitConnectors
                 return true;
             }
 
-            string sql = DecryptSqlStatement(YNHIPlGw.Queries.OutdatedHierarchiesWithGeneratedAggregation);
+            string sql = DecryptSqlStatement(Norvimex.ImplicitConnection.SQL.Queries.OutdatedHierarchiesWithGeneratedAggregation);
             // The stored deletion query has its #AND_HIERARCHIES# placeholder replaced with the
             // current pair filter on every call, so registry changes are picked up.
             SqlSelect_FromElmID_ToElmID_ThatShouldNotExist = sql.Replace(SqlVariable_AndHierarchies, HierarchyPairsFilter);

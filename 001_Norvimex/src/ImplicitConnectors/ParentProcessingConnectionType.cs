@@ -22,9 +22,9 @@ namespace ImplicitConnectors
         {
             // All three queries are fixed stored resources. Only the optional starting-set query
             // comes from the caller.
-            sqlSelectExistingConnectionEnds = DecryptSqlStatement(YNHIPlGw.Queries.ExchangersWithNonGeneratedAggregation);
-            sqlSelectParents = DecryptSqlStatement(YNHIPlGw.Queries.AggregatingExchangerParentsMissing);
-            sqlSelectGeneratedConnectionEnds = DecryptSqlStatement(YNHIPlGw.Queries.AggregatingExchangerParentsWithGenerated);
+            sqlSelectExistingConnectionEnds = DecryptSqlStatement(Norvimex.ImplicitConnection.SQL.Queries.ExchangersWithNonGeneratedAggregation);
+            sqlSelectParents = DecryptSqlStatement(Norvimex.ImplicitConnection.SQL.Queries.AggregatingExchangerParentsMissing);
+            sqlSelectGeneratedConnectionEnds = DecryptSqlStatement(Norvimex.ImplicitConnection.SQL.Queries.AggregatingExchangerParentsWithGenerated);
             if (sqlSelectConnectionEndsDictionaryForParentProcessing != null)
                 SqlSelectConnectionEndsDictionaryForParentProcessing = DecryptSqlStatement(sqlSelectConnectionEndsDictionaryForParentProcessing);
         }

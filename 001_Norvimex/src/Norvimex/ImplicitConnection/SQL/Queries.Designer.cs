@@ -1,4 +1,4 @@
-namespace YNHIPlGw
+namespace Norvimex.ImplicitConnection.SQL
 {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "16.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
