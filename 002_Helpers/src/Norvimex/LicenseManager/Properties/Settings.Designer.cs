@@ -1,4 +1,4 @@
-namespace zLWqOpQr {
+namespace Norvimex.LicenseManager.Properties {
     
     
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
