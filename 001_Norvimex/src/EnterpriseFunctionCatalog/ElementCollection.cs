@@ -11,7 +11,7 @@ namespace EnterpriseFunctionCatalog
     /// List of wrapped model elements; subclasses narrow what is added by overriding
     /// StereotypeFilter.
     /// </summary>
-    internal class ElementCollection : List<xAJyqiQOICuz>
+    internal class ElementCollection : List<HierarchyElement>
     {
         /// <summary>
         /// Null means no filtering; a non-null array restricts additions to elements whose
@@ -62,14 +62,14 @@ namespace EnterpriseFunctionCatalog
             EA.Collection elements = null;
             // An empty result from the runner means nothing is queried and the method returns
             // false.
-            string str = EaProcesses.SqlQueryRunner.nOTtVayMfiUr(sqlStatement);
+            string str = EaProcesses.SqlQueryRunner.PrepareQuery(sqlStatement);
             if (!string.IsNullOrEmpty(str))
             {
                 try
                 {
                     // The second argument 2 makes GetElementSet treat the string as an SQL
                     // statement.
-                    elements = EaProcesses.ChhelyUWAfkC.GvWubANOxsry.IjppmwezdOhj.GetElementSet(str, 2);
+                    elements = EaProcesses.RepositoryHolder.Connection.ElementRepository.GetElementSet(str, 2);
                 }
                 catch
                 {
@@ -92,7 +92,7 @@ namespace EnterpriseFunctionCatalog
             {
                 return false;
             }
-            EA.Collection collection = new EaProcesses.StereotypeMatch(sElmStereotype).muaTnncKmBqJ;
+            EA.Collection collection = new EaProcesses.StereotypeMatch(sElmStereotype).ScopedElements;
             if (!AddFromElements(collection, bIncludeChildElements))
             {
                 return false;
@@ -145,14 +145,14 @@ namespace EnterpriseFunctionCatalog
                     if (StereotypeFilter() == null || StereotypeFilter().Contains(element.Stereotype))
                     {
                         // Elements the factory cannot wrap come back null and are skipped.
-                        xAJyqiQOICuz item = xAJyqiQOICuz.NPXlFZaEHypM(element);
+                        HierarchyElement item = HierarchyElement.Wrap(element);
                         if (item != null)
                         {
                             if (bIncludeChildElements)
                             {
                                 // Child loading gets the same filter so descendants obey the same
                                 // stereotype rules.
-                                item.yxPAQNeSwEzW(StereotypeFilter());
+                                item.LoadChildren(StereotypeFilter());
                             }
                             Add(item);
                         }
@@ -164,16 +164,16 @@ namespace EnterpriseFunctionCatalog
 
         internal void AssignIndividuals(IndividualCollection individuals, bool bIncludeChildElements)
         {
-            var assignedIndividuals = new JMPvqlnzSGir();
-            assignedIndividuals.tzStQPuoliqT(individuals);
+            var assignedIndividuals = new IndividualList();
+            assignedIndividuals.AddFromCatalog(individuals);
             ApplyIndividualAssignments(assignedIndividuals, bIncludeChildElements);
         }
 
-        internal void ApplyIndividualAssignments(JMPvqlnzSGir assignedIndividuals, bool bIncludeChildElements)
+        internal void ApplyIndividualAssignments(IndividualList assignedIndividuals, bool bIncludeChildElements)
         {
-            foreach (xAJyqiQOICuz item in this)
+            foreach (HierarchyElement item in this)
             {
-                item.jGUAzfFlIVHD(assignedIndividuals, bIncludeChildElements);
+                item.SetAssignedIndividuals(assignedIndividuals, bIncludeChildElements);
             }
         }
 
@@ -185,18 +185,18 @@ namespace EnterpriseFunctionCatalog
         {
             // Sums the per-item counts so the message reports the total across the whole list.
             int i = 0;
-            foreach (xAJyqiQOICuz item in this)
+            foreach (HierarchyElement item in this)
             {
-                i += item.AmmTVMmdSCly(sParentElementStereotype, sConnectorStereotype, bConnectorDirectionIsParentToChild, bVerbose);
+                i += item.MoveUnderParent(sParentElementStereotype, sConnectorStereotype, bConnectorDirectionIsParentToChild, bVerbose);
             }
             UserMessaging.EnterpriseFunctionMessages.ShowInfo("Number of elements moved: " + i.ToString());
         }
 
         internal void MoveToPackage(EA.Package package)
         {
-            foreach (xAJyqiQOICuz item in this)
+            foreach (HierarchyElement item in this)
             {
-                item.wcGLBRQIBdqP(package);
+                item.MoveToPackage(package);
             }
         }
     }

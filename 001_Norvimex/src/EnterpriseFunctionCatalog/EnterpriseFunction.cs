@@ -5,7 +5,7 @@ namespace EnterpriseFunctionCatalog
 {
     using PritaNia;
 
-    internal class EnterpriseFunction : xAJyqiQOICuz
+    internal class EnterpriseFunction : HierarchyElement
     {
         internal EnterpriseFunction(EA.Element element)
           : base(element)
@@ -14,10 +14,10 @@ namespace EnterpriseFunctionCatalog
 
         internal ElementCollection GetRealizingElements()
         {
-            EA.Repository repository = EaProcesses.ChhelyUWAfkC.GvWubANOxsry.IjppmwezdOhj;
+            EA.Repository repository = EaProcesses.RepositoryHolder.Connection.ElementRepository;
             // Selects every element that is the source of a LABN_Realization connector ending at
             // this function.
-            string sqlStatement = string.Format("SELECT * FROM t_object osrc WHERE osrc.Object_ID IN (SELECT Start_Object_ID FROM t_connector WHERE t_Connector.Stereotype='LABN_Realization' AND t_connector.End_Object_ID=" + zFlQpSsuXLom.ToString() + ")");
+            string sqlStatement = string.Format("SELECT * FROM t_object osrc WHERE osrc.Object_ID IN (SELECT Start_Object_ID FROM t_connector WHERE t_Connector.Stereotype='LABN_Realization' AND t_connector.End_Object_ID=" + ElementId.ToString() + ")");
             return new ElementCollection(repository.GetElementSet(sqlStatement, 2), true);
         }
     }

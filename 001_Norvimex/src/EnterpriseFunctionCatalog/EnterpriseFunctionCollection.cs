@@ -51,7 +51,7 @@ namespace EnterpriseFunctionCatalog
         }
 
         internal EnterpriseFunctionCollection(EaProcesses.StereotypeMatch catalog, bool bIncludeChildElements)
-          : base(catalog.LITDkpMYoxjX.ItemStereotype, bIncludeChildElements)
+          : base(catalog.ItemType.ItemStereotype, bIncludeChildElements)
         {
         }
 
@@ -96,7 +96,7 @@ namespace EnterpriseFunctionCatalog
         {
 
             {
-                EA.Repository repository = EaProcesses.ChhelyUWAfkC.GvWubANOxsry.IjppmwezdOhj;
+                EA.Repository repository = EaProcesses.RepositoryHolder.Connection.ElementRepository;
 
                 string sStatement = "";
 
@@ -124,7 +124,7 @@ namespace EnterpriseFunctionCatalog
                 // With no functional-domain element found, the optional package scope applies;
                 // otherwise targets are limited to packages stereotyped LNCAT_FunctionalDomain and
                 // the scope argument is ignored.
-                if (loCatalogOfEnterpriseFunctions.sZMNQrhwyAVb < 1)
+                if (loCatalogOfEnterpriseFunctions.Count < 1)
                 {
                     if (pckgOptionalEFScope != null)
                     {
@@ -133,22 +133,22 @@ namespace EnterpriseFunctionCatalog
                 }
                 else
                 {
-                    gvQDINToWzsh repositorySyntax = new gvQDINToWzsh(repository);
-                    sStatement = sStatement + "oTo.Package_ID IN (SELECT " + repositorySyntax.eooJMkLEzedQ + " from t_object po where Object_Type='Package' and Stereotype = 'LNCAT_FunctionalDomain') AND ";
+                    SqlDialect repositorySyntax = new SqlDialect(repository);
+                    sStatement = sStatement + "oTo.Package_ID IN (SELECT " + repositorySyntax.PdataColumn + " from t_object po where Object_Type='Package' and Stereotype = 'LNCAT_FunctionalDomain') AND ";
                 }
 
                 // The join conditions and stereotype list close the WHERE clause, so the earlier
                 // fragments must each end with AND.
                 sStatement = sStatement + "c.Start_Object_ID = oFrom.Object_ID AND oTo.Object_ID = c.End_Object_ID AND (oTo.Stereotype = 'LABN_FunctionalService' OR oTo.Stereotype = 'LABN_FunctionalCategory' OR oTo.Stereotype = 'LABN_FunctionalBlock' OR oTo.stereotype = 'LABN_FunctionalArea' OR oTo.stereotype = 'LABN_FunctionalDomain') ORDER BY oFrom.Object_ID";
 
-                return SqlQueryRunner.lWnhxvNxCFdQ(sStatement);
+                return SqlQueryRunner.GetFieldlistOfDataViaSql(sStatement);
             }
         }
 
         internal static EA.Collection GetRealizingElementSet(EA.Package pckgOptionalEFScope = null)
         {
 
-            EA.Repository repository = EaProcesses.ChhelyUWAfkC.GvWubANOxsry.IjppmwezdOhj;
+            EA.Repository repository = EaProcesses.RepositoryHolder.Connection.ElementRepository;
 
             // Outer query returns the realizing sources; the nested selects pick functions,
             // optionally within one package.
@@ -169,7 +169,7 @@ namespace EnterpriseFunctionCatalog
         internal static EA.Collection GetRealizedContainers(EA.Package pckgOptionalEFScope = null)
         {
 
-            EA.Repository repository = EaProcesses.ChhelyUWAfkC.GvWubANOxsry.IjppmwezdOhj;
+            EA.Repository repository = EaProcesses.RepositoryHolder.Connection.ElementRepository;
 
             string sQuerySelectingEffectuators = "SELECT * FROM t_object osrc WHERE ";
 

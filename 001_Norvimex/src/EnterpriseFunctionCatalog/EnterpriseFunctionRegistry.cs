@@ -41,8 +41,8 @@ namespace EnterpriseFunctionCatalog
         {
             try
             {
-                Add(enterpriseFunction.zFlQpSsuXLom, enterpriseFunction);
-                foreach (EnterpriseFunction childEnterpriseFunction in enterpriseFunction.vjLIEZREsyeP)
+                Add(enterpriseFunction.ElementId, enterpriseFunction);
+                foreach (EnterpriseFunction childEnterpriseFunction in enterpriseFunction.Children)
                     AddWithChildren(childEnterpriseFunction);
             }
             catch (Exception)

@@ -6,7 +6,7 @@ namespace EnterpriseFunctionCatalog
     /// <summary>
     /// An individual element with its Email tagged value read at construction.
     /// </summary>
-    internal class Individual : xAJyqiQOICuz
+    internal class Individual : HierarchyElement
     {
         internal string Email;
 
@@ -25,7 +25,7 @@ namespace EnterpriseFunctionCatalog
             // succeeds.
             try
             {
-                Email = HfrwCrljZzOn.cBwDbKkwHXph(element, "Email", false);
+                Email = ElementPropertyWriter.GetElementTag(element, "Email", false);
             }
             catch
             {

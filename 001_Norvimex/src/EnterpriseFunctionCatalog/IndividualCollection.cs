@@ -39,7 +39,7 @@ namespace EnterpriseFunctionCatalog
         /// </summary>
         internal static Individual GetById(int id)
         {
-            EA.Element elementByID = EaProcesses.ChhelyUWAfkC.GvWubANOxsry.IjppmwezdOhj.GetElementByID(id);
+            EA.Element elementByID = EaProcesses.RepositoryHolder.Connection.ElementRepository.GetElementByID(id);
             if (elementByID.Stereotype == "LABN_Individual")
             {
                 return new Individual(elementByID);
@@ -71,7 +71,7 @@ namespace EnterpriseFunctionCatalog
             // Single quotes are doubled to keep the name inside the SQL literal; only the first
             // match is returned.
             string sqlStatement = "select * from t_object where stereotype='LABN_Individual' and name='" + str.Replace("'", "''") + "'";
-            EA.Collection elementSet = EaProcesses.ChhelyUWAfkC.GvWubANOxsry.IjppmwezdOhj.GetElementSet(sqlStatement, 2);
+            EA.Collection elementSet = EaProcesses.RepositoryHolder.Connection.ElementRepository.GetElementSet(sqlStatement, 2);
             if (elementSet.Count == 0)
             {
                 return null;
@@ -101,12 +101,12 @@ namespace EnterpriseFunctionCatalog
                 // Looks up the role by name only and uses the first result; an unknown role
                 // name yields an empty collection.
                 string sqlStatement = "select * from t_object role where role.name = '" + sRole.Replace("'", "''") + "'";
-                EA.Collection roleSet = EaProcesses.ChhelyUWAfkC.GvWubANOxsry.IjppmwezdOhj.GetElementSet(sqlStatement, 2);
+                EA.Collection roleSet = EaProcesses.RepositoryHolder.Connection.ElementRepository.GetElementSet(sqlStatement, 2);
                 if (roleSet.Count == 0)
                 {
                     return individuals;
                 }
-                foreach (EA.Element unrelatedClient in EaProcesses.wptpLGyxuvFq.MZlcpGfSYnop(roleSet.GetAt(0), false, "LABN_Realization", "LABN_Individual"))
+                foreach (EA.Element unrelatedClient in EaProcesses.ConnectorQueries.GetConnectedElements(roleSet.GetAt(0), false, "LABN_Realization", "LABN_Individual"))
                 {
                     individuals.Add(new Individual(unrelatedClient));
                 }

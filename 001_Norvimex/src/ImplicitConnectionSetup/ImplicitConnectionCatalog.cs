@@ -12,7 +12,7 @@ namespace ImplicitConnectionSetup
     {
         internal List<Norvimex.ImplicitConnection.ImplicitConnectionType> ConnectionTypes;
 
-        internal List<gHwIhPlQ.MrGwZmAEfUSE> RiskRequirements;
+        internal List<SecurityRequirements.SecurityRequirementsUpdater> RiskRequirements;
 
         internal bool ConnectionOptionsLoaded;
         internal bool RiskOptionsLoaded;
@@ -21,7 +21,7 @@ namespace ImplicitConnectionSetup
         internal ImplicitConnectionCatalog()
         {
             ConnectionTypes = new List<Norvimex.ImplicitConnection.ImplicitConnectionType>();
-            RiskRequirements = new List<gHwIhPlQ.MrGwZmAEfUSE>();
+            RiskRequirements = new List<SecurityRequirements.SecurityRequirementsUpdater>();
 
             ImplicitConnectors.ImplicitConnectorGenerationOptions connectorOptions = new ImplicitConnectors.ImplicitConnectorGenerationOptions();
             ConnectionOptionsLoaded = connectorOptions.Load();
@@ -64,7 +64,7 @@ namespace ImplicitConnectionSetup
                                 Norvimex.ImplicitConnection.SQL.Queries.IndividualsMissingAggregation,
                                 Norvimex.ImplicitConnection.SQL.Queries.IndividualsWithUnexpectedGeneratedAggregation));
 
-                if (connectorOptions.gFkXhPAbbltE)
+                if (connectorOptions.AggregateEntitiesByLogicalNodes)
                   ConnectionTypes.Add(new ImplicitConnectors.SqlListConnectionType("Aggregation of entities by logical nodes with deployed applications", "LABN_Aggregation", "°nd",
                                 new List<string>() { Norvimex.ImplicitConnection.SQL.Queries.LogicalNodeApplicationsWithoutAdsMissing,
                                     Norvimex.ImplicitConnection.SQL.Queries.LogicalNodeComponentsWithoutAdsMissing,
@@ -86,10 +86,10 @@ namespace ImplicitConnectionSetup
 
             // Risk options are read even if they failed to load, using their defaults.
             if (riskOptions.EntitiesIsr)
-                RiskRequirements.Add(new gHwIhPlQ.MrGwZmAEfUSE("Implicit Information Security Requirements for Entities", VbcEFjhR.Queries.qooRtHRLmABM, VbcEFjhR.Queries.FbgMgfCutRjr));
+                RiskRequirements.Add(new SecurityRequirements.SecurityRequirementsUpdater("Implicit Information Security Requirements for Entities", RiskQueryResources.Queries.EntityRiskSourceQuery, RiskQueryResources.Queries.EntityRiskUpdateQuery));
 
             if (riskOptions.ExchangersIsr)
-                RiskRequirements.Add(new gHwIhPlQ.MrGwZmAEfUSE("Implicit Information Security Requirements for Entities Exchangers", VbcEFjhR.Queries.FsSbPPXYTVvJ, VbcEFjhR.Queries.xymVDGKkoLwq));
+                RiskRequirements.Add(new SecurityRequirements.SecurityRequirementsUpdater("Implicit Information Security Requirements for Entities Exchangers", RiskQueryResources.Queries.ExchangerRiskSourceQuery, RiskQueryResources.Queries.ExchangerRiskUpdateQuery));
         }
 
         /// <summary>
@@ -127,13 +127,13 @@ namespace ImplicitConnectionSetup
                 }
 
             if (bGenerateRiskInformation)
-                foreach (gHwIhPlQ.MrGwZmAEfUSE riskRequirement in RiskRequirements)
+                foreach (SecurityRequirements.SecurityRequirementsUpdater riskRequirement in RiskRequirements)
                 {
                     if (ProgressReporting.ProgressTracker.CancelRequested)
                         return false;
 
-                    progressTracker.ReportProgressDescription(riskRequirement.OeOlNnBlXwbg);
-                    if (!riskRequirement.vvTrooFQBTJj(progressTracker))
+                    progressTracker.ReportProgressDescription(riskRequirement.Name);
+                    if (!riskRequirement.UpdateAll(progressTracker))
                         return false;
                     progressTracker.IncrementLocalPositionAndReportProgress();
                     progressTracker.Report_Done();
