@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Norvimex.Tests
 {
-    // Issue 9, Natural Language Query: the prompt built from the question and the model's catalogs.
+    // Natural Language Query: the prompt built from the question and the model's catalogs.
     public class AiPromptTests
     {
         // Two functional areas (one with an Owner) and a connector in a functional area catalog, an application in an application catalog.

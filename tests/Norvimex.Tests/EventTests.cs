@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Norvimex.Tests
 {
-    // Issue 7: the host's events, raised through PritaNia's EA_* methods with the event properties the host
+    // The host's events, raised through PritaNia's EA_* methods with the event properties the host
     // passes (every value as text), on a model the test makes; unlicensed (Lite, no licence file).
     public class EventTests
     {

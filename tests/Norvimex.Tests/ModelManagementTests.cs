@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Norvimex.Tests
 {
-    // Issues 10-13: Connect, Relocate, Transfer Property Values and Merge Elements.
+    // Connect, Relocate, Transfer Property Values and Merge Elements.
     public class ModelManagementTests
     {
         // The metamodel as the add-in loads it from quick links: an application may aggregate a node.

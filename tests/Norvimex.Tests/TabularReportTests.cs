@@ -81,7 +81,7 @@ namespace Norvimex.Tests
             o.Update();
         }
 
-        // ---- Generate Tabular Report (issue 15) ----
+        // ---- Generate Tabular Report ----
 
         [Fact]
         public void GenerateReportForSelectedElementWritesOneRowPerElement()
@@ -184,7 +184,7 @@ namespace Norvimex.Tests
             }
         }
 
-        // ---- Import Tabular Report (issue 16) ----
+        // ---- Import Tabular Report ----
 
         [Fact]
         public void ImportCsvUpdatesFoundElementsAndCreatesTheNewOne()
