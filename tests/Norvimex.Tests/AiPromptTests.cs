@@ -61,6 +61,9 @@ namespace Norvimex.Tests
                 Assert.DoesNotContain("CONNECTOR LIST", prompt);
                 prompt = new AiQueryPrompts.NaturalLanguagePromptBuilder().BuildPrompt("Name every functional area", false, true);
                 Assert.Contains("\"Name,Owner\r\nBilling,Finance", prompt);
+                // Asked again without all properties: the Owner column goes again.
+                prompt = new AiQueryPrompts.NaturalLanguagePromptBuilder().BuildPrompt("Name every functional area", false, false);
+                Assert.Contains("Functional Area CATALOG:\r\n\"Name\r\nBilling\r\nInvoicing\r\n\"", prompt);
             }
         }
     }

@@ -239,9 +239,9 @@ namespace App.Configuration
         internal string GetPropertyQuery(string sElementStereotype, string sUserInputWithRecognizableHumanReadablePropertyNames)
         {
             string matchSqlEvenIfUserHadTo = null;
-            // Cached per stereotype only, so a later call with different user input returns the
-            // text built from the first call's input.
-            if (!this.propertyQueryCache.TryGetValue(sElementStereotype, out matchSqlEvenIfUserHadTo))
+            // Cached per stereotype and user input, since the input picks the property columns.
+            string cacheKey = sElementStereotype + "\n" + sUserInputWithRecognizableHumanReadablePropertyNames;
+            if (!this.propertyQueryCache.TryGetValue(cacheKey, out matchSqlEvenIfUserHadTo))
             {
                 var designPackageIdAsString = StereotypeNameFormatter.GetDesignPackageStereotype(sElementStereotype);
                 var propertyListForElementStereotype = PropertyCatalog.GetPropertyNames(sElementStereotype, true, true, true, sUserInputWithRecognizableHumanReadablePropertyNames);
@@ -280,7 +280,7 @@ namespace App.Configuration
                 matchSqlEvenIfUserHadTo = sw.ToString();
 
                 // Stored even when the query returned nothing, so an empty CSV is cached too.
-                this.propertyQueryCache.Add(sElementStereotype, matchSqlEvenIfUserHadTo);
+                this.propertyQueryCache.Add(cacheKey, matchSqlEvenIfUserHadTo);
             }
 
             return matchSqlEvenIfUserHadTo;
