@@ -101,6 +101,15 @@ namespace Norvimex.Tests
             using (var dialogs = new Dialogs())
             {
                 Ui.StartAsAddIn();
+                // A diagram of the configuration (framework) package, left alone while its box is unticked.
+                EA.Package framework = model.Root.Packages.AddNew("Framework", "");
+                framework.Update();
+                EA.Element frameworkElement = framework.Element;
+                frameworkElement.Stereotype = "LNCONT_Framework";
+                frameworkElement.Update();
+                EA.Diagram frame = framework.Diagrams.AddNew("Frame", "Logical");
+                frame.MetaType = "Norvimex::Landscape";
+                frame.Update();
                 EA.Diagram landscape = model.Package.Diagrams.AddNew("Landscape", "Logical"), map = model.Package.Diagrams.AddNew("Map", "Activity");
                 landscape.MetaType = "Norvimex::Landscape";
                 landscape.Update();
@@ -113,8 +122,9 @@ namespace Norvimex.Tests
                 Ui.Call(form, "btUseSelectedAsNewDiagramType_Click", null, EventArgs.Empty);
                 model.Repository.SelectedItem = model.Repository.GetDiagramByID(landscape.DiagramID);
                 Ui.Get<CheckBox>(form, "cbAskConfirmation").Checked = false;
+                Ui.Get<RadioButton>(form, "rbScope_Repository").Checked = true;
                 Ui.Call(form, "btChangeType_Click", null, EventArgs.Empty);
-                Assert.Equal(new[] { "Landscape:Activity:MDGDgm=Norvimex::ProcessMap;", "Map:Activity:MDGDgm=Norvimex::ProcessMap;" },
+                Assert.Equal(new[] { "Frame:Logical:MDGDgm=Norvimex::Landscape;", "Landscape:Activity:MDGDgm=Norvimex::ProcessMap;", "Map:Activity:MDGDgm=Norvimex::ProcessMap;" },
                     Ui.Column(model, "select Name || ':' || Diagram_Type || ':' || StyleEx from t_diagram order by Name"));
             }
         }

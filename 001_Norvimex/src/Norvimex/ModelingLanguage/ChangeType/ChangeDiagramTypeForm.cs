@@ -637,9 +637,8 @@ namespace Norvimex.ModelingLanguage.ChangeType
                 EA.Diagram eaPackage = eaRepositoryLocal.GetDiagramByID(packageID);
                 if (eaPackage != null)
                 {
-                    // The exclusion set holds IDs from GetConfigurationDiagramIds, but they are
-                    // compared against the diagram's PackageID.
-                    if (hsParentConfigPackagestoBeExcluded == null || hsParentConfigPackagestoBeExcluded.Contains(eaPackage.PackageID) == false)
+                    // The exclusion set holds the diagram IDs from GetConfigurationDiagramIds.
+                    if (hsParentConfigPackagestoBeExcluded == null || hsParentConfigPackagestoBeExcluded.Contains(eaPackage.DiagramID) == false)
                     {
                         // A null parent type means no constraint. Otherwise the diagram's parent
                         // element must match, and diagrams with no parent element are judged by
