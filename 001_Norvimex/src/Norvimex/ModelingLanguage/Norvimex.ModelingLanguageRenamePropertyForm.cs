@@ -58,9 +58,9 @@ namespace Norvimex.ModelingLanguage
             if (Norvimex.Utilities.PropertyCatalog.RenameProperty(sCurrentStereotype, sCurrentProperty, sNewPropertyName))
             {
                 bRenameExecuted = true;
+                // References follow only a rename that took place.
+                Norvimex.Utilities.PropertyCatalog.UpdatePropertyReferences(this.sCurrentProperty, sNewPropertyName);
             }
-            // References are updated even when RenameProperty reports failure.
-            Norvimex.Utilities.PropertyCatalog.UpdatePropertyReferences(this.sCurrentProperty, sNewPropertyName);
             global::Utilities.MessageHelper.SetDialogActive(false);
 
             this.Close();
