@@ -38,7 +38,7 @@ namespace Norvimex.TabularReports.Export
             foreach (EA.Element relatedElement in ConnectorQueries.GetConnectedElements(ReportedElement, Connections.IsLeafSupplier, Connections.ConnectorStereotype, EndTemplate.Stereotype, null))
             {
                 // Mark the column of the connected element with an 'X'
-                if (ReportColumnNames.Contains(relatedElement.Name) && (range != null ? range.IsInRange(ReportColumnNames.IndexOf(relatedElement.Name)) : true))
+                if (ReportColumnNames.Contains(relatedElement.Name) && (range != null ? range.IsInRange(ReportColumnNames.IndexOf(relatedElement.Name) + 1) : true))
                 {
                     // When a name appears twice, IndexOf returns only the first column, so later
                     // duplicates are never marked.
@@ -50,7 +50,7 @@ namespace Norvimex.TabularReports.Export
                 while (consolidate && parent.ParentID > 0)
                 {
                     parent = RepositoryHolder.Connection.ElementRepository.GetElementByID(parent.ParentID);
-                    if (ReportColumnNames.Contains(parent.Name) && (range != null ? range.IsInRange(ReportColumnNames.IndexOf(parent.Name)) : true))
+                    if (ReportColumnNames.Contains(parent.Name) && (range != null ? range.IsInRange(ReportColumnNames.IndexOf(parent.Name) + 1) : true))
                     {
                         ClosedXML.Excel.IXLCell anX = sheet.Cell(rowIndex, ReportColumnNames.IndexOf(parent.Name) + 1);
                         anX.SetValue<string>("X");
