@@ -310,8 +310,13 @@ namespace ConnectorCatalog
                 case ElementHierarchyMode.ElementAbstractionHierarchiesAsIDs:
                 case ElementHierarchyMode.ElementAbstractionHierarchiesAsNames:
                     {
-                        // Throws NullReferenceException if no hierarchy is available yet.
-                        string sCSVFileContent = LoadHierarchy(typeOfMetamodelInfo, bReload).ToText();
+                        // No hierarchy is available until the connector graph is built.
+                        Norvimex.Reporting.TextLines hierarchy = LoadHierarchy(typeOfMetamodelInfo, bReload);
+                        if (hierarchy == null)
+                        {
+                            return false;
+                        }
+                        string sCSVFileContent = hierarchy.ToText();
                         return (Norvimex.Logging.FileHelper.WriteFileText(sCsvFileName, sCSVFileContent, false));
                     }
             }
