@@ -12,7 +12,7 @@ namespace Norvimex.Tests
         private const string Series = "SELECT Value AS CALCULATED_VALUE FROM t_objectproperties WHERE Object_ID=#CurrentElementID# AND Property IN ('Opex','Capex')";
 
         // The configuration, the prototype of LABN_Application and its rule (name, tag => expression).
-        private static EA.Element AddRule(TestModel model, string name, params string[] tagsAndExpressions)
+        internal static EA.Element AddRule(TestModel model, string name, params string[] tagsAndExpressions)
         {
             model.AddElement("(((ModelingLanguageConfiguration)))", "Class", "");
             EA.Package values = model.Root.Packages.AddNew("Controlled Element Values", "");

@@ -102,11 +102,7 @@ namespace Norvimex.Tests
             {
                 Ui.StartAsAddIn();
                 // A diagram of the configuration (framework) package, left alone while its box is unticked.
-                EA.Package framework = model.Root.Packages.AddNew("Framework", "");
-                framework.Update();
-                EA.Element frameworkElement = framework.Element;
-                frameworkElement.Stereotype = "LNCONT_Framework";
-                frameworkElement.Update();
+                EA.Package framework = EventTests.StereotypedPackage(model, "Framework", "LNCONT_Framework");
                 EA.Diagram frame = framework.Diagrams.AddNew("Frame", "Logical");
                 frame.MetaType = "Norvimex::Landscape";
                 frame.Update();

@@ -26,7 +26,7 @@ namespace Norvimex.Tests
             "Source,SourceST,Target,TargetST,Diagram,NewType,NewST,LinkType,LinkST,Direction,Caption,Builtin\r\n" +
             "Class,LABN_Application,Class,LABN_Node,,,,Aggregation,LABN_Aggregation,to,,", true));
 
-        private static EA.Package StereotypedPackage(TestModel model, string name, string stereotype, EA.Package parent = null)
+        internal static EA.Package StereotypedPackage(TestModel model, string name, string stereotype, EA.Package parent = null)
         {
             EA.Package package = (parent ?? model.Root).Packages.AddNew(name, "");
             package.Update();

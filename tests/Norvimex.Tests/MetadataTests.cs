@@ -44,7 +44,7 @@ namespace Norvimex.Tests
                 EA.Element a = Tagged(model, "Owner")[0];
                 EA.Element x = model.AddElement("X", "Class", "Custom");
                 model.SetTag(x, "Owner", "");
-                EA.Attribute rule = AddRule(model, "=Owner*2");
+                EA.Attribute rule = CalculationTests.AddRule(model, "Rule", "Total", "=Owner*2").Attributes.GetAt(0);
                 dialogs.On<RenamePropertyForm>(f => { Ui.Get<TextBox>(f, "txbNewPropertyName").Text = "Responsible"; Ui.Call(f, "BtnRename_Click", null, EventArgs.Empty); });
                 // A stereotype without the Norvimex prefix is not renamed, and so neither is the rule that reads it.
                 foreach (EA.Element element in new[] { x, a })
@@ -157,24 +157,6 @@ namespace Norvimex.Tests
                 }
                 finally { form.Close(); }
             }
-        }
-
-        /// <summary>The configuration and a periodical calculation rule of LABN_Application with one step.</summary>
-        private static EA.Attribute AddRule(TestModel model, string expression)
-        {
-            model.AddElement("(((ModelingLanguageConfiguration)))", "Class", "");
-            EA.Package values = model.Root.Packages.AddNew("Controlled Element Values", "");
-            values.Update();
-            EA.Element packageElement = values.Element;
-            packageElement.Stereotype = "LNCONT_ControlledElementValues";
-            packageElement.Update();
-            EA.Element rule = model.AddElement("Application", "Class", "LABN_Application", values).Elements.AddNew("Rule", "Class");
-            rule.Stereotype = "LABN_PeriodicalValueCalculationRule";
-            rule.Update();
-            EA.Attribute step = rule.Attributes.AddNew("Total", "");
-            step.Notes = expression;
-            step.Update();
-            return step;
         }
 
         /// <summary>A and B «LABN_Application», N «LABN_Node», each with the property.</summary>
